@@ -1,0 +1,139 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using Branovo.Common;
+using Branovo.Business.Column;
+using Branovo.Business.Download;
+using Branovo.DataModel;
+
+namespace Renrorel.UI.Manager.Download
+{
+    public partial class downInput : System.Web.UI.Page
+    {
+        #region 变量定义
+
+        protected int nColumnID = 0;
+		protected string nColumnCode = "";
+
+
+		protected int nCurrentPage = 1;	
+
+		protected int nRowNumPerPage = 0;
+		
+		protected int nInitRowNumPerPage = 15;
+		
+		protected string nCurrentUrl = "";
+
+		protected int nIndex = 0;
+		
+		protected string nCurrentRequestUrl = "#";
+
+		#endregion
+
+        #region 页面初始化事件
+
+        protected void Page_Load(object sender, System.EventArgs e)
+        {
+            CommonClass.SessionEntity.ValidSession();
+
+            nColumnID = ComStringHelper.QueryIntParse("ColumnID");
+            nColumnCode = ComStringHelper.QueryStringParse("ColumnCode");
+
+            string nColumnNameList = "";
+            nColumnNameList = BusColumnRule.GetParentColumnNameListByCode(nColumnCode);
+            lblNavigator.Text = nColumnNameList;
+
+            if (!IsPostBack)
+            {
+				txtInfoRndCode.Value = ComStringHelper.RndCharsCode(8);
+				
+				txtPublishTime.Value = ComStringHelper.StringParse(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"));
+				
+				txtColumnCode.Value = nColumnCode;
+            }
+
+            string nType;
+
+            if (Request.QueryString["type"] == null)
+            {
+                nType = "";
+            }
+            else
+            {
+                nType = ComStringHelper.GetSafeString(Request.QueryString["type"].ToString());
+            }
+
+
+            if (nType == "add")
+            {
+                CommonClass.OperatorRight.IsCodeRight(nColumnID, "w");
+                DownAdd();
+            }
+
+
+
+
+        }
+        #endregion
+
+        #region 自定义方法
+
+        private void DownAdd()
+        {
+            int nResult = 0;
+
+            DmDownload objInfo = new DmDownload();
+
+            objInfo.InfoID = ComStringHelper.IntParse(Request["txtInfoID"]);
+            objInfo.InfoRndCode = ComStringHelper.StringParse(Request["txtInfoRndCode"]);
+            objInfo.ColumnCode = ComStringHelper.StringParse(Request["txtColumnCode"]);
+            objInfo.Title = ComStringHelper.StringParse(Request["txtTitle"]);
+            objInfo.SubTitle = ComStringHelper.StringParse(Request["txtSubTitle"]);
+            objInfo.TitleColor = ComStringHelper.StringParse(Request["txtTitleColor"]);
+            objInfo.Keywords = ComStringHelper.StringParse(Request["txtKeywords"]);
+            objInfo.Summary = ComStringHelper.StringParse(Request["txtSummary"]);
+            objInfo.Source = ComStringHelper.StringParse(Request["txtSource"]);
+            objInfo.Author = ComStringHelper.StringParse(Request["txtAuthor"]);
+            objInfo.PictureName = ComStringHelper.StringParse(Request["txtPictureName"]);
+            objInfo.PictureSavePath = ComStringHelper.StringParse(Request["txtPictureSavePath"]);
+            objInfo.IsPictureNews = ComStringHelper.IntParse(Request["txtIsPictureNews"]);
+            objInfo.IsComment = ComStringHelper.IntParse(Request["txtIsComment"]);
+            objInfo.CharacterCode = ComStringHelper.StringParse(Request["txtCharacterCode"]);
+            objInfo.Commend = ComStringHelper.IntParse(Request["txtCommend"]);
+            objInfo.Language = ComStringHelper.StringParse(Request["txtLanguage"]);
+            objInfo.InfoSort = ComStringHelper.IntParse(Request["txtInfoSort"]);
+            objInfo.Clicks = ComStringHelper.IntParse(Request["txtClicks"]);
+            objInfo.RelationID = ComStringHelper.StringParse(Request["txtRelationID"]);
+            objInfo.RelationStr = ComStringHelper.StringParse(Request["txtRelationStr"]);
+            objInfo.InputBy = ComStringHelper.StringParse(Session["UserNameSession"]);
+            objInfo.ModifyBy = ComStringHelper.StringParse(Request["txtModifyBy"]);
+            objInfo.CheckBy = ComStringHelper.StringParse(Request["txtCheckBy"]);
+            
+
+            objInfo.HtmlUrl = ComStringHelper.StringParse(Request["txtHtmlUrl"]);
+            objInfo.IP = ComStringHelper.StringParse(Request["txtIP"]);
+            objInfo.State = ComStringHelper.IntParse(Request["txtState"]);
+            objInfo.SysSign = ComStringHelper.IntParse(Request["txtSysSign"]);
+
+
+            try
+            {
+                nResult = BusDownRule.DownAdd(objInfo);
+            }
+            catch
+            {
+                nResult = 0;
+            }
+
+            Response.Write(nResult.ToString());
+            Response.End();
+
+        }
+
+		#endregion
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+namespace Renrorel.UI
+{
+    public class SiteMaster : MasterPage
+    {
+        protected ContentPlaceHolder HeadContent;
+        protected ScriptManager MasterPageScriptManager;
+        protected LoginView HeadLoginView;
+        protected HtmlAnchor HeadHomeLink;
+        protected HtmlAnchor HeadAboutLink;
+        protected ContentPlaceHolder MainContent;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+    }
+}

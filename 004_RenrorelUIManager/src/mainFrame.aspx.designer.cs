@@ -1,0 +1,7 @@
+namespace Renrorel.UI.Manager
+{
+    public partial class mainFrame
+    {
+        protected global::System.Web.UI.WebControls.Label lblTrueName;
+    }
+}
