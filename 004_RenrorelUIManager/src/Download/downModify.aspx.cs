@@ -9,9 +9,7 @@ using Branovo.Business;
 using Branovo.Business.Column;
 using Branovo.Business.Download;
 using Branovo.Business.Login;
-using Branovo.Business.Role;
 using Branovo.Common;
-using Branovo.Common.Helper.Xml;
 using Branovo.DataModel;
 using Renrorel.UI.Manager.CommonClass;
 

@@ -7,7 +7,6 @@ using System.Web.UI.HtmlControls;
 using Branovo.Common;
 using Branovo.DataModel;
 using Branovo.Business.Info;
-using Branovo.Business.Website;
 using Branovo.Business.Column;
 
 namespace Renrorel.UI.Manager.Info

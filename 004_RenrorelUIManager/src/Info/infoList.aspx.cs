@@ -8,12 +8,10 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Branovo.Common;
 using Branovo.DataModel;
-using Branovo.Common.Helper.Xml;
 using Branovo.Business;
 using Branovo.Business.Info;
 using Branovo.Business.Column;
 using Branovo.Business.Login;
-using Branovo.Business.Role;
 using Renrorel.UI.Manager.CommonClass;
 
 namespace Renrorel.UI.Manager.Info
