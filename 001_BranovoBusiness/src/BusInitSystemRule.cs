@@ -111,13 +111,13 @@ namespace Branovo.Business
         {
             try
             {
-                //1,修改表tbUser数据
-                string strSQL1 = "set IDENTITY_INSERT tbUser on";
+                //1,修改表tbAdminUser数据
+                string strSQL1 = "set IDENTITY_INSERT tbAdminUser on";
 
-                strSQL1 = strSQL1 + ";delete from tbUser where UserName='webmaster'";
-                strSQL1 = strSQL1 + ";insert into tbUser(UserId,UserName,Password,GroupOrUser,GroupId,TrueName,AddUser,LoginDateTime,LoginTimes,SysSign,State,AddTime) values(1,'webmaster','E10ADC3949BA59ABBE56E057F20F883E',1,1,'系统管理员','webmaster','" + DateTime.Now + "',0,1,1,'" + DateTime.Now + "')";
+                strSQL1 = strSQL1 + ";delete from tbAdminUser where UserName='webmaster'";
+                strSQL1 = strSQL1 + ";insert into tbAdminUser(UserId,UserName,Password,GroupOrUser,GroupId,TrueName,AddUser,LoginDateTime,LoginTimes,SysSign,State,AddTime) values(1,'webmaster','E10ADC3949BA59ABBE56E057F20F883E',1,1,'系统管理员','webmaster','" + DateTime.Now + "',0,1,1,'" + DateTime.Now + "')";
 
-                strSQL1 = strSQL1 + ";set IDENTITY_INSERT tbUser off";
+                strSQL1 = strSQL1 + ";set IDENTITY_INSERT tbAdminUser off";
                 ComSqlBase.ExecuteNonQuerySql(strSQL1);
 
                 //2,修改表tbAuthorization数据

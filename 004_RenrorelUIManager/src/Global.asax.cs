@@ -1,6 +1,8 @@
 using System;
 using System.Web;
 using System.Web.SessionState;
+using Branovo.Business;
+using Branovo.Business.AdminUser;
 
 namespace Renrorel.UI.Manager
 {
@@ -8,6 +10,11 @@ namespace Renrorel.UI.Manager
     {
         void Application_Start(object sender, EventArgs e)
         {
+            //新数据库没有任何用户时，初始化系统（webmaster账户、系统栏目及权限）
+            if (BusUserRule.GetUserList("", 1, 1) == null)
+            {
+                new BusInitSystemRule().InitSystemRuleInsert();
+            }
         }
 
 

@@ -45,7 +45,7 @@ namespace Branovo.Business.AdminUser
 		{
 			// Matches the same name on any other user ID, so an existing user keeps its own name
 			// when saved.
-			string sql="select UserName from tbAdminUser where (UserName=@UserName and UserID<>@UserID)";
+			string sql="select UserID from tbAdminUser where (UserName=@UserName and UserID<>@UserID)";
             SqlParameter[] parameters = { new SqlParameter("@UserName",nAdminUser.UserName),
 							   new SqlParameter("@UserID",nAdminUser.UserID)
                                    };

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Renrorel.UI.Manager.Global" Language="C#" %>

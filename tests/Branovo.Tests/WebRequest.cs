@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using System.Web;
+using System.Web.SessionState;
+using Branovo.Business;
+using Branovo.Business.AdminUser;
+
+namespace Branovo.Tests
+{
+    /// <summary>
+    /// 进程内测试用的 Web 请求上下文（HttpContext.Current 带 Session），数据库为 run.sh 启动的测试替身
+    /// </summary>
+    public static class WebRequest
+    {
+        /// <summary>
+        /// 开始一个新的请求，Session 为空；数据库没有用户时先初始化系统，同 Global.Application_Start
+        /// </summary>
+        public static HttpContext Begin(string nUrl = "http://127.0.0.1/Default.aspx")
+        {
+            Uri nUri = new Uri(nUrl);
+            HttpContext nContext = new HttpContext(new HttpRequest("", nUri.GetLeftPart(UriPartial.Path), nUri.Query.TrimStart('?')), new HttpResponse(new StringWriter()));
+            SessionStateUtility.AddHttpSessionStateToContext(nContext, new HttpSessionStateContainer("test", new SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            HttpContext.Current = nContext;
+            if (BusUserRule.GetUserList("", 1, 1) == null)
+            {
+                new BusInitSystemRule().InitSystemRuleInsert();
+            }
+            return nContext;
+        }
+    }
+}
