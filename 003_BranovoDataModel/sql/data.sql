@@ -2,17 +2,17 @@
 -- Only the base dictionary the customer pages need and no code writes. The webmaster account,
 -- system sections and rights are seeded by the application (BusInitSystemRule.InitSystemRuleInsert).
 --
--- Dictionary layout (BusDicRule): a root has DicParentID 0, DicLayer 0 and a two-character code;
--- each child has its parent's DicID as DicParentID, the parent's layer + 1, and the parent's code
+-- Dictionary layout (BusDicRule): a root has DicParentID 0, DicLayer 0 and a two-character code,
+-- each child has its parent DicID as DicParentID, the parent layer + 1, and the parent code
 -- plus two digits. Explicit IDs so that DicParentID can name the parent.
 --   D1  会员类型  customer type: Customer/customerInput and customerModify fill txtCustomerType with
 --                 BusDicRule.GetDicSelectByCode(..., "D1", ...), which lists every code that starts
---                 with D1 except D1 itself; customerItemShow shows the name (one layer).
+--                 with D1 except D1 itself, customerItemShow shows the name (one layer).
 --   D2  行政区划  region, two layers (province D2xx, city D2xxxx): picker for txtPerRegister and
---                 txtPerRegisterNow, Dictionary/dictionarySelect.aspx?DicCode=D2&DicLayers=2; names shown
+--                 txtPerRegisterNow, Dictionary/dictionarySelect.aspx?DicCode=D2&DicLayers=2, names shown
 --                 as "province>city" by GetNameListByCodeList(code, "single", "2", ">").
 --   D3  行业类别  trade class, one layer: picker for txtTradeClass,
---                 Dictionary/dictionarySelect.aspx?DicCode=D3&DicLayers=1; several codes comma-separated.
+--                 Dictionary/dictionarySelect.aspx?DicCode=D3&DicLayers=1, several codes comma-separated.
 -- Root codes must not start with "D1", or GetDicSelectByCode("D1") would list them as customer types.
 
 set IDENTITY_INSERT tbDictionary on;

@@ -1,0 +1,79 @@
+using Xunit;
+
+namespace Branovo.Tests
+{
+    /// <summary>
+    /// 登录与导航页面，经由 HTTP
+    /// </summary>
+    public class LoginPagesTests
+    {
+        private const string LoginRedirect = "window.top.location.href='/Default.aspx'";
+
+        [Fact]
+        public void Login_OkOpensMainFrameWithTheUsersName()
+        {
+            using (Site nSite = new Site())
+            {
+                Assert.Equal("ok", nSite.Login("webmaster", "123456"));
+                Assert.Contains("系统管理员", nSite.Get("mainFrame.aspx"));
+            }
+        }
+
+        [Fact]
+        public void Login_AfterThreeFailuresAsksForTheImageCode()
+        {
+            using (Site nSite = new Site())
+            {
+                for (int i = 0; i < 3; i++)
+                    Assert.Equal("loginError", nSite.Login("webmaster", "wrong"));
+                Assert.Equal("codeExpire", nSite.Login("webmaster", "123456"));
+
+                nSite.Get("Utility/validateCode.aspx");
+                Assert.Equal("image/png", nSite.Response.Content.Headers.ContentType.MediaType);
+                Assert.Equal("errorCode", nSite.Login("webmaster", "123456", "----"));
+                Assert.Equal("loginUnknown", nSite.Login("", ""));
+            }
+        }
+
+        [Fact]
+        public void Cover_DrawsTheTreeWithLinksToLinkWay()
+        {
+            using (Site nSite = new Site())
+            {
+                Assert.Contains(LoginRedirect, nSite.Get("Utility/Cover.aspx"));
+                nSite.Login("webmaster", "123456");
+                string nHtml = nSite.Get("Utility/Cover.aspx");
+                Assert.Contains("js/xtree.js", nHtml);
+                Assert.Contains("new WebFXTreeItem('用户管理','../Utility/linkWay.aspx?nID=5','Manager');", nHtml);
+                Assert.Contains("a1.add(a5);", nHtml);
+                Assert.Contains("document.write(tree);", nHtml);
+            }
+        }
+
+        [Fact]
+        public void LinkWay_AnswersTheScriptThatOpensTheSection()
+        {
+            using (Site nSite = new Site())
+            {
+                nSite.Login("webmaster", "123456");
+                string nHtml = nSite.Get("Utility/linkWay.aspx?nID=5&action=CManager");
+                Assert.Contains("window.top.addTabLinkWay('用户管理','../AdminUser/userFrame.aspx?ColumnCode=Z804&SendTime=", nHtml);
+            }
+        }
+
+        [Fact]
+        public void ExitLogin_EndsTheSessionAndReLoginStartsAnother()
+        {
+            using (Site nSite = new Site())
+            {
+                nSite.Login("webmaster", "123456");
+                nSite.Get("Utility/exitLogin.aspx");
+                Assert.EndsWith("Default.aspx", nSite.Response.Headers.Location.OriginalString);
+                Assert.Contains(LoginRedirect, nSite.Get("Utility/Cover.aspx"));
+
+                Assert.Equal("ok", nSite.Get("Utility/reLogin.aspx?type=reLogin&userName=webmaster&password=123456"));
+                Assert.Contains("webmaster", nSite.Get("Utility/Cover.aspx"));
+            }
+        }
+    }
+}
