@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Web;
+using System.Web.Hosting;
 using System.Web.SessionState;
 using Branovo.Business;
 using Branovo.Business.AdminUser;
@@ -18,7 +19,8 @@ namespace Branovo.Tests
         public static HttpContext Begin(string nUrl = "http://127.0.0.1/Default.aspx")
         {
             Uri nUri = new Uri(nUrl);
-            HttpContext nContext = new HttpContext(new HttpRequest("", nUri.GetLeftPart(UriPartial.Path), nUri.Query.TrimStart('?')), new HttpResponse(new StringWriter()));
+            // 带 worker request 的请求，同真实请求一样有客户端地址（Mono 下无 worker request 时 UserHostAddress 为 null）
+            HttpContext nContext = new HttpContext(new SimpleWorkerRequest("/", AppDomain.CurrentDomain.BaseDirectory, nUri.AbsolutePath.TrimStart('/'), nUri.Query.TrimStart('?'), new StringWriter()));
             SessionStateUtility.AddHttpSessionStateToContext(nContext, new HttpSessionStateContainer("test", new SessionStateItemCollection(),
                 new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
             HttpContext.Current = nContext;

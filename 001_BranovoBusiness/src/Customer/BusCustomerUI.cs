@@ -306,7 +306,7 @@ namespace Branovo.Business.Customer
                 string nPassword = "<SMTP_PASSWORD>";
                 string nMailTo = model.PerEmail;
                 string nSubject = nDataSet.Tables[0].Rows[0]["CustomerAccount"] + "，TimeStock找回用户名！";
-                string nBody = "尊敬的" + model.CustomerAccount + ":<br>";
+                string nBody = "尊敬的" + nDataSet.Tables[0].Rows[0]["CustomerAccount"] + ":<br>";
                 nBody = nBody + "根据您注册的邮箱，系统找到您的用户名为:" + nDataSet.Tables[0].Rows[0]["CustomerAccount"] + "<br>";
                 nBody = nBody + "请您通过时光储蓄网址：<a href='http://www.portal.example' target='_blank'>www.portal.example</a>&nbsp;登录！<br><br>";
                 nBody = nBody + "非常感谢您对我们的支持！<br>时光储蓄团队&nbsp;&nbsp;敬上<br>www.portal.example";

@@ -105,7 +105,7 @@ namespace Renrorel.UI.Manager.AdminUser
                         nD = new int[intCodeCount];
                         nC = new int[intCodeCount];
 
-                        if (dmRole.GroupID == "0")
+                        if (dmRole.GroupID == "0" && strViewer != "")
                         {
                             for (int i = 0; i < intCodeCount; i++)//前面有权限集合的话
                             {

@@ -59,8 +59,8 @@ namespace Renrorel.UI.Manager.AdminUser
         #region 操作管理员密码
         private void passwordModifyFunction()
         {
-            string nOldPassword = ComStringHelper.GetSafeString(Request.QueryString["oldPassword"]);
-            string nNewPassword = ComStringHelper.Encrypt(Request.QueryString["newPassword"]);
+            string nOldPassword = ComStringHelper.StringParse(Request.QueryString["oldPassword"]);
+            string nNewPassword = ComStringHelper.StringParse(Request.QueryString["newPassword"]);
             string nUserName =ComStringHelper.StringParse( System.Web.HttpContext.Current.Session["UserNameSession"]);
 
             if (!string.IsNullOrEmpty(nOldPassword) && !string.IsNullOrEmpty(nNewPassword) && !ComStringHelper.CompareString(nUserName,"") )
@@ -69,7 +69,7 @@ namespace Renrorel.UI.Manager.AdminUser
                 dmUser.UserName = nUserName;
                 dmUser.Password = ComStringHelper.Encrypt(nOldPassword);
                 BusPasswordRule busPasswordRule = new BusPasswordRule();
-                int nFlag = busPasswordRule.passwordUpdate(dmUser, nNewPassword);
+                int nFlag = busPasswordRule.passwordUpdate(dmUser, ComStringHelper.Encrypt(nNewPassword));
                 if (nFlag==1)
                 {                   
                     Response.Write("1");

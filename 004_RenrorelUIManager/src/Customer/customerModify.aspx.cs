@@ -85,6 +85,8 @@ namespace Renrorel.UI.Manager.Customer
         protected System.Web.UI.HtmlControls.HtmlInputText txtAddress;
         protected System.Web.UI.HtmlControls.HtmlInputText txtPost;
         protected System.Web.UI.HtmlControls.HtmlTextArea txtBrief;
+        protected System.Web.UI.HtmlControls.HtmlInputText txtScienceClass;
+        protected System.Web.UI.HtmlControls.HtmlInputText txtPerProfessional;
 
 
 
@@ -139,6 +141,7 @@ namespace Renrorel.UI.Manager.Customer
             txtState.Value = doCustomer.State.ToString();
             txtCustomerType.Items.FindByValue(doCustomer.CustomerType.ToString()).Selected = true;
             txtOrganClass.Value = doCustomer.Organ.ToString();
+            txtScienceClass.Value = doCustomer.ScienceClass;
            
             //行业类别
             txtTradeClass.Value = doCustomer.TradeClass.ToString();
@@ -168,6 +171,7 @@ namespace Renrorel.UI.Manager.Customer
             txtPerSpecialty.Value = doCustomer.PerSpecialty.ToString();
             txtPerEducation.Value = doCustomer.PerEducation.ToString();
             txtPerDuty.Value = doCustomer.PerDuty.ToString();
+            txtPerProfessional.Value = doCustomer.PerProfessional;
             txtPerMobile.Value = doCustomer.PerMobile.ToString();
             txtPerTel.Value = doCustomer.PerTel.ToString();
             txtPerEmail.Value = doCustomer.PerEmail.ToString();

@@ -114,6 +114,7 @@ namespace Renrorel.UI.Manager.Download
             objInfo.CheckBy = ComStringHelper.StringParse(Request["txtCheckBy"]);
             
 
+            objInfo.PublishTime = DateTime.Parse(ComStringHelper.StringParse(Request["txtPublishTime"]));
             objInfo.HtmlUrl = ComStringHelper.StringParse(Request["txtHtmlUrl"]);
             objInfo.IP = ComStringHelper.StringParse(Request["txtIP"]);
             objInfo.State = ComStringHelper.IntParse(Request["txtState"]);

@@ -72,7 +72,7 @@ namespace Renrorel.UI.Manager.Info
             if (strType == "add")
             {
                 //判断操作权限
-                CommonClass.OperatorRight.IsCodeRight(nColumnID, "r");             
+                CommonClass.OperatorRight.IsCodeRight(nColumnID, "w");
                 InfoAdd();
             }
             #endregion
@@ -110,6 +110,7 @@ namespace Renrorel.UI.Manager.Info
             nDmInfo.InputBy = ComStringHelper.StringParse(Session["UserNameSession"]);
             nDmInfo.ModifyBy = ComStringHelper.StringParse(Request["txtModifyBy"]);
             nDmInfo.CheckBy = ComStringHelper.StringParse(Request["txtCheckBy"]);
+            nDmInfo.PublishTime = DateTime.Parse(ComStringHelper.StringParse(Request["txtPublishTime"]));
             nDmInfo.HtmlUrl = ComStringHelper.StringParse(Request["txtHtmlUrl"]);
             nDmInfo.IP = ComStringHelper.StringParse(Request["txtIP"]);
             nDmInfo.State = 1;
