@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace Branovo.Tests
@@ -73,6 +74,31 @@ namespace Branovo.Tests
 
                 Assert.Equal("ok", nSite.Get("Utility/reLogin.aspx?type=reLogin&userName=webmaster&password=123456"));
                 Assert.Contains("webmaster", nSite.Get("Utility/Cover.aspx"));
+            }
+        }
+
+        [Fact]
+        public void SiteMaster_LaysOutAContentPage()
+        {
+            // 没有页面使用母版页：测试时在网站根目录放一个临时内容页
+            string nRoot = Path.GetFullPath(Path.Combine(typeof(Site).Assembly.Location, "../../../../../../004_RenrorelUIManager/src"));
+            string nPage = "masterProbe" + System.Guid.NewGuid().ToString("N") + ".aspx";
+            File.WriteAllText(Path.Combine(nRoot, nPage), "<%@ Page Language=\"C#\" MasterPageFile=\"~/Renrorel/UI/SiteMaster.Master\" %>\n"
+                + "<asp:Content ContentPlaceHolderID=\"MainContent\" runat=\"server\">内容页</asp:Content>");
+            try
+            {
+                using (Site nSite = new Site())
+                {
+                    string nHtml = nSite.Get(nPage);
+                    Assert.Contains("内容页", nHtml);
+                    Assert.Contains("href=\"mainFrame.aspx\"", nHtml);
+                    Assert.Contains("未登录", nHtml);
+                    Assert.Contains("ScriptResource.axd", nHtml);
+                }
+            }
+            finally
+            {
+                File.Delete(Path.Combine(nRoot, nPage));
             }
         }
     }
