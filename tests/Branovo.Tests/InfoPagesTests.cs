@@ -1,0 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Branovo.Tests
+{
+    /// <summary>
+    /// 信息与下载页面，经由 HTTP；栏目 T7A、T7B 没有栏目记录，webmaster 通过全部权限检查
+    /// </summary>
+    public class InfoPagesTests
+    {
+        private const string SectionA = "T7A";
+        private const string SectionB = "T7B";
+
+        private static Site Admin()
+        {
+            Site nSite = new Site();
+            Assert.Equal("ok", nSite.Login("webmaster", "123456"));
+            return nSite;
+        }
+
+        private static string Unique(string nName)
+        {
+            return nName + Guid.NewGuid().ToString("N").Substring(0, 10);
+        }
+
+        /// <summary>
+        /// 服务器控件 input 的 value（属性顺序不定）
+        /// </summary>
+        private static string Value(string nHtml, string nID)
+        {
+            Match nTag = Regex.Match(nHtml, "<input[^>]*id=\"" + nID + "\"[^>]*>");
+            Assert.True(nTag.Success, nID);
+            return Regex.Match(nTag.Value, "value=\"([^\"]*)\"").Groups[1].Value;
+        }
+
+        /// <summary>
+        /// 如浏览器：打开录入页，带上页面给出的随机码、栏目与发布时间提交
+        /// </summary>
+        private static string Add(Site nSite, string nPage, string nCode, string nTitle, params string[] nFields)
+        {
+            string nForm = nSite.Get(nPage + "?ColumnCode=" + nCode);
+            Assert.Equal(nCode, Value(nForm, "txtColumnCode"));
+            List<string> nAll = new List<string> { "txtColumnCode", nCode, "txtInfoRndCode", Value(nForm, "txtInfoRndCode"), "txtTitle", nTitle };
+            if (Array.IndexOf(nFields, "txtPublishTime") < 0)
+                nAll.AddRange(new[] { "txtPublishTime", Value(nForm, "txtPublishTime") });
+            nAll.AddRange(nFields);
+            return nSite.Post(nPage + "?type=add&ColumnCode=" + nCode, nAll.ToArray());
+        }
+
+        /// <summary>
+        /// 按标题查询列表，返回第一行的 InfoID（无则 0）
+        /// </summary>
+        private static int Find(Site nSite, string nList, string nCode, string nTitle)
+        {
+            string nHtml = nSite.Get(nList + "?type=query&ColumnCode=" + nCode + "&txtInputBy=&txtKeywords=" + nTitle);
+            Match nMatch = Regex.Match(nHtml, "name=\"InfoID0\" value=\"(\\d+)\"");
+            return nMatch.Success ? int.Parse(nMatch.Groups[1].Value) : 0;
+        }
+
+        /// <summary>
+        /// 列表中某条记录的一行
+        /// </summary>
+        private static string Row(string nHtml, int nInfoID)
+        {
+            Match nRow = Regex.Match(nHtml, "<tr>(?:(?!</tr>).)*name=\"InfoID\\d+\" value=\"" + nInfoID + "\"(?:(?!</tr>).)*</tr>", RegexOptions.Singleline);
+            Assert.True(nRow.Success);
+            return nRow.Value;
+        }
+
+        [Fact]
+        public void InfoInput_AddsHtmlContentOnceAndShowShowsIt()
+        {
+            using (Site nSite = Admin())
+            {
+                string nTitle = Unique("信息");
+                string nForm = nSite.Get("Info/infoInput.aspx?ColumnCode=" + SectionA);
+                foreach (string nName in new[] { "txtTitle", "txtTitleColor", "txtSummary", "txtIsComment", "txtLanguage", "txtInfoContent" })
+                    Assert.Contains("name=\"" + nName + "\"", nForm);
+                string[] nFields = { "txtColumnCode", SectionA, "txtInfoRndCode", Value(nForm, "txtInfoRndCode"), "txtTitle", nTitle,
+                    "txtSource", "来源甲", "txtPublishTime", "2024-05-06 07:08:09", "txtLanguage", "CN", "txtIsComment", "1",
+                    "txtInfoContent", "<p>正文<b>加粗</b></p>" };
+                Assert.Equal("1", nSite.Post("Info/infoInput.aspx?type=add&ColumnCode=" + SectionA, nFields));
+                Assert.Equal("2", nSite.Post("Info/infoInput.aspx?type=add&ColumnCode=" + SectionA, nFields));
+
+                int nInfoID = Find(nSite, "Info/infoList.aspx", SectionA, nTitle);
+                Assert.NotEqual(0, nInfoID);
+                string nShow = nSite.Get("Info/infoItemShow.aspx?ColumnCode=" + SectionA + "&InfoID=" + nInfoID);
+                Assert.Contains(nTitle, nShow);
+                Assert.Contains("<p>正文<b>加粗</b></p>", nShow);
+                Assert.Contains("来源甲", nShow);
+                Assert.Contains("录入人：webmaster", nShow);
+                Assert.Matches("发布时间：[^<]*2024", nShow);
+            }
+        }
+
+        [Fact]
+        public void InfoList_ListsItsSectionQueriesSavesAndDeletesCheckedRows()
+        {
+            using (Site nSite = Admin())
+            {
+                string nTitleA = Unique("甲栏"), nTitleB = Unique("乙栏");
+                Assert.Equal("1", Add(nSite, "Info/infoInput.aspx", SectionA, nTitleA));
+                Assert.Equal("1", Add(nSite, "Info/infoInput.aspx", SectionB, nTitleB));
+                string nList = nSite.Get("Info/infoList.aspx?ColumnCode=" + SectionA);
+                Assert.Contains(nTitleA, nList);
+                Assert.DoesNotContain(nTitleB, nList);
+                Assert.Contains("'infoList.aspx?type=' + type + '&ColumnCode=" + SectionA + "&RowNumPerPage=15'", nList);
+                Assert.Equal(0, Find(nSite, "Info/infoList.aspx", SectionA, nTitleB));
+
+                int nInfoID = Find(nSite, "Info/infoList.aspx", SectionA, nTitleA);
+                string nUrl = "Info/infoList.aspx?ColumnCode=" + SectionA + "&RowNumPerPage=15&type=";
+                Assert.Equal("1", nSite.Post(nUrl + "modify", "check0", "1", "InfoID0", nInfoID.ToString(), "Title0", nTitleA,
+                    "CharacterCode0", "0", "Clicks0", "7", "InfoSort0", "99999", "Commend0", "1", "State0", "0"));
+                string nRow = Row(nSite.Get("Info/infoList.aspx?ColumnCode=" + SectionA), nInfoID);
+                Assert.Matches("name=\"InfoSort\\d+\" value=\"99999\"", nRow);
+                Assert.Contains("<option value=\"1\" selected>是", nRow);
+                Assert.Contains("<option value=\"0\" selected>未发布", nRow);
+                Assert.DoesNotContain(nTitleA, nSite.Get("Info/infoItemShow.aspx?ColumnCode=" + SectionA + "&InfoID=" + nInfoID));
+
+                Assert.Equal("1", nSite.Post(nUrl + "delete", "check0", "1", "InfoID0", nInfoID.ToString(), "Title0", nTitleA));
+                Assert.Equal(0, Find(nSite, "Info/infoList.aspx", SectionA, nTitleA));
+            }
+        }
+
+        [Fact]
+        public void InfoModify_ShowsTheItemAndSavesTheChanges()
+        {
+            using (Site nSite = Admin())
+            {
+                string nTitle = Unique("待改");
+                Assert.Equal("1", Add(nSite, "Info/infoInput.aspx", SectionA, nTitle, "txtLanguage", "CN", "txtTitleColor", "#FF0000", "txtInfoContent", "<i>旧</i>"));
+                int nInfoID = Find(nSite, "Info/infoList.aspx", SectionA, nTitle);
+                string nForm = nSite.Get("Info/InfoModify.aspx?ColumnCode=" + SectionA + "&InfoID=" + nInfoID);
+                Assert.Equal(nTitle, Value(nForm, "txtTitle"));
+                Assert.Contains("<option selected=\"selected\" value=\"CN\">", nForm);
+                Assert.Contains("<option selected=\"selected\" value=\"#FF0000\">", nForm);
+                Assert.Contains("&lt;i&gt;旧&lt;/i&gt;", nForm);
+
+                string nNewTitle = nTitle + "改";
+                Assert.Equal("1", nSite.Post("Info/InfoModify.aspx?type=modify&ColumnCode=" + SectionA + "&InfoID=" + nInfoID,
+                    "txtInfoID", nInfoID.ToString(), "txtTitle", nNewTitle, "txtTitleColor", "", "txtPublishTime", Value(nForm, "txtPublishTime"),
+                    "txtLanguage", "EN", "txtInfoContent", "<em>新</em>"));
+                string nShow = nSite.Get("Info/infoItemShow.aspx?ColumnCode=" + SectionA + "&InfoID=" + nInfoID);
+                Assert.Contains(nNewTitle, nShow);
+                Assert.Contains("<em>新</em>", nShow);
+                Assert.Contains("修改人：webmaster", nShow);
+            }
+        }
+
+        [Fact]
+        public void DownInput_AddsOnceAndShowLinksTheFile()
+        {
+            using (Site nSite = Admin())
+            {
+                string nTitle = Unique("下载");
+                string[] nFields = { "txtSummary", "说明文字", "txtPictureSavePath", "/upload/" + nTitle + ".zip", "txtLanguage", "CN", "txtState", "1", "txtPublishTime", "2024/05/06 07:08:09" };
+                Assert.Equal("1", Add(nSite, "Download/DownInput.aspx", SectionA, nTitle, nFields));
+                int nInfoID = Find(nSite, "Download/downList.aspx", SectionA, nTitle);
+                Assert.NotEqual(0, nInfoID);
+                string nShow = nSite.Get("Download/downItemShow.aspx?ColumnCode=" + SectionA + "&InfoID=" + nInfoID);
+                Assert.Contains(nTitle, nShow);
+                Assert.Contains("说明文字", nShow);
+                Assert.Contains("href=\"/upload/" + nTitle + ".zip\"", nShow);
+                Assert.Matches("发布时间：[^<]*2024", nShow);
+            }
+        }
+
+        [Fact]
+        public void DownList_ListsItsSectionSavesAndDeletesCheckedRows()
+        {
+            using (Site nSite = Admin())
+            {
+                string nTitleA = Unique("甲下"), nTitleB = Unique("乙下");
+                Assert.Equal("1", Add(nSite, "Download/DownInput.aspx", SectionA, nTitleA, "txtState", "1"));
+                Assert.Equal("1", Add(nSite, "Download/DownInput.aspx", SectionB, nTitleB, "txtState", "1"));
+                string nList = nSite.Get("Download/downList.aspx?ColumnCode=" + SectionB);
+                Assert.Contains(nTitleB, nList);
+                Assert.DoesNotContain(nTitleA, nList);
+
+                int nInfoID = Find(nSite, "Download/downList.aspx", SectionA, nTitleA);
+                string nUrl = "Download/downList.aspx?ColumnCode=" + SectionA + "&RowNumPerPage=15&type=";
+                Assert.Equal("1", nSite.Post(nUrl + "modify", "check0", "1", "InfoID0", nInfoID.ToString(), "Title0", nTitleA,
+                    "CharacterCode0", "0", "Clicks0", "3", "InfoSort0", "88888", "Commend0", "0", "State0", "0"));
+                string nRow = Row(nSite.Get("Download/downList.aspx?ColumnCode=" + SectionA), nInfoID);
+                Assert.Matches("name=\"Clicks\\d+\" value=\"3\"", nRow);
+                Assert.Matches("name=\"InfoSort\\d+\" value=\"88888\"", nRow);
+                Assert.Contains("<option value=\"0\" selected>未发布", nRow);
+
+                Assert.Equal("1", nSite.Post(nUrl + "delete", "check0", "1", "InfoID0", nInfoID.ToString(), "Title0", nTitleA));
+                Assert.Equal(0, Find(nSite, "Download/downList.aspx", SectionA, nTitleA));
+            }
+        }
+
+        [Fact]
+        public void DownModify_ShowsTheItemAndSavesTheChanges()
+        {
+            using (Site nSite = Admin())
+            {
+                string nTitle = Unique("待改下");
+                Assert.Equal("1", Add(nSite, "Download/DownInput.aspx", SectionA, nTitle, "txtPictureSavePath", "/upload/old.zip", "txtSummary", "旧说明"));
+                int nInfoID = Find(nSite, "Download/downList.aspx", SectionA, nTitle);
+                string nForm = nSite.Get("Download/downModify.aspx?ColumnCode=" + SectionA + "&InfoID=" + nInfoID);
+                Assert.Equal("/upload/old.zip", Value(nForm, "txtPictureSavePath"));
+                Assert.Contains("旧说明</textarea>", nForm);
+
+                Assert.Equal("1", nSite.Post("Download/downModify.aspx?type=modify&ColumnCode=" + SectionA + "&InfoID=" + nInfoID,
+                    "txtInfoID", nInfoID.ToString(), "txtTitle", nTitle + "改", "txtPublishTime", Value(nForm, "txtPublishTime"),
+                    "txtPictureSavePath", "/upload/new.zip", "txtSummary", "新说明", "txtLanguage", "CN"));
+                string nShow = nSite.Get("Download/downItemShow.aspx?ColumnCode=" + SectionA + "&InfoID=" + nInfoID);
+                Assert.Contains(nTitle + "改", nShow);
+                Assert.Contains("href=\"/upload/new.zip\"", nShow);
+                Assert.Contains("新说明", nShow);
+            }
+        }
+    }
+}
