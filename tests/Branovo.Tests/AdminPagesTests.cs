@@ -1,0 +1,193 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Branovo.Tests
+{
+    /// <summary>
+    /// 管理页面：密码修改、角色与权限、用户、操作日志，按浏览器的请求驱动
+    /// </summary>
+    public class AdminPagesTests
+    {
+        private static string Unique(string nPrefix)
+        {
+            return nPrefix + DateTime.Now.Ticks.ToString().Substring(6);
+        }
+
+        private static Site Admin()
+        {
+            Site nSite = new Site();
+            Assert.Equal("ok", nSite.Login("webmaster", "123456"));
+            return nSite;
+        }
+
+        private static string Query(string nPage, string nField, string nValue)
+        {
+            return nPage + "&type=query&" + nField + "=" + Uri.EscapeDataString(nValue);
+        }
+
+        private static int[] Ids(string nHtml, string nPattern)
+        {
+            return Regex.Matches(nHtml, nPattern).Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+        }
+
+        private static int AddRole(Site nAdmin, string nName)
+        {
+            Assert.Equal("1", nAdmin.Post("AdminUser/roleList.aspx?ColumnCode=Z803&type=add", "txtUserName", nName, "txtTrueName", "角色" + nName,
+                "txtOrganName", "", "txtOrganID", "0", "txtRemark", "", "txtSort", "0"));
+            return Ids(nAdmin.Get(Query("AdminUser/roleList.aspx?ColumnCode=Z803", "txtUserName", nName)), "data-id=\"(\\d+)\"").Single();
+        }
+
+        private static string SaveRights(Site nSite, int nRoleID, string nRoleName, params string[] nChkAll)
+        {
+            string[] nFields = { "UserID", nRoleID.ToString(), "UserName", nRoleName, "TrueName", "角色" + nRoleName, "Password", "", "GroupID", "0",
+                "OrganName", "", "OrganID", "0", "Remark", "", "Sort", "0" };
+            return nSite.Post("AdminUser/authorizationUpdate.aspx?ColumnCode=Z803", nFields.Concat(nChkAll.SelectMany(v => new[] { "chkAll", v })).ToArray());
+        }
+
+        /// <summary>角色（系统管理、日志管理只读，个人信息、密码修改）中的新用户</summary>
+        private static void AddUserInRole(Site nAdmin, string nUserName, string nPassword)
+        {
+            string nRoleName = Unique("r");
+            int nRoleID = AddRole(nAdmin, nRoleName);
+            Assert.Equal("1", SaveRights(nAdmin, nRoleID, nRoleName, "*1", "r", "*6", "r", "*11", "r", "*12", "r", "m"));
+            Assert.Equal("1", nAdmin.Post("AdminUser/userList.aspx?ColumnCode=Z804&type=add", "txtUserName", nUserName, "txtTrueName", "用户" + nUserName,
+                "txtPassword", nPassword, "txtGroupID", nRoleID.ToString(), "txtOrganName", "", "txtOrganID", "0", "txtRemark", "", "txtSort", "0"));
+        }
+
+        [Fact]
+        public void RoleList_AddsQueriesModifiesForbidsAndDeletes()
+        {
+            using (Site nAdmin = Admin())
+            {
+                string nName = Unique("role");
+                int nID = AddRole(nAdmin, nName);
+                Assert.Equal("2", nAdmin.Post("AdminUser/roleList.aspx?ColumnCode=Z803&type=add", "txtUserName", nName, "txtTrueName", "x"));
+                Assert.Equal("1", nAdmin.Post("AdminUser/roleList.aspx?ColumnCode=Z803&type=modify", "txtUserID", nID.ToString(), "txtUserName", nName,
+                    "txtTrueName", "改名" + nName, "txtPassword", "", "txtOrganName", "", "txtOrganID", "0", "txtRemark", "备注", "txtSort", "3"));
+                Assert.Equal("1", nAdmin.Post("AdminUser/roleList.aspx?ColumnCode=Z803&type=forbid", "txtUserID", nID.ToString(), "txtTrueName", "x", "txtState", "1"));
+                string nHtml = nAdmin.Get(Query("AdminUser/roleList.aspx?ColumnCode=Z803", "txtUserName", nName));
+                Assert.Contains("改名" + nName, nHtml);
+                Assert.Contains("data-state=\"0\"", nHtml);
+                Assert.Equal("1", nAdmin.Post("AdminUser/roleList.aspx?ColumnCode=Z803&type=delete", "txtUserID", nID.ToString(), "txtUserName", nName));
+                Assert.Contains("暂无信息", nAdmin.Get(Query("AdminUser/roleList.aspx?ColumnCode=Z803", "txtUserName", nName)));
+            }
+        }
+
+        [Fact]
+        public void RoleFrame_ShowsRightsFormThatAuthorizationUpdateSaves()
+        {
+            using (Site nAdmin = Admin())
+            {
+                string nName = Unique("role");
+                int nID = AddRole(nAdmin, nName);
+                string nUrl = "AdminUser/roleFrame.aspx?ColumnCode=Z803&UserID=" + nID;
+                string nHtml = nAdmin.Get(nUrl);
+                Assert.Contains("name=\"UserName\" value=\"" + nName + "\"", nHtml);
+                Assert.Contains("value=\"*12\" />", nHtml);
+                Assert.Equal("1", SaveRights(nAdmin, nID, nName, "*1", "r", "*6", "r", "d"));
+                nHtml = nAdmin.Get(nUrl);
+                Assert.Contains("value=\"*6\" checked", nHtml);
+                Assert.Equal(3, Regex.Matches(nHtml, "value=\"[rwmdc]\" checked").Count);
+                Assert.Equal("1", SaveRights(nAdmin, nID, nName));
+                Assert.DoesNotContain("\" checked", nAdmin.Get(nUrl));
+            }
+        }
+
+        [Fact]
+        public void RoleRights_ReachUserAtLogin_AndGateActions()
+        {
+            string nUserName = Unique("u");
+            using (Site nAdmin = Admin())
+                AddUserInRole(nAdmin, nUserName, "pw1");
+            using (Site nUser = new Site())
+            {
+                Assert.Equal("ok", nUser.Login(nUserName, "pw1"));
+                string nTree = nUser.Get("Utility/Cover.aspx");
+                foreach (string nShown in new[] { "'系统管理'", "'日志管理'", "'个人信息'", "'密码修改'" })
+                    Assert.Contains(nShown, nTree);
+                foreach (string nHidden in new[] { "'角色管理'", "'用户管理'", "'栏目管理'", "'操作日志'" })
+                    Assert.DoesNotContain(nHidden, nTree);
+                Assert.Contains("name=\"LogID0\"", nUser.Get("AdminUser/logList.aspx?ColumnCode=Z805"));
+                Assert.Equal("noRight", nUser.Post("AdminUser/logList.aspx?ColumnCode=Z805&type=alldelete"));
+                Assert.Equal("noRight", nUser.Get("AdminUser/roleList.aspx?ColumnCode=Z803"));
+                Assert.Equal("noRight", nUser.Post("AdminUser/userList.aspx?ColumnCode=Z804&type=add", "txtUserName", Unique("x"), "txtPassword", "1"));
+                Assert.Equal("noRight", SaveRights(nUser, 1, "webmaster"));
+            }
+        }
+
+        [Fact]
+        public void PasswordModify_ChecksOldPasswordAndLoginTakesTheNewOne()
+        {
+            string nUserName = Unique("u");
+            using (Site nAdmin = Admin())
+                AddUserInRole(nAdmin, nUserName, "old-1");
+            using (Site nUser = new Site())
+            {
+                Assert.Equal("ok", nUser.Login(nUserName, "old-1"));
+                Func<string, string, string> nModify = (o, n) => nUser.Get("AdminUser/passwordModify.aspx?ColumnCode=Z601&type=modify&oldPassword="
+                    + Uri.EscapeDataString(o) + "&newPassword=" + Uri.EscapeDataString(n));
+                Assert.Equal("9", nModify("old-1", " "));
+                Assert.Equal("4", nModify("wrong", "new+2"));
+                Assert.Equal("1", nModify("old-1", "new+2"));
+                Assert.Equal("1", nModify("new+2", "new+3"));
+            }
+            using (Site nUser = new Site())
+                Assert.Equal("ok", nUser.Login(nUserName, "new+3"));
+        }
+
+        [Fact]
+        public void UserList_AddsModifiesNameForbidsAndDeletes()
+        {
+            string nUserName = Unique("u"), nNewName = nUserName + "n";
+            using (Site nAdmin = Admin())
+            {
+                AddUserInRole(nAdmin, nUserName, "pw1");
+                Assert.Contains("userList.aspx", nAdmin.Get("AdminUser/userFrame.aspx?ColumnCode=Z804"));
+                string nHtml = nAdmin.Get(Query("AdminUser/userList.aspx?ColumnCode=Z804", "txtUserName", nUserName));
+                int nID = Ids(nHtml, "data-id=\"(\\d+)\"").Single();
+                string nGroupID = Regex.Match(nHtml, "data-groupid=\"(\\d+)\"").Groups[1].Value;
+                Assert.Contains("<td>角色r", nHtml);
+                Assert.Contains("<option value=\"" + nGroupID + "\">", nHtml);
+                Assert.Equal("1", nAdmin.Post("AdminUser/userList.aspx?ColumnCode=Z804&type=modify", "txtUserID", nID.ToString(), "txtUserName", nNewName,
+                    "txtTrueName", "新名", "txtPassword", "", "txtGroupID", nGroupID, "txtOrganName", "", "txtOrganID", "0", "txtRemark", "", "txtSort", "0"));
+                using (Site nUser = new Site())
+                {
+                    Assert.Equal("loginError", nUser.Login(nUserName, "pw1"));
+                    Assert.Equal("ok", nUser.Login(nNewName, "pw1"));
+                }
+                Assert.Equal("1", nAdmin.Post("AdminUser/userList.aspx?ColumnCode=Z804&type=forbid", "txtUserID", nID.ToString(), "txtTrueName", "新名", "txtState", "1"));
+                using (Site nUser = new Site())
+                    Assert.Equal("loginError", nUser.Login(nNewName, "pw1"));
+                Assert.Equal("1", nAdmin.Post("AdminUser/userList.aspx?ColumnCode=Z804&type=delete", "txtUserID", nID.ToString(), "txtUserName", nNewName));
+                Assert.Contains("暂无信息", nAdmin.Get(Query("AdminUser/userList.aspx?ColumnCode=Z804", "txtUserName", nNewName)));
+            }
+        }
+
+        [Fact]
+        public void LogList_LockedRowSurvivesDeleteAndClear()
+        {
+            string nMark = Unique("log");
+            for (int i = 0; i < 2; i++)
+                using (Site nFailed = new Site())
+                    Assert.Equal("loginError", nFailed.Login(nMark, "x"));
+            using (Site nAdmin = Admin())
+            {
+                string nList = Query("AdminUser/logList.aspx?ColumnCode=Z805", "txtKeywords", nMark);
+                int[] nIds = Ids(nAdmin.Get(nList), "name=\"LogID\\d+\" value=\"(\\d+)\"");
+                Assert.Equal(2, nIds.Length);
+                string nAction = "AdminUser/logList.aspx?ColumnCode=Z805&RowNumPerPage=15&type=";
+                Assert.Equal("1", nAdmin.Post(nAction + "forbid", "check0", "1", "LogID0", nIds[0].ToString()));
+                Assert.Equal("1", nAdmin.Post(nAction + "delete", "check0", "1", "LogID0", nIds[0].ToString(), "check1", "1", "LogID1", nIds[1].ToString()));
+                Assert.Equal(new[] { nIds[0] }, Ids(nAdmin.Get(nList), "name=\"LogID\\d+\" value=\"(\\d+)\""));
+                Assert.Contains("锁定", nAdmin.Get(nList));
+                Assert.Equal("1", nAdmin.Post(nAction + "alldelete"));
+                Assert.Equal(new[] { nIds[0] }, Ids(nAdmin.Get(nList), "name=\"LogID\\d+\" value=\"(\\d+)\""));
+                Assert.Equal("1", nAdmin.Post(nAction + "unforbid", "check0", "1", "LogID0", nIds[0].ToString()));
+                Assert.Equal("1", nAdmin.Post(nAction + "delete", "check0", "1", "LogID0", nIds[0].ToString()));
+                Assert.Contains("暂无信息", nAdmin.Get(nList));
+            }
+        }
+    }
+}
