@@ -1,5 +1,8 @@
 using System;
+using System.Configuration;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Web;
 using System.Web.Hosting;
 using System.Web.SessionState;
@@ -13,6 +16,19 @@ namespace Branovo.Tests
     /// </summary>
     public static class WebRequest
     {
+        /// <summary>
+        /// Mono 的 System.Web 初次使用时把 ConfigurationManager 换成读 web.config 的 HttpConfigurationSystem，在测试进程里
+        /// 它读不到 App.config（请求中映射应用路径时还会抛异常）：先让它换掉，再换回读 App.config 的配置系统
+        /// </summary>
+        static WebRequest()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(HttpRuntime).TypeHandle);
+            MethodInfo nChange = typeof(ConfigurationManager).GetMethod("ChangeConfigurationSystem", BindingFlags.NonPublic | BindingFlags.Static);
+            Type nClient = typeof(ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem");
+            if (nChange != null && nClient != null)
+                nChange.Invoke(null, new[] { Activator.CreateInstance(nClient, true) });
+        }
+
         /// <summary>
         /// 开始一个新的请求，Session 为空；数据库没有用户时先初始化系统，同 Global.Application_Start
         /// </summary>
