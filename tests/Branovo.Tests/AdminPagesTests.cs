@@ -10,18 +10,6 @@ namespace Branovo.Tests
     /// </summary>
     public class AdminPagesTests
     {
-        private static string Unique(string nPrefix)
-        {
-            return nPrefix + DateTime.Now.Ticks.ToString().Substring(6);
-        }
-
-        private static Site Admin()
-        {
-            Site nSite = new Site();
-            Assert.Equal("ok", nSite.Login("webmaster", "123456"));
-            return nSite;
-        }
-
         private static string Query(string nPage, string nField, string nValue)
         {
             return nPage + "&type=query&" + nField + "=" + Uri.EscapeDataString(nValue);
@@ -49,7 +37,7 @@ namespace Branovo.Tests
         /// <summary>角色（系统管理、日志管理只读，个人信息、密码修改）中的新用户</summary>
         private static void AddUserInRole(Site nAdmin, string nUserName, string nPassword)
         {
-            string nRoleName = Unique("r");
+            string nRoleName = Site.Unique("r");
             int nRoleID = AddRole(nAdmin, nRoleName);
             Assert.Equal("1", SaveRights(nAdmin, nRoleID, nRoleName, "*1", "r", "*6", "r", "*11", "r", "*12", "r", "m"));
             Assert.Equal("1", nAdmin.Post("AdminUser/userList.aspx?ColumnCode=Z804&type=add", "txtUserName", nUserName, "txtTrueName", "用户" + nUserName,
@@ -59,9 +47,9 @@ namespace Branovo.Tests
         [Fact]
         public void RoleList_AddsQueriesModifiesForbidsAndDeletes()
         {
-            using (Site nAdmin = Admin())
+            using (Site nAdmin = Site.Webmaster())
             {
-                string nName = Unique("role");
+                string nName = Site.Unique("role");
                 int nID = AddRole(nAdmin, nName);
                 Assert.Equal("2", nAdmin.Post("AdminUser/roleList.aspx?ColumnCode=Z803&type=add", "txtUserName", nName, "txtTrueName", "x"));
                 Assert.Equal("1", nAdmin.Post("AdminUser/roleList.aspx?ColumnCode=Z803&type=modify", "txtUserID", nID.ToString(), "txtUserName", nName,
@@ -78,9 +66,9 @@ namespace Branovo.Tests
         [Fact]
         public void RoleFrame_ShowsRightsFormThatAuthorizationUpdateSaves()
         {
-            using (Site nAdmin = Admin())
+            using (Site nAdmin = Site.Webmaster())
             {
-                string nName = Unique("role");
+                string nName = Site.Unique("role");
                 int nID = AddRole(nAdmin, nName);
                 string nUrl = "AdminUser/roleFrame.aspx?ColumnCode=Z803&UserID=" + nID;
                 string nHtml = nAdmin.Get(nUrl);
@@ -98,8 +86,8 @@ namespace Branovo.Tests
         [Fact]
         public void RoleRights_ReachUserAtLogin_AndGateActions()
         {
-            string nUserName = Unique("u");
-            using (Site nAdmin = Admin())
+            string nUserName = Site.Unique("u");
+            using (Site nAdmin = Site.Webmaster())
                 AddUserInRole(nAdmin, nUserName, "pw1");
             using (Site nUser = new Site())
             {
@@ -112,7 +100,7 @@ namespace Branovo.Tests
                 Assert.Contains("name=\"LogID0\"", nUser.Get("AdminUser/logList.aspx?ColumnCode=Z805"));
                 Assert.Equal("noRight", nUser.Post("AdminUser/logList.aspx?ColumnCode=Z805&type=alldelete"));
                 Assert.Equal("noRight", nUser.Get("AdminUser/roleList.aspx?ColumnCode=Z803"));
-                Assert.Equal("noRight", nUser.Post("AdminUser/userList.aspx?ColumnCode=Z804&type=add", "txtUserName", Unique("x"), "txtPassword", "1"));
+                Assert.Equal("noRight", nUser.Post("AdminUser/userList.aspx?ColumnCode=Z804&type=add", "txtUserName", Site.Unique("x"), "txtPassword", "1"));
                 Assert.Equal("noRight", SaveRights(nUser, 1, "webmaster"));
             }
         }
@@ -120,8 +108,8 @@ namespace Branovo.Tests
         [Fact]
         public void PasswordModify_ChecksOldPasswordAndLoginTakesTheNewOne()
         {
-            string nUserName = Unique("u");
-            using (Site nAdmin = Admin())
+            string nUserName = Site.Unique("u");
+            using (Site nAdmin = Site.Webmaster())
                 AddUserInRole(nAdmin, nUserName, "old-1");
             using (Site nUser = new Site())
             {
@@ -140,8 +128,8 @@ namespace Branovo.Tests
         [Fact]
         public void UserList_AddsModifiesNameForbidsAndDeletes()
         {
-            string nUserName = Unique("u"), nNewName = nUserName + "n";
-            using (Site nAdmin = Admin())
+            string nUserName = Site.Unique("u"), nNewName = nUserName + "n";
+            using (Site nAdmin = Site.Webmaster())
             {
                 AddUserInRole(nAdmin, nUserName, "pw1");
                 Assert.Contains("userList.aspx", nAdmin.Get("AdminUser/userFrame.aspx?ColumnCode=Z804"));
@@ -168,11 +156,11 @@ namespace Branovo.Tests
         [Fact]
         public void LogList_LockedRowSurvivesDeleteAndClear()
         {
-            string nMark = Unique("log");
+            string nMark = Site.Unique("log");
             for (int i = 0; i < 2; i++)
                 using (Site nFailed = new Site())
                     Assert.Equal("loginError", nFailed.Login(nMark, "x"));
-            using (Site nAdmin = Admin())
+            using (Site nAdmin = Site.Webmaster())
             {
                 string nList = Query("AdminUser/logList.aspx?ColumnCode=Z805", "txtKeywords", nMark);
                 int[] nIds = Ids(nAdmin.Get(nList), "name=\"LogID\\d+\" value=\"(\\d+)\"");

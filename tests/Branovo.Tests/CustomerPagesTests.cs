@@ -11,18 +11,6 @@ namespace Branovo.Tests
     {
         private const string List = "Customer/CustomerList.aspx?ColumnCode=C1&CustomerType=";
 
-        private static Site LoggedIn()
-        {
-            Site nSite = new Site();
-            Assert.Equal("ok", nSite.Login("webmaster", "123456"));
-            return nSite;
-        }
-
-        private static string Unique(string nPrefix)
-        {
-            return nPrefix + DateTime.Now.Ticks.ToString("x");
-        }
-
         private static string Add(Site nSite, string nNumber, string nAccount, string nName, string nType, string nRegister = "")
         {
             return nSite.Post("Customer/customerInput.aspx?type=add&ColumnCode=C1&ColumnID=0", "txtCustomerNumber", nNumber,
@@ -43,7 +31,7 @@ namespace Branovo.Tests
         [Fact]
         public void DictionarySelect_ListsRootsAndLoadsTheSublayer()
         {
-            using (Site nSite = LoggedIn())
+            using (Site nSite = Site.Webmaster())
             {
                 string nHtml = nSite.Get("Dictionary/dictionarySelect.aspx?DicCode=D2&DicLayers=2&ReturnObjID=txtPerRegister");
                 Assert.Contains("行政区划", nHtml);
@@ -65,16 +53,16 @@ namespace Branovo.Tests
         [Fact]
         public void CustomerInput_AddsAndAnswersTwoForATakenNumberOrAccount()
         {
-            using (Site nSite = LoggedIn())
+            using (Site nSite = Site.Webmaster())
             {
                 string nHtml = nSite.Get("Customer/customerInput.aspx?ColumnCode=C1&ColumnID=0&CustomerType=All");
                 Assert.Contains("<option value=\"D101\">个人</option>", nHtml);
                 Assert.Contains("openDic('txtPerRegister', 'D2', 2)", nHtml);
                 Assert.Matches("name=\"txtCustomerNumber\"[^>]*value=\"\\d+\"", nHtml);
 
-                string nNumber = Unique("N"), nOther = Unique("M");
+                string nNumber = Site.Unique("N"), nOther = Site.Unique("M");
                 Assert.Equal("1", Add(nSite, nNumber, "", "客户" + nNumber, "D101"));
-                Assert.Equal("2", Add(nSite, nNumber, Unique("A"), "重复编号", "D101"));
+                Assert.Equal("2", Add(nSite, nNumber, Site.Unique("A"), "重复编号", "D101"));
                 // 账号为空时取编号，所以编号已成了账号
                 Assert.Equal("2", Add(nSite, nOther, nNumber, "重复账号", "D101"));
                 Assert.Matches("<td>" + nNumber + "</td>\\s*<td>" + nNumber + "</td>", Query(nSite, nNumber));
@@ -85,9 +73,9 @@ namespace Branovo.Tests
         [Fact]
         public void CustomerList_FiltersByType()
         {
-            using (Site nSite = LoggedIn())
+            using (Site nSite = Site.Webmaster())
             {
-                string nKey = Unique("F");
+                string nKey = Site.Unique("F");
                 Assert.Equal("1", Add(nSite, nKey + "p", "", "个人" + nKey, "D101"));
                 Assert.Equal("1", Add(nSite, nKey + "g", "", "团体" + nKey, "D102"));
 
@@ -106,9 +94,9 @@ namespace Branovo.Tests
         [Fact]
         public void Customer_PersonWithRegion_AddListQueryShowModifySortStateDelete()
         {
-            using (Site nSite = LoggedIn())
+            using (Site nSite = Site.Webmaster())
             {
-                string nNumber = Unique("E"), nName = "客户" + nNumber;
+                string nNumber = Site.Unique("E"), nName = "客户" + nNumber;
                 Assert.Equal("1", Add(nSite, nNumber, "", nName, "D101", "D20101"));
                 Assert.Contains(nName, nSite.Get(List + "All"));
                 string nHtml = Query(nSite, nNumber);

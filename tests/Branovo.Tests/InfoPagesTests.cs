@@ -13,18 +13,6 @@ namespace Branovo.Tests
         private const string SectionA = "T7A";
         private const string SectionB = "T7B";
 
-        private static Site Admin()
-        {
-            Site nSite = new Site();
-            Assert.Equal("ok", nSite.Login("webmaster", "123456"));
-            return nSite;
-        }
-
-        private static string Unique(string nName)
-        {
-            return nName + Guid.NewGuid().ToString("N").Substring(0, 10);
-        }
-
         /// <summary>
         /// 服务器控件 input 的 value（属性顺序不定）
         /// </summary>
@@ -72,9 +60,9 @@ namespace Branovo.Tests
         [Fact]
         public void InfoInput_AddsHtmlContentOnceAndShowShowsIt()
         {
-            using (Site nSite = Admin())
+            using (Site nSite = Site.Webmaster())
             {
-                string nTitle = Unique("信息");
+                string nTitle = Site.Unique("信息");
                 string nForm = nSite.Get("Info/infoInput.aspx?ColumnCode=" + SectionA);
                 foreach (string nName in new[] { "txtTitle", "txtTitleColor", "txtSummary", "txtIsComment", "txtLanguage", "txtInfoContent" })
                     Assert.Contains("name=\"" + nName + "\"", nForm);
@@ -98,9 +86,9 @@ namespace Branovo.Tests
         [Fact]
         public void InfoList_ListsItsSectionQueriesSavesAndDeletesCheckedRows()
         {
-            using (Site nSite = Admin())
+            using (Site nSite = Site.Webmaster())
             {
-                string nTitleA = Unique("甲栏"), nTitleB = Unique("乙栏");
+                string nTitleA = Site.Unique("甲栏"), nTitleB = Site.Unique("乙栏");
                 Assert.Equal("1", Add(nSite, "Info/infoInput.aspx", SectionA, nTitleA));
                 Assert.Equal("1", Add(nSite, "Info/infoInput.aspx", SectionB, nTitleB));
                 string nList = nSite.Get("Info/infoList.aspx?ColumnCode=" + SectionA);
@@ -127,9 +115,9 @@ namespace Branovo.Tests
         [Fact]
         public void InfoModify_ShowsTheItemAndSavesTheChanges()
         {
-            using (Site nSite = Admin())
+            using (Site nSite = Site.Webmaster())
             {
-                string nTitle = Unique("待改");
+                string nTitle = Site.Unique("待改");
                 Assert.Equal("1", Add(nSite, "Info/infoInput.aspx", SectionA, nTitle, "txtLanguage", "CN", "txtTitleColor", "#FF0000", "txtInfoContent", "<i>旧</i>"));
                 int nInfoID = Find(nSite, "Info/infoList.aspx", SectionA, nTitle);
                 string nForm = nSite.Get("Info/InfoModify.aspx?ColumnCode=" + SectionA + "&InfoID=" + nInfoID);
@@ -152,9 +140,9 @@ namespace Branovo.Tests
         [Fact]
         public void DownInput_AddsOnceAndShowLinksTheFile()
         {
-            using (Site nSite = Admin())
+            using (Site nSite = Site.Webmaster())
             {
-                string nTitle = Unique("下载");
+                string nTitle = Site.Unique("下载");
                 string[] nFields = { "txtSummary", "说明文字", "txtPictureSavePath", "/upload/" + nTitle + ".zip", "txtLanguage", "CN", "txtState", "1", "txtPublishTime", "2024/05/06 07:08:09" };
                 Assert.Equal("1", Add(nSite, "Download/DownInput.aspx", SectionA, nTitle, nFields));
                 int nInfoID = Find(nSite, "Download/downList.aspx", SectionA, nTitle);
@@ -170,9 +158,9 @@ namespace Branovo.Tests
         [Fact]
         public void DownList_ListsItsSectionSavesAndDeletesCheckedRows()
         {
-            using (Site nSite = Admin())
+            using (Site nSite = Site.Webmaster())
             {
-                string nTitleA = Unique("甲下"), nTitleB = Unique("乙下");
+                string nTitleA = Site.Unique("甲下"), nTitleB = Site.Unique("乙下");
                 Assert.Equal("1", Add(nSite, "Download/DownInput.aspx", SectionA, nTitleA, "txtState", "1"));
                 Assert.Equal("1", Add(nSite, "Download/DownInput.aspx", SectionB, nTitleB, "txtState", "1"));
                 string nList = nSite.Get("Download/downList.aspx?ColumnCode=" + SectionB);
@@ -196,9 +184,9 @@ namespace Branovo.Tests
         [Fact]
         public void DownModify_ShowsTheItemAndSavesTheChanges()
         {
-            using (Site nSite = Admin())
+            using (Site nSite = Site.Webmaster())
             {
-                string nTitle = Unique("待改下");
+                string nTitle = Site.Unique("待改下");
                 Assert.Equal("1", Add(nSite, "Download/DownInput.aspx", SectionA, nTitle, "txtPictureSavePath", "/upload/old.zip", "txtSummary", "旧说明"));
                 int nInfoID = Find(nSite, "Download/downList.aspx", SectionA, nTitle);
                 string nForm = nSite.Get("Download/downModify.aspx?ColumnCode=" + SectionA + "&InfoID=" + nInfoID);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using Xunit;
 
 namespace Branovo.Tests
 {
@@ -18,6 +19,24 @@ namespace Branovo.Tests
         {
             nClient = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false });
             nClient.Timeout = TimeSpan.FromMinutes(3); // Mono 第一次请求某页时要编译它
+        }
+
+        /// <summary>
+        /// 以 webmaster 登录的会话（webmaster 通过所有权限检查）
+        /// </summary>
+        public static Site Webmaster()
+        {
+            Site nSite = new Site();
+            Assert.Equal("ok", nSite.Login("webmaster", "123456"));
+            return nSite;
+        }
+
+        /// <summary>
+        /// 每次运行都不同的名称（数据库在多次运行间保留）
+        /// </summary>
+        public static string Unique(string nPrefix)
+        {
+            return nPrefix + Guid.NewGuid().ToString("N").Substring(0, 10);
         }
 
         /// <summary>
