@@ -21,7 +21,7 @@ namespace Branovo.Stubs.SqlServer
 	/// <summary>
 	/// Translates T-SQL text into SQLite statements with a few token rewrites (no full parser):
 	/// splits batches at ';' and where the next INSERT/UPDATE/DELETE/SELECT starts without one,
-	/// TOP n -> LIMIT n, SCOPE_IDENTITY() -> last_insert_rowid(), getdate(), isnull(), left()/right(),
+	/// TOP n -> LIMIT n, SCOPE_IDENTITY() -> last_insert_rowid(), getdate(), isnull(), left(),
 	/// table hints, INSERT without INTO, DELETE without FROM, N'..', string '+', CREATE TABLE types
 	/// (IDENTITY, COLLATE NOCASE on text columns, (max)), culture-formatted date literals.
 	/// </summary>
@@ -255,8 +255,8 @@ namespace Branovo.Stubs.SqlServer
 				}
 				else if (lw == "isnull" && call)
 					t[i] = new Tok('w', "ifnull");
-				else if ((lw == "left" || lw == "right") && call)
-					t[i] = new Tok('w', "tsql_" + lw);
+				else if (lw == "left" && call)
+					t[i] = new Tok('w', "tsql_left");
 				else if (lw == "with" && call && i + 2 < t.Count && TableHints.Contains(t[i + 2].T))
 				{
 					t.RemoveRange(i, Close(t, i + 1) - i + 1);
@@ -417,9 +417,6 @@ namespace Branovo.Stubs.SqlServer
 			SqliteFunction.RegisterFunction(typeof(LenFunction));
 			SqliteFunction.RegisterFunction(typeof(IsNumericFunction));
 			SqliteFunction.RegisterFunction(typeof(LeftFunction));
-			SqliteFunction.RegisterFunction(typeof(RightFunction));
-			SqliteFunction.RegisterFunction(typeof(CharIndexFunction));
-			SqliteFunction.RegisterFunction(typeof(NewIdFunction));
 		}
 
 		private static string Str(object o) { return o == null || o is DBNull ? null : Convert.ToString(o, CultureInfo.InvariantCulture); }
@@ -451,35 +448,6 @@ namespace Branovo.Stubs.SqlServer
 				int n = Math.Max(0, Convert.ToInt32(a[1]));
 				return s.Substring(0, Math.Min(n, s.Length));
 			}
-		}
-
-		[SqliteFunction(Name = "TSQL_RIGHT", Arguments = 2, FuncType = FunctionType.Scalar)]
-		private sealed class RightFunction : SqliteFunction
-		{
-			public override object Invoke(object[] a)
-			{
-				string s = Str(a[0]);
-				if (s == null || a[1] == null || a[1] is DBNull) return null;
-				int n = Math.Min(Math.Max(0, Convert.ToInt32(a[1])), s.Length);
-				return s.Substring(s.Length - n);
-			}
-		}
-
-		[SqliteFunction(Name = "CHARINDEX", Arguments = 2, FuncType = FunctionType.Scalar)]
-		private sealed class CharIndexFunction : SqliteFunction
-		{
-			public override object Invoke(object[] a)
-			{
-				string f = Str(a[0]), s = Str(a[1]);
-				if (f == null || s == null) return null;
-				return (long)(s.IndexOf(f, StringComparison.OrdinalIgnoreCase) + 1);
-			}
-		}
-
-		[SqliteFunction(Name = "NEWID", Arguments = 0, FuncType = FunctionType.Scalar)]
-		private sealed class NewIdFunction : SqliteFunction
-		{
-			public override object Invoke(object[] a) { return Guid.NewGuid().ToString().ToUpperInvariant(); }
 		}
 
 		#endregion
