@@ -187,15 +187,19 @@ namespace Branovo.Tests
             using (Site nSite = Site.Webmaster())
             {
                 string nTitle = Site.Unique("待改下");
-                Assert.Equal("1", Add(nSite, "Download/DownInput.aspx", SectionA, nTitle, "txtPictureSavePath", "/upload/old.zip", "txtSummary", "旧说明"));
+                Assert.Equal("1", Add(nSite, "Download/DownInput.aspx", SectionA, nTitle, "txtPictureSavePath", "/upload/old.zip", "txtSummary", "旧说明", "txtLanguage", "EN"));
                 int nInfoID = Find(nSite, "Download/downList.aspx", SectionA, nTitle);
-                string nForm = nSite.Get("Download/downModify.aspx?ColumnCode=" + SectionA + "&InfoID=" + nInfoID);
+                string nUrl = "Download/downModify.aspx?ColumnCode=" + SectionA + "&InfoID=" + nInfoID;
+                string nForm = nSite.Get(nUrl);
                 Assert.Equal("/upload/old.zip", Value(nForm, "txtPictureSavePath"));
                 Assert.Contains("旧说明</textarea>", nForm);
+                Assert.Contains("<option selected=\"selected\" value=\"EN\">", nForm);
 
+                // 只改标题，语言按表单所示提交
                 Assert.Equal("1", nSite.Post("Download/downModify.aspx?type=modify&ColumnCode=" + SectionA + "&InfoID=" + nInfoID,
                     "txtInfoID", nInfoID.ToString(), "txtTitle", nTitle + "改", "txtPublishTime", Value(nForm, "txtPublishTime"),
-                    "txtPictureSavePath", "/upload/new.zip", "txtSummary", "新说明", "txtLanguage", "CN"));
+                    "txtPictureSavePath", "/upload/new.zip", "txtSummary", "新说明", "txtLanguage", "EN"));
+                Assert.Contains("<option selected=\"selected\" value=\"EN\">", nSite.Get(nUrl));
                 string nShow = nSite.Get("Download/downItemShow.aspx?ColumnCode=" + SectionA + "&InfoID=" + nInfoID);
                 Assert.Contains(nTitle + "改", nShow);
                 Assert.Contains("href=\"/upload/new.zip\"", nShow);

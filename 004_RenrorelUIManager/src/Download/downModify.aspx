@@ -21,7 +21,7 @@
             <tr><td>来源</td><td><input type="text" id="txtSource" runat="server" /></td></tr>
             <tr><td>下载地址</td><td><input type="text" id="txtPictureSavePath" runat="server" size="60" /></td></tr>
             <tr><td>发布时间</td><td><input type="text" id="txtPublishTime" runat="server" /></td></tr>
-            <tr><td>语言</td><td><select name="txtLanguage"><option value="CN">中文</option><option value="EN">英文</option></select></td></tr>
+            <tr><td>语言</td><td><select id="txtLanguage" runat="server"><option value="CN">中文</option><option value="EN">英文</option></select></td></tr>
             <tr><td>说明</td><td><textarea id="txtSummary" runat="server" rows="8" cols="80"></textarea></td></tr>
             <tr><td></td><td><input type="submit" value="保存" /> <span id="modifyMessage" class="message"></span></td></tr>
         </table>

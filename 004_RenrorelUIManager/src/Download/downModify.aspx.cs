@@ -28,6 +28,7 @@ namespace Renrorel.UI.Manager.Download
         protected HtmlSelect txtTitleColor;
         protected HtmlInputText txtSource;
         protected HtmlInputText txtPictureSavePath;
+        protected HtmlSelect txtLanguage;
         protected HtmlTextArea txtSummary;
 
         protected int nColumnID = 0;
@@ -97,6 +98,7 @@ namespace Renrorel.UI.Manager.Download
             txtTitleColor.Value = dmDown.TitleColor.ToString();
             txtSource.Value = dmDown.Source.ToString();
             txtPictureSavePath.Value = dmDown.PictureSavePath.ToString();
+            txtLanguage.Value = dmDown.Language.ToString();
             txtSummary.Value = dmDown.Summary.ToString();
 
         }
