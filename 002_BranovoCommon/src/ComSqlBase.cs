@@ -198,6 +198,7 @@ namespace Branovo.Common
 			}
 			catch (SqlException e)
 			{
+				myConnection.Dispose();
 				throw new Exception(e.Message);
 			}
 			finally
@@ -222,6 +223,7 @@ namespace Branovo.Common
 			}
 			catch (SqlException e)
 			{
+				myConnection.Dispose();
 				throw new Exception(e.Message);
 			}
 			finally
@@ -298,7 +300,7 @@ namespace Branovo.Common
 				if (myConnection.State != ConnectionState.Open)
 					myConnection.Open();
 				object o = ComSqlHelper.ExecuteScalar(myConnection, CommandType.Text, strSQL);
-				if (object.Equals(o, null))
+				if (object.Equals(o, null) || o == DBNull.Value)
 					return 0;
 				return (Int32)o;
 			}
@@ -324,7 +326,7 @@ namespace Branovo.Common
 				if (myConnection.State != ConnectionState.Open)
 					myConnection.Open();
 				object o = ComSqlHelper.ExecuteScalar(myConnection, CommandType.Text, strSQL, Param);
-				if (object.Equals(o, null))
+				if (object.Equals(o, null) || o == DBNull.Value)
 					return 0;
 				return (Int32)o;
 			}

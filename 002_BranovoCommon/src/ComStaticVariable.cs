@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Web;
 
 namespace Branovo.Common
@@ -12,7 +13,7 @@ namespace Branovo.Common
         {
         }
 
-        public static string DefaultCustomerPassword = "0000";//默认后台登录密码
+        public static string DefaultCustomerPassword = ConfigurationManager.AppSettings["DefaultCustomerPassword"];//默认后台登录密码（appSettings 的 DefaultCustomerPassword）
 
         public static string FavoriteCookieName = "favoriteCookie";//用来添加到收藏夹的Cookie Name
 

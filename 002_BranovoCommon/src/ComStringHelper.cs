@@ -120,8 +120,7 @@ namespace Branovo.Common
 
 			if (Input.Length >= 10)
 			{
-				Input = Input.Substring(0, 10);
-				if (Input.CompareTo(Int32.MaxValue.ToString()) > 0)
+				if (Input.Length > 10 || Input.CompareTo(Int32.MaxValue.ToString()) > 0)
 				{
 					nReturn = Int32.MaxValue;
 				}
@@ -354,7 +353,7 @@ namespace Branovo.Common
 
 				if (curlen >= len)
 				{
-					if (cutlen % 2 == 0)
+					if (len % 2 == 0)
 					{
 						if (realcutlen % 2 == 0) cutlen = i + 1;
 						else cutlen = i;
@@ -585,6 +584,7 @@ namespace Branovo.Common
 					else if (IntLeng >= 11)
 					{
 						TmpHan = "";
+						TmpDixie = Dixie.Substring(i, 1);
 						flag += 1;
 					}
 					else
@@ -650,19 +650,19 @@ namespace Branovo.Common
 		}
 
   		/// <summary>
-		/// 将object类型Request[]请求参数转换成DateTime类型的方法
+		/// 将object类型Request[]请求参数转换成DateTime类型的方法，参数为空或不是yyyy-MM-dd格式时返回DateTime.MinValue
 		/// </summary>
 		public static System.DateTime QueryDateParse(string Input)
 		{
 			if (Input == null)
-				return DateTime.Parse("");
+				return DateTime.MinValue;
 			if (HttpContext.Current.Request[Input.ToString()] == null)
-				return DateTime.Parse("");
+				return DateTime.MinValue;
 
 			string query = HttpContext.Current.Request[Input.ToString()];
 
 			if (query == "")
-				return DateTime.Parse("");
+				return DateTime.MinValue;
 
 			DateTime getDate;
 			bool result = DateTime.TryParseExact(query, "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out getDate);
@@ -672,7 +672,7 @@ namespace Branovo.Common
 			}
 			else
 			{
-				return DateTime.Parse("");
+				return DateTime.MinValue;
 			}
 		}
 
@@ -843,7 +843,7 @@ namespace Branovo.Common
 			int intSrc = 0;
 			int intTemp = 0;
 			int intPos = 0;
-			string strResult = "";
+			System.Collections.Generic.List<byte> bytResult = new System.Collections.Generic.List<byte>();
 
 			string strKeyPos = source.Substring(0, 2);
 			int nSection1 = Convert.ToInt32(strKeyPos, 16);
@@ -875,10 +875,10 @@ namespace Branovo.Common
 					intTemp = intTemp - intPrev;
 				}
 
-				strResult = strResult + (char)intTemp;
+				bytResult.Add((byte)intTemp);
 				intPrev = intSrc;
 			}
-			return strResult;
+			return System.Text.Encoding.UTF8.GetString(bytResult.ToArray());
 		}
 
 		/// <summary>
@@ -903,9 +903,10 @@ namespace Branovo.Common
 				strResult = "0" + strResult;
 			}
 
-			for (int i = 0; i < source.Length; i++)
+			byte[] bytSource = System.Text.Encoding.UTF8.GetBytes(source); //按UTF-8字节加密，汉字也可还原
+			for (int i = 0; i < bytSource.Length; i++)
 			{
-				intSrc = (source[i] + intRand) % 255;
+				intSrc = (bytSource[i] + intRand) % 255;
 				if (intKeyIndex < intKeyLen)
 				{
 					intKeyIndex++;
@@ -969,11 +970,12 @@ namespace Branovo.Common
 			source = source.Replace(";", "；");
 			source = source.Replace("(", "（");
 			source = source.Replace(")", "）");
-			source = source.Replace("Exec", "");
-			source = source.Replace("Execute", "");
-			source = source.Replace("xp_", "x p_");
-			source = source.Replace("sp_", "s p_");
-			source = source.Replace("0x", "0 x");
+			source = source.Replace("--", "－－");
+			source = Regex.Replace(source, "Exec", "", RegexOptions.IgnoreCase);
+			source = Regex.Replace(source, "Execute", "", RegexOptions.IgnoreCase);
+			source = Regex.Replace(source, "xp_", "x p_", RegexOptions.IgnoreCase);
+			source = Regex.Replace(source, "sp_", "s p_", RegexOptions.IgnoreCase);
+			source = Regex.Replace(source, "0x", "0 x", RegexOptions.IgnoreCase);
 
 			return source;
 		}

@@ -58,6 +58,31 @@ namespace Branovo.Tests
             string nCipher = ComStringHelper.EncryptSite("webmaster|2026");
             Assert.Matches("^[0-9A-F]+$", nCipher);
             Assert.Equal("webmaster|2026", ComStringHelper.DecryptSpecial(nCipher));
+            Assert.Equal("管理员webmaster", ComStringHelper.DecryptSpecial(ComStringHelper.EncryptSite("管理员webmaster")));
+        }
+
+        [Fact]
+        public void GetUpper_WritesTheWanUnitWhenItsDigitIsZero()
+        {
+            Assert.Equal("壹亿壹仟万元整", new ComStringHelper().GetUpper(110000000m));
+            Assert.Equal("壹佰贰拾叁元肆角伍分", new ComStringHelper().GetUpper(123.45m));
+        }
+
+        [Fact]
+        public void QueryDateParse_ReadsTheDateOrGivesMinValue()
+        {
+            WebRequest.Begin("http://127.0.0.1/list.aspx?d=2026-12-13&e=&f=13/12/2026");
+            Assert.Equal(new System.DateTime(2026, 12, 13), ComStringHelper.QueryDateParse("d"));
+            Assert.Equal(System.DateTime.MinValue, ComStringHelper.QueryDateParse("e"));
+            Assert.Equal(System.DateTime.MinValue, ComStringHelper.QueryDateParse("f"));
+            Assert.Equal(System.DateTime.MinValue, ComStringHelper.QueryDateParse("g"));
+        }
+
+        [Fact]
+        public void FilterSql_TakesKeywordsInAnyCase()
+        {
+            Assert.Equal("x p_a s p_b", ComStringHelper.FilterSql("XP_a sp_b"));
+            Assert.Equal("a－－b", ComStringHelper.FilterSql("a--b"));
         }
 
         [Fact]
