@@ -124,16 +124,16 @@ namespace Branovo.Business
                 string strSQL2 = "";
 
                 strSQL2 = strSQL2 + " delete from tbAuthorization where userID=1";
-                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(2,1,1,1,1,1,1)";
-                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(2,2,1,1,1,1,1)";
-                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(2,3,1,1,1,1,1)";
-                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(2,4,1,1,1,1,1)";
-                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(2,8,1,1,1,1,1)";
-                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(2,9,1,1,1,1,1)";
+                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(1,1,1,1,1,1,1)";
+                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(1,2,1,1,1,1,1)";
+                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(1,3,1,1,1,1,1)";
+                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(1,4,1,1,1,1,1)";
+                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(1,5,1,1,1,1,1)";
+                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(1,6,1,1,1,1,1)";
 
-                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(2,11,1,1,1,1,1)";
-                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(2,12,1,1,1,1,1)";
-                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(2,13,1,1,1,1,1)";
+                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(1,11,1,1,1,1,1)";
+                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(1,12,1,1,1,1,1)";
+                strSQL2 = strSQL2 + ";insert into tbAuthorization(UserId,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(1,13,1,1,1,1,1)";
                 ComSqlBase.ExecuteNonQuerySql(strSQL2);
             }
             catch (Exception ex)

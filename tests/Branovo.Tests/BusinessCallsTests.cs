@@ -14,6 +14,7 @@ using Branovo.Business.Column;
 using Branovo.Business.Community;
 using Branovo.Business.Customer;
 using Branovo.Business.Dictionary;
+using Branovo.Business.Download;
 using Branovo.Business.Info;
 using Branovo.Business.Login;
 using Branovo.Business.Organization;
@@ -50,7 +51,9 @@ namespace Branovo.Tests
                 nRule.InitSystemRuleInsert();
                 Equal("loginSuccess", AdminLogin());
                 nRule.InitSystemRuleModifyWebmaster();
-                Null(BusAuthorization.GetAuthorizationList(new DmAdminUser { UserID = 1 }));
+                // webmaster 重新得到系统栏目的权限，groupMaster 的不变
+                Equal(9, BusAuthorization.GetAuthorizationList(new DmAdminUser { UserID = 1 }).Tables[0].Rows.Count);
+                Equal(9, BusAuthorization.GetAuthorizationList(new DmAdminUser { UserID = 2 }).Tables[0].Rows.Count);
                 Equal("loginSuccess", AdminLogin());
             }
             finally
@@ -59,6 +62,42 @@ namespace Branovo.Tests
                 nRule.InitSystemRuleInsert();
             }
             Equal(9, BusColumnList.GetColumnSubList("").Tables[0].Rows.Count);
+        }
+
+        [Fact]
+        public void Column_TopLevelCodeAfterA9IsB1()
+        {
+            Equal(1, BusColumnList.ColumnAdd(new DmColumn { ColumnName = "栏A9", ColumnCode = "A9" }));
+            int nA9 = BusColumnRule.GetColumnIDByColumnCode("A9");
+            try
+            {
+                Equal("B1", BusColumnRule.GetCurrentAddCode(0));
+            }
+            finally
+            {
+                BusColumnList.DeleteSubColumn(nA9, 0);
+            }
+        }
+
+        [Fact]
+        public void Readers_NoRowFound_CloseTheirConnections()
+        {
+            // 本进程到测试数据库替身（App.config 的 14331 端口，十六进制 37FB）的已建立连接数
+            Func<int> nOpen = () => File.ReadAllLines("/proc/net/tcp").Skip(1).Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                .Count(f => f[2].EndsWith(":37FB") && f[3] == "01");
+            int nBefore = nOpen();
+            for (int i = 0; i < 3; i++)
+            {
+                BusColumnRule.GetParentColumnNameListByID(-1);
+                BusColumnRule.GetParentColumnNameListByCode("-");
+                BusInfoUI.GetInfoItem(new DmInfo { InfoID = -1 });
+                BusInfoRule.GetInfoItem(new DmInfo { InfoID = -1 });
+                BusDownRule.GetDownItem(new DmDownload { InfoID = -1 });
+                BusCustomerUI.GetCustomerUIItem(new DmCustomer { CustomerID = -1 });
+                Equal("0", BusCustomerUI.CustomerUILogin(new DmCustomer { CustomerNumber = K, Password = "x" }, ""));
+                BusCustomerRule.CustomerModifyList(new DmCustomer { CustomerID = -1 });
+            }
+            Equal(nBefore, nOpen());
         }
 
         [Fact]
@@ -117,6 +156,27 @@ namespace Branovo.Tests
             Equal("1", BusCommunityTypeRule.GetDicFieldByOtherField("DicLayer", "DicID", nB));
             Equal(1, BusCommunityTypeRule.DeleteSubDic(nA, 0) * BusCommunityTypeRule.DeleteSubDic(nP, 0));
             Null(BusCommunityTypeRule.GetDicList("where DicCode like '" + K + "%'", 1, 9));
+        }
+
+        [Fact]
+        public void CommunityType_NamesWithQuotes_StayInsideTheTreeStrings()
+        {
+            Equal(1, BusCommunityTypeRule.DicAdd(new DmCommunityType { DicName = "O'Neil", DicCode = K, DicParentID = 0 }));
+            int nP = BusCommunityTypeRule.GetDicIDByDicCode(K);
+            Equal(1, BusCommunityTypeRule.DicAdd(new DmCommunityType { DicName = "A&B's", DicCode = K + "01", DicParentID = nP }));
+            try
+            {
+                // 名称先按 HTML 编码（树把它写进页面），再按 JavaScript 字符串编码
+                foreach (string nScript in new[] { new BusCommunityTypeUI().SetDisplayData(), new BusCommunityTypeUI().GetDisplayData(K) })
+                {
+                    Contains("new WebFXTreeItem('O&#39;Neil','", nScript);
+                    Contains("new WebFXTreeItem('A&amp;B&#39;s','", nScript);
+                }
+            }
+            finally
+            {
+                BusCommunityTypeRule.DeleteSubDic(nP, 0);
+            }
         }
 
         [Fact]

@@ -154,8 +154,8 @@ namespace Branovo.Business.AdminUser
             SqlParameter[] parameters = { 
 				                    new SqlParameter("@UserID",nAdminUser.UserID)
 			                       };
-			// Deletes every permission row of the user, but returns 1 only when exactly one row
-			// was removed; deleting several rows returns 0.
+			// Deletes every permission row of the user; ExecuteNonQuerySql2Int returns 1 whenever
+			// the statement runs, however many rows it removed.
 			int iResult=ExecuteNonQuerySql2Int(sql, parameters);
 			if(iResult == 1)
 			{

@@ -308,10 +308,11 @@ namespace Branovo.Business.Column
                 ComSqlBase.ExecuteNonQuerySql(strSQL);
             }
 
+            SqlDataReader dr = null;
             try
             {
                 ComSqlBase.strSQL = "select ColumnID,ColumnName from tbColumn where  ColumnParentID=" + ColumnID;
-                SqlDataReader dr= ComSqlBase.ExecuteReaderSql(ComSqlBase.strSQL);
+                dr= ComSqlBase.ExecuteReaderSql(ComSqlBase.strSQL);
 
                 while (dr.Read())
                 {
@@ -331,6 +332,7 @@ namespace Branovo.Business.Column
             }
             catch
             {
+                if (dr != null) dr.Close();
                 return 0;
             }
         }

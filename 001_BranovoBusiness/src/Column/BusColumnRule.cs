@@ -33,8 +33,8 @@ namespace Branovo.Business.Column
                 {
                     columnParentID = ComStringHelper.IntParse(dr["ColumnID"]);
                     columnLayer = ComStringHelper.IntParse(dr["ColumnLayer"]);
-                    dr.Dispose();
                 }
+                dr.Dispose();
 
                 strShowColumnName = GetParentColumnNameList(columnParentID, 0, columnLayer, "", " > ");
             }
@@ -64,8 +64,8 @@ namespace Branovo.Business.Column
                 {
                     columnParentID = ComStringHelper.IntParse(dr["ColumnID"]);
                     columnLayer = ComStringHelper.IntParse(dr["ColumnLayer"]);
-                    dr.Dispose();
                 }
+                dr.Dispose();
 
                 strShowColumnName = GetParentColumnNameList(columnParentID, 0, columnLayer, "", " > ");
             }
@@ -104,7 +104,7 @@ namespace Branovo.Business.Column
                 nColumnID = iColumnID;
             }
 
-            string[] ColumnName = new string[10]; //初始化可以接受栏目的数组为10个
+            string[] ColumnName = new string[nUpLayers + 1]; //每一层一个栏目名称
             string strSql = string.Empty;
             string strShowColumnName = "";
             int i = 0;
@@ -186,13 +186,19 @@ namespace Branovo.Business.Column
                     {
                         tempCode2 = (ComStringHelper.IntParse(tempCode2) + 1).ToString();
                     }
+                    else if (tempCode == "A")
+                    {
+                        //A9 之后接着 B1
+                        tempCode = "B";
+                        tempCode2 = "1";
+                    }
                     else
                     {
                         tempCode2 = "9";
                     }
                     strAddCode = tempCode + tempCode2;
-                    dr.Dispose();
                 }
+                dr.Dispose();
             }
             else
             {

@@ -59,11 +59,9 @@ namespace Branovo.Business.CommonRule
             {
                 get
                 {
-                    string strTemp = HttpContext.Current.Request.Url.ToString();
-                    // Length is checked before stripping HTML, but the cut is taken from the
-                    // stripped text. A stripped result shorter than 100 characters makes Substring
-                    // throw.
-                    strTemp = strTemp.Length < 100 ? ComStringHelper.RegStripHtml(strTemp) : ComStringHelper.RegStripHtml(strTemp).Substring(0, 100);
+                    // HTML is stripped first, then the stripped text is cut to 100 characters.
+                    string strTemp = ComStringHelper.RegStripHtml(HttpContext.Current.Request.Url.ToString());
+                    strTemp = strTemp.Length < 100 ? strTemp : strTemp.Substring(0, 100);
                     return strTemp;
                 }
             }
@@ -79,8 +77,8 @@ namespace Branovo.Business.CommonRule
                     // stored instead.
                     if (HttpContext.Current.Request.UrlReferrer != null)
                     {
-                        string strTemp = HttpContext.Current.Request.UrlReferrer.ToString();
-                        strTemp = strTemp.Length < 100 ? ComStringHelper.RegStripHtml(strTemp) : ComStringHelper.RegStripHtml(strTemp).Substring(0, 100);
+                        string strTemp = ComStringHelper.RegStripHtml(HttpContext.Current.Request.UrlReferrer.ToString());
+                        strTemp = strTemp.Length < 100 ? strTemp : strTemp.Substring(0, 100);
                         return strTemp;
                     }
                     return "";

@@ -250,10 +250,11 @@ namespace Branovo.Business.Community
                 BusEventLogRule.WriteEvent("删除互助类型", "删除互助类型(" + BusCommonRule.GetValueByScalar("DicName", "tbCommunityType", "where DicID=" + DicID) + ")成功");
                 ComSqlBase.ExecuteNonQuerySql(strSql);
             }
+            System.Data.SqlClient.SqlDataReader dr = null;
             try
             {
                 ComSqlBase.strSQL = "select DicID,DicName from tbCommunityType where DicParentID=" + DicID;
-                System.Data.SqlClient.SqlDataReader dr = ComSqlBase.ExecuteReaderSql(ComSqlBase.strSQL);
+                dr = ComSqlBase.ExecuteReaderSql(ComSqlBase.strSQL);
                 while (dr.Read())
                 {
                     strSql = "delete from tbCommunityType where (SysSign<>1 or SysSign is null) and " + "DicID=" + int.Parse(dr["DicID"].ToString());
@@ -266,6 +267,7 @@ namespace Branovo.Business.Community
             }
             catch
             {
+                if (dr != null) dr.Close();
                 return 0;
             }
         }
@@ -307,7 +309,7 @@ namespace Branovo.Business.Community
                 iInputDicID = InputDicID;
             }
 
-            string[] DicName = new string[10];
+            string[] DicName = new string[ParentDicLayers + 1];
             string strSql = string.Empty;
             string strShowDicName = "";
             int i = 0;
@@ -345,7 +347,7 @@ namespace Branovo.Business.Community
             i = ParentDicLayers;
             while (i >= 0)
             {
-                if (DicName[i] != null)
+                if (!string.IsNullOrEmpty(DicName[i]))
                 {
                     strShowDicName += DicName[i].ToString();
                     if (i != 0)

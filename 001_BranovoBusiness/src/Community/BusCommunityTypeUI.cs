@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using Branovo.Common;
 using Branovo.DataModel;
 using System.Text;
+using System.Web;
 
 namespace Branovo.Business.Community
 {
@@ -42,7 +43,7 @@ namespace Branovo.Business.Community
                     dr = dt.Rows[j];
                     if (ComStringHelper.IntParse(dr["DicType"]) == 1)
                     {
-                        sb.Append(" var a" + dr["DicID"]).Append("= new WebFXTreeItem('").Append(dr["DicName"]).Append("','").Append("../Utility/getCommTypeWay.aspx?nID=" + dr["DicID"]).Append("','Manager');\n");
+                        sb.Append(" var a" + dr["DicID"]).Append("= new WebFXTreeItem('").Append(HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(dr["DicName"].ToString()))).Append("','").Append("../Utility/getCommTypeWay.aspx?nID=" + dr["DicID"]).Append("','Manager');\n");
                         sb.Append("tree.add(a").Append(dr["DicID"]).Append(");\n");
 
                         int subid = System.Convert.ToInt32(dr["DicID"]);//二级菜单
@@ -99,7 +100,7 @@ namespace Branovo.Business.Community
                     dr = dt.Rows[j];
                     if (ComStringHelper.IntParse(dr["DicType"]) == 1)
                     {
-                        sb.Append(" var a" + dr["DicID"]).Append("= new WebFXTreeItem('").Append(dr["DicName"]).Append("','").Append("../Utility/getCommTypeWay.aspx?nID=" + dr["DicID"]).Append("','Manager');\n");
+                        sb.Append(" var a" + dr["DicID"]).Append("= new WebFXTreeItem('").Append(HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(dr["DicName"].ToString()))).Append("','").Append("../Utility/getCommTypeWay.aspx?nID=" + dr["DicID"]).Append("','Manager');\n");
                         sb.Append("a").Append(parentId.ToString()).Append(".add(a").Append(dr["DicID"]).Append(");\n");
 
                         int subid = System.Convert.ToInt32(dr["DicID"]);//多级菜单
@@ -166,7 +167,7 @@ namespace Branovo.Business.Community
                     dr = dt.Rows[j];
                     if (ComStringHelper.IntParse(dr["DicType"]) == 1)
                     {
-                        sb.Append(" var a" + dr["DicID"]).Append("= new WebFXTreeItem('").Append(dr["DicName"]).Append("','").Append("../Utility/getCommTypeWay.aspx?nID=" + dr["DicID"]).Append("','Manager');\n");
+                        sb.Append(" var a" + dr["DicID"]).Append("= new WebFXTreeItem('").Append(HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(dr["DicName"].ToString()))).Append("','").Append("../Utility/getCommTypeWay.aspx?nID=" + dr["DicID"]).Append("','Manager');\n");
                         sb.Append("tree.add(a").Append(dr["DicID"]).Append(");\n");
 
                         int subid = System.Convert.ToInt32(dr["DicID"]);//二级菜单
@@ -223,7 +224,7 @@ namespace Branovo.Business.Community
                     dr = dt.Rows[j];
                     if (ComStringHelper.IntParse(dr["DicType"]) == 1)
                     {
-                        sb.Append(" var a" + dr["DicID"]).Append("= new WebFXTreeItem('").Append(dr["DicName"]).Append("','").Append("../Utility/getCommTypeWay.aspx?nID=" + dr["DicID"]).Append("','Manager');\n");
+                        sb.Append(" var a" + dr["DicID"]).Append("= new WebFXTreeItem('").Append(HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(dr["DicName"].ToString()))).Append("','").Append("../Utility/getCommTypeWay.aspx?nID=" + dr["DicID"]).Append("','Manager');\n");
                         sb.Append("a").Append(parentId.ToString()).Append(".add(a").Append(dr["DicID"]).Append(");\n");
 
                         int subid = System.Convert.ToInt32(dr["DicID"]);//多级菜单

@@ -132,6 +132,10 @@ namespace Branovo.Business.Customer
                 }
                 rdr2.Dispose();
             }
+            else
+            {
+                rdr.Dispose();
+            }
 
             return model;
         }
@@ -285,8 +289,8 @@ namespace Branovo.Business.Customer
             {
                 resulti2 = 1;
                 strPassword = rdr["Password"].ToString();
-                rdr.Close();
             }
+            rdr.Close();
 
             //修改过程
             if (result == 0 && resulti2 == 1)
@@ -427,7 +431,9 @@ namespace Branovo.Business.Customer
                 {
                     model.PerMobile = rdr2["PerMobile"].ToString();
                 }
+                rdr2.Close();
             }
+            rdr.Close();
             #endregion
             if (resultInt == 1)
             {
@@ -516,7 +522,7 @@ namespace Branovo.Business.Customer
             int result = 100000000;
             try
             {
-                string strSql = "SELECT MAX(CustomerNumber)  FROM [tbCustomer] where ISNUMERIC(CustomerNumber)=1 and cast(CustomerNumber as bigint)<200000000";
+                string strSql = "SELECT MAX(cast(CustomerNumber as bigint))  FROM [tbCustomer] where ISNUMERIC(CustomerNumber)=1 and cast(CustomerNumber as bigint)<200000000";
                 int tempMaxNumber = ComStringHelper.IntParse(ExecuteScalarSql(strSql));
                 if (tempMaxNumber >= result)
                 {

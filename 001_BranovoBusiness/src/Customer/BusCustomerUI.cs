@@ -132,6 +132,10 @@ namespace Branovo.Business.Customer
                 }
                 nSqlDataReaderContent.Dispose();
             }
+            else
+            {
+                nSqlDataReader.Dispose();
+            }
             return model;
         }
         #endregion
@@ -362,6 +366,7 @@ namespace Branovo.Business.Customer
                 model.Remark = ComStringHelper.StringParse(nSqlDataReader["Remark"]);
                 string nDbPassword = ComStringHelper.StringParse(nSqlDataReader["Password"]);
                 int nState = ComStringHelper.IntParse(model.State);
+                nSqlDataReader.Dispose();
                 
                 if (ComStringHelper.CompareString(nDbPassword, ComStringHelper.Encrypt(nPassword)))
                 {
@@ -392,6 +397,7 @@ namespace Branovo.Business.Customer
             }
             else
             {
+                nSqlDataReader.Dispose();
                 return "0";
             }
         }

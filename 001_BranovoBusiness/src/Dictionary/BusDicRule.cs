@@ -287,7 +287,7 @@ namespace Branovo.Business.Dictionary
             {
                 inID = InputDicID;
             }
-            string[] lisTemp = new string[10];
+            string[] lisTemp = new string[ParentDicLayers + 1];
             string sqlStr = string.Empty;
             string resultStr = "";
             int i = 0;
@@ -365,9 +365,9 @@ namespace Branovo.Business.Dictionary
                         postfixTemp = "9";
                     }
                     placeCode = prefixTemp + postfixTemp;
-                    readerTemp.Dispose();
-                    readerTemp.Close();
                 }
+                readerTemp.Dispose();
+                readerTemp.Close();
             }
             else
             {

@@ -97,6 +97,7 @@ namespace Branovo.Business.Download
             if (dataReader.Read())
             {
                 model.InfoID = ComStringHelper.IntParse(dataReader["InfoID"]);
+                model.InfoRndCode = ComStringHelper.StringParse(dataReader["InfoRndCode"]);
                 model.ColumnCode = ComStringHelper.StringParse(dataReader["ColumnCode"]);
                 model.Title = ComStringHelper.StringParse(dataReader["Title"]);
                 model.SubTitle = ComStringHelper.StringParse(dataReader["SubTitle"]);
@@ -125,8 +126,8 @@ namespace Branovo.Business.Download
                 model.IP = ComStringHelper.StringParse(dataReader["IP"]);
                 model.State = ComStringHelper.IntParse(dataReader["State"]);
                 model.SysSign = ComStringHelper.IntParse(dataReader["SysSign"]);
-                dataReader.Dispose();
             }
+            dataReader.Dispose();
             return model;
         }
 

@@ -123,6 +123,7 @@ namespace Branovo.Business.Info
             if (dataTmp.Read())
             {
                 model.InfoID = ComStringHelper.IntParse(dataTmp["InfoID"]);
+                model.InfoRndCode = ComStringHelper.StringParse(dataTmp["InfoRndCode"]);
                 model.ColumnCode = ComStringHelper.StringParse(dataTmp["ColumnCode"]);
                 model.Title = ComStringHelper.StringParse(dataTmp["Title"]);
                 model.SubTitle = ComStringHelper.StringParse(dataTmp["SubTitle"]);
@@ -166,6 +167,10 @@ namespace Branovo.Business.Info
                 {
                     model.InfoContent = ComStringHelper.StringParse(dataTmp["InfoContent"]);
                 }
+                dataTmp.Dispose();
+            }
+            else
+            {
                 dataTmp.Dispose();
             }
             return model;

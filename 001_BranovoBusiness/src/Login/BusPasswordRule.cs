@@ -39,7 +39,7 @@ namespace Branovo.Business.Login
                 }
                 else
                 {
-                    return 1;
+                    return 0;
                 }
             }
         }

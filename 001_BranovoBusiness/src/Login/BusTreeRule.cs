@@ -38,9 +38,9 @@ namespace Branovo.Business.Login
                 for (int i = 0; i < intLayerCount; i++)
                 {
                     drTreeMenu = dtTreeMenu.Rows[i];
-                    if ((ComStringHelper.IntParse(drTreeMenu["ColumnType"]) != 8 &&
-                        ComStringHelper.BoolParse(HttpContext.Current.Session[drTreeMenu["columnId"] + "r"]))
-                        || Convert.ToString(HttpContext.Current.Session["UserNameSession"]) == ConfigurationManager.AppSettings["AdminUser"])
+                    if (ComStringHelper.IntParse(drTreeMenu["ColumnType"]) != 8 &&
+                        (ComStringHelper.BoolParse(HttpContext.Current.Session[drTreeMenu["columnId"] + "r"])
+                        || Convert.ToString(HttpContext.Current.Session["UserNameSession"]) == ConfigurationManager.AppSettings["AdminUser"]))
                     {
                         if (drTreeMenu["AdminUrl"]!=null&&drTreeMenu["AdminUrl"].ToString().Length>5)
                         {
@@ -49,7 +49,8 @@ namespace Branovo.Business.Login
                                 if (ComStringHelper.BoolParse(HttpContext.Current.Session[drTreeMenu["columnId"] + "w"]) ||
                                     ComStringHelper.BoolParse(HttpContext.Current.Session[drTreeMenu["columnId"] + "d"]) ||
                                     ComStringHelper.BoolParse(HttpContext.Current.Session[drTreeMenu["columnId"] + "m"]) ||
-                                    ComStringHelper.BoolParse(HttpContext.Current.Session[drTreeMenu["columnId"] + "c"]))
+                                    ComStringHelper.BoolParse(HttpContext.Current.Session[drTreeMenu["columnId"] + "c"]) ||
+                                    Convert.ToString(HttpContext.Current.Session["UserNameSession"]) == ConfigurationManager.AppSettings["AdminUser"])
                                 {
                                     strResult.Append(" var a" + drTreeMenu["columnId"])
                                                 .Append("= new WebFXTreeItem('")

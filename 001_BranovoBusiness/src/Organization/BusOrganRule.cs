@@ -231,10 +231,11 @@ namespace Branovo.Business.Organization
                 BusEventLogRule.WriteEvent("删除机构", "删除机构(" + BusCommonRule.GetValueByScalar("OrganName", "tbOrganization", "where OrganID=" + OrganID) + ")成功");
                 ExecuteNonQuerySql(strsql);
             }
+            System.Data.SqlClient.SqlDataReader myReader = null;
             try
             {
                 strSQL = "select OrganID,OrganName from tbOrganization where OrganParentID=" + OrganID;
-                System.Data.SqlClient.SqlDataReader myReader = ExecuteReaderSql(strSQL);
+                myReader = ExecuteReaderSql(strSQL);
                     while (myReader.Read())
                     {
                         strsql = "delete from tbOrganization where (SysSign<>1 or SysSign is null) and OrganID=" + int.Parse(myReader["OrganID"].ToString());
@@ -247,6 +248,7 @@ namespace Branovo.Business.Organization
                 }
                 catch
                 {
+                    if (myReader != null) myReader.Close();
                     return 0;
                 }
             }
@@ -283,7 +285,7 @@ namespace Branovo.Business.Organization
             {
                 i = InputOrganID;
             }
-            string[] parentOrganIDinlist = new string[10];
+            string[] parentOrganIDinlist = new string[ParentOrganLayers + 1];
             string stringquery = string.Empty;
             string showorganname = "";
             int n = 0;
@@ -358,8 +360,8 @@ namespace Branovo.Business.Organization
                         strOrganCode2 = "9";
                     }
                     strOrganCode = strOrganCode1 + strOrganCode2;
-                    reader.Dispose();
                 }
+                reader.Dispose();
 
             }
             else
