@@ -44,7 +44,7 @@ namespace Renrorel.UI.Manager
 
             string loginValidateCode = Request.Form["validateCode"].ToString();
 
-            string isRemember = Request.Form["isRemember"].ToString();
+            string isRemember = Request.Form["isRemember"];
             if (isRemember == null || isRemember=="")
             {
                 isRemember = "0";
@@ -53,16 +53,9 @@ namespace Renrorel.UI.Manager
                
             if (!string.IsNullOrEmpty(loginName) && !string.IsNullOrEmpty(loginPassword) && !string.IsNullOrEmpty(isRemember))
             {
-                //登录错误3次，需要验证输入码
-                int LoginTimes;
-                if (Request.Cookies["LoginTimesCookie"] != null)
-                {
-                    LoginTimes = ComStringHelper.IntParse(Request.Cookies["LoginTimesCookie"].Value.ToString());
-                }
-                else
-                {
-                    LoginTimes = 0;
-                }
+                //登录错误3次，需要验证输入码；错误次数按用户名记在服务器端（Application），与 reLogin 共用
+                string nLoginTimesKey = "LoginTimes" + ComStringHelper.GetSafeString(loginName);
+                int LoginTimes = ComStringHelper.IntParse(Application[nLoginTimesKey]);
                 
 
                 //登录错误达到三次需验证码
@@ -74,6 +67,7 @@ namespace Renrorel.UI.Manager
                         Response.End();
                     }
                     string sessionCode = Session["_ValidateCode"].ToString();
+                    Session.Remove("_ValidateCode"); //验证码只用一次
                     if (sessionCode.ToLower() != loginValidateCode.ToLower())
                     {
                         Response.Write("errorCode");
@@ -87,18 +81,9 @@ namespace Renrorel.UI.Manager
                 //调用登录验证方法
                 BusLoginRule busLoginRule=new BusLoginRule();
                 string loginResult = busLoginRule.LoginValidate(dmAdminUser);
-                if (Request.Cookies["LoginTimesCookie"] == null)
-                {
-                    Response.Cookies["LoginTimesCookie"].Value = "1";
-                    Response.Cookies["LoginTimesCookie"].Expires = DateTime.Now.AddDays(1);
-                }
-                else
-                {
-                    LoginTimes = ComStringHelper.IntParse(Request.Cookies["LoginTimesCookie"].Value.ToString());
-                    LoginTimes++;
-                    Response.Cookies["LoginTimesCookie"].Value = LoginTimes.ToString();
-                    Response.Cookies["LoginTimesCookie"].Expires = DateTime.Now.AddDays(1);
-                }
+                Application.Lock();
+                Application[nLoginTimesKey] = ComStringHelper.IntParse(Application[nLoginTimesKey]) + 1;
+                Application.UnLock();
                 if (loginResult != "loginSuccess")
                 {
                     Response.Write("loginError");
@@ -108,7 +93,7 @@ namespace Renrorel.UI.Manager
                 {
                     Response.Cookies["UserNameCookie"].Value = loginName;
                     Response.Cookies["IsLoginCookie"].Value = "yes";
-                    Response.Cookies["LoginTimesCookie"].Value = "0";
+                    Application[nLoginTimesKey] = 0;
 
 
                     if (isRemember=="1")

@@ -35,7 +35,7 @@ namespace Branovo.Tests
         }
 
         /// <summary>角色（默认为系统管理、日志管理只读，个人信息、密码修改）中的新用户</summary>
-        private static void AddUserInRole(Site nAdmin, string nUserName, string nPassword, params string[] nChkAll)
+        internal static void AddUserInRole(Site nAdmin, string nUserName, string nPassword, params string[] nChkAll)
         {
             string nRoleName = Site.Unique("r");
             int nRoleID = AddRole(nAdmin, nRoleName);
@@ -115,8 +115,9 @@ namespace Branovo.Tests
             using (Site nUser = new Site())
             {
                 Assert.Equal("ok", nUser.Login(nUserName, "old-1"));
-                Func<string, string, string> nModify = (o, n) => nUser.Get("AdminUser/passwordModify.aspx?ColumnCode=Z601&type=modify&oldPassword="
-                    + Uri.EscapeDataString(o) + "&newPassword=" + Uri.EscapeDataString(n));
+                Func<string, string, string> nModify = (o, n) => nUser.Post("AdminUser/passwordModify.aspx?ColumnCode=Z601&type=modify", "oldPassword", o, "newPassword", n);
+                // 密码只从表单读取，放在网址中的不算
+                Assert.Equal("9", nUser.Get("AdminUser/passwordModify.aspx?ColumnCode=Z601&type=modify&oldPassword=old-1&newPassword=new-0"));
                 Assert.Equal("9", nModify("old-1", " "));
                 Assert.Equal("4", nModify("wrong", "new+2"));
                 Assert.Equal("1", nModify("old-1", "new+2"));
@@ -151,6 +152,8 @@ namespace Branovo.Tests
                     Assert.Equal("loginError", nUser.Login(nNewName, "pw1"));
                 Assert.Equal("1", nAdmin.Post("AdminUser/userList.aspx?ColumnCode=Z804&type=delete", "txtUserID", nID.ToString(), "txtUserName", nNewName));
                 Assert.Contains("暂无信息", nAdmin.Get(Query("AdminUser/userList.aspx?ColumnCode=Z804", "txtUserName", nNewName)));
+                // 查询条件写进翻页链接时经过网址编码
+                Assert.Contains("txtUserName=a%26b", nAdmin.Get(Query("AdminUser/userList.aspx?ColumnCode=Z804", "txtUserName", "a&b")));
             }
         }
 
@@ -199,7 +202,7 @@ namespace Branovo.Tests
         }
 
         /// <summary>在栏目管理中新增顶级栏目，返回其 ID 与代码</summary>
-        private static int AddColumn(Site nAdmin, string nName, string nAdminUrl, out string nCode)
+        internal static int AddColumn(Site nAdmin, string nName, string nAdminUrl, out string nCode)
         {
             nCode = AddCode(nAdmin.Get(ColumnList), "txtColumnCode");
             Assert.Equal("1", nAdmin.Post(ColumnList + "&type=add", "txtColumnName", nName, "txtColumnCode", nCode, "txtAdminUrl", nAdminUrl));

@@ -51,6 +51,28 @@ namespace Branovo.Tests
         }
 
         [Fact]
+        public void DictionarySelect_KeepsANameWithAQuoteInItsLink()
+        {
+            using (Site nAdmin = Site.Webmaster())
+            {
+                string nList = "Dictionary/dictionaryList.aspx?ColumnCode=Z802&DicParentID=1";
+                string nName = Site.Unique("O'Neil"), nCode = Regex.Match(nAdmin.Get(nList), "name=\"txtDicCode\" value=\"([^\"]*)\"").Groups[1].Value;
+                Assert.Equal("1", nAdmin.Post(nList + "&type=add", "txtDicName", nName, "txtDicCode", nCode, "txtDicSort", "0"));
+                try
+                {
+                    string nHtml = nAdmin.Get("Dictionary/dictionarySelect.aspx?DicCode=D1&DicLayers=2&ReturnObjID=txtCustomerType");
+                    Assert.Contains("subSel(this,'" + nCode + "','" + nName.Replace("'", "\\u0027") + "');", nHtml);
+                    Assert.Contains(">" + nName.Replace("'", "&#39;") + "</a>", nHtml);
+                }
+                finally
+                {
+                    string nID = Regex.Match(nAdmin.Get(nList), "name=\"DicID\\d+\" value=\"(\\d+)\"(?:(?!DicID).)*value=\"" + nCode + "\"", RegexOptions.Singleline).Groups[1].Value;
+                    nAdmin.Post(nList + "&RowNumPerPage=15&type=delete", "check0", "1", "DicID0", nID);
+                }
+            }
+        }
+
+        [Fact]
         public void CustomerInput_AddsAndAnswersTwoForATakenNumberOrAccount()
         {
             using (Site nSite = Site.Webmaster())

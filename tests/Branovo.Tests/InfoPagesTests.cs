@@ -96,6 +96,8 @@ namespace Branovo.Tests
                 Assert.DoesNotContain(nTitleB, nList);
                 Assert.Contains("'infoList.aspx?type=' + type + '&ColumnCode=" + SectionA + "&RowNumPerPage=15'", nList);
                 Assert.Equal(0, Find(nSite, "Info/infoList.aspx", SectionA, nTitleB));
+                // 查询条件写进翻页链接时经过网址编码
+                Assert.Contains("txtKeywords=a%26b", nSite.Get("Info/infoList.aspx?type=query&ColumnCode=" + SectionA + "&txtInputBy=&txtKeywords=a%26b"));
 
                 int nInfoID = Find(nSite, "Info/infoList.aspx", SectionA, nTitleA);
                 string nUrl = "Info/infoList.aspx?ColumnCode=" + SectionA + "&RowNumPerPage=15&type=";
@@ -204,6 +206,33 @@ namespace Branovo.Tests
                 Assert.Contains(nTitle + "改", nShow);
                 Assert.Contains("href=\"/upload/new.zip\"", nShow);
                 Assert.Contains("新说明", nShow);
+            }
+        }
+
+        [Fact]
+        public void Rights_AddChecksTheSavedSection_ShowChecksTheItemsSection()
+        {
+            string nUserName = Site.Unique("u"), nTitle = Site.Unique("下载"), nCodeW, nCodeR;
+            int nW, nR, nHidden;
+            using (Site nAdmin = Site.Webmaster())
+            {
+                nW = AdminPagesTests.AddColumn(nAdmin, Site.Unique("可写"), "../Download/downList.aspx", out nCodeW);
+                nR = AdminPagesTests.AddColumn(nAdmin, Site.Unique("只读"), "../Info/infoList.aspx", out nCodeR);
+                AdminPagesTests.AddUserInRole(nAdmin, nUserName, "pw1", "*" + nW, "r", "w", "*" + nR, "r");
+                Assert.Equal("1", Add(nAdmin, "Download/DownInput.aspx", SectionA, nTitle));
+                nHidden = Find(nAdmin, "Download/downList.aspx", SectionA, nTitle);
+            }
+            using (Site nUser = new Site())
+            {
+                Assert.Equal("ok", nUser.Login(nUserName, "pw1"));
+                // 只读栏目不能录入；以可写栏目的 ID 请求、却要存进只读栏目的也不能
+                Assert.Equal("noRight", nUser.Post("Info/infoInput.aspx?type=add&ColumnCode=" + nCodeR + "&ColumnID=" + nR, "txtColumnCode", nCodeR, "txtTitle", "x", "txtPublishTime", "2024-01-01"));
+                Assert.Equal("noRight", nUser.Post("Download/DownInput.aspx?type=add&ColumnCode=" + nCodeW + "&ColumnID=" + nW, "txtColumnCode", nCodeR, "txtTitle", "x", "txtPublishTime", "2024-01-01"));
+                Assert.Equal("1", Add(nUser, "Download/DownInput.aspx", nCodeW, nTitle));
+                int nOwn = Find(nUser, "Download/downList.aspx", nCodeW, nTitle);
+                Assert.Contains(nTitle, nUser.Get("Download/downItemShow.aspx?ColumnCode=" + nCodeW + "&InfoID=" + nOwn));
+                // 不能读取的栏目（T7A）中的下载，带上可读栏目的代码也看不到
+                Assert.Equal("noRight", nUser.Get("Download/downItemShow.aspx?ColumnCode=" + nCodeW + "&InfoID=" + nHidden));
             }
         }
     }

@@ -15,7 +15,8 @@ namespace Branovo.Tests
         {
             using (Site nSite = new Site())
             {
-                Assert.Equal("ok", nSite.Login("webmaster", "123456"));
+                // 未勾选“记住用户名”时表单不带 isRemember
+                Assert.Equal("ok", nSite.Post("Default.aspx", "type", "login", "userName", "webmaster", "password", "123456", "validateCode", ""));
                 Assert.Contains("系统管理员", nSite.Get("mainFrame.aspx"));
             }
         }
@@ -23,15 +24,21 @@ namespace Branovo.Tests
         [Fact]
         public void Login_AfterThreeFailuresAsksForTheImageCode()
         {
+            // 错误次数按用户名记在服务器端：每次换一个没有 Cookie 的会话也照样累计
+            string nName = Site.Unique("u");
+            for (int i = 0; i < 3; i++)
+                using (Site nFailed = new Site())
+                    Assert.Equal("loginError", nFailed.Login(nName, "wrong"));
             using (Site nSite = new Site())
             {
-                for (int i = 0; i < 3; i++)
-                    Assert.Equal("loginError", nSite.Login("webmaster", "wrong"));
-                Assert.Equal("codeExpire", nSite.Login("webmaster", "123456"));
+                Assert.Equal("codeExpire", nSite.Login(nName, "wrong"));
+                Assert.Equal("loginOverTimes", nSite.Post("Utility/reLogin.aspx?type=reLogin&userName=" + nName, "password", "wrong"));
 
                 nSite.Get("Utility/validateCode.aspx");
                 Assert.Equal("image/png", nSite.Response.Content.Headers.ContentType.MediaType);
-                Assert.Equal("errorCode", nSite.Login("webmaster", "123456", "----"));
+                Assert.Equal("errorCode", nSite.Login(nName, "wrong", "----"));
+                // 一张验证码只能用一次
+                Assert.Equal("codeExpire", nSite.Login(nName, "wrong", "----"));
                 Assert.Equal("loginUnknown", nSite.Login("", ""));
             }
         }
@@ -72,7 +79,9 @@ namespace Branovo.Tests
                 Assert.EndsWith("Default.aspx", nSite.Response.Headers.Location.OriginalString);
                 Assert.Contains(LoginRedirect, nSite.Get("Utility/Cover.aspx"));
 
-                Assert.Equal("ok", nSite.Get("Utility/reLogin.aspx?type=reLogin&userName=webmaster&password=123456"));
+                // 密码只从表单读取，放在网址中的不算
+                Assert.Equal("loginUnknown", nSite.Get("Utility/reLogin.aspx?type=reLogin&userName=webmaster&password=123456"));
+                Assert.Equal("ok", nSite.Post("Utility/reLogin.aspx?type=reLogin&userName=webmaster", "password", "123456"));
                 Assert.Contains("webmaster", nSite.Get("Utility/Cover.aspx"));
             }
         }

@@ -150,7 +150,7 @@ namespace Renrorel.UI.Manager.AdminUser
             string nUserName = ComStringHelper.StringParse(Request["txtUserName"]);
             string nKeywords = ComStringHelper.StringParse(Request["txtKeywords"]);
 
-            nCurrentUrl = "logList.aspx?type=query&ColumnCode=" + nColumnCode + "&txtUserName=" + nUserName + "&txtKeywords=" + nKeywords;
+            nCurrentUrl = "logList.aspx?type=query&ColumnCode=" + nColumnCode + "&txtUserName=" + HttpUtility.UrlEncode(nUserName) + "&txtKeywords=" + HttpUtility.UrlEncode(nKeywords);
 
             sWhere = sWhere + " and LogUserName like '%" + EscapeSqlLiteral(nUserName) + "%'";
             sWhere = sWhere + " and (LogTitle like '%" + EscapeSqlLiteral(nKeywords) + "%'";
@@ -217,11 +217,11 @@ namespace Renrorel.UI.Manager.AdminUser
 
             if (nState == 1)
             {
-                BusEventLogRule.WriteEvent("日志管理", "日志锁定成功!");
+                BusEventLogRule.WriteEvent("日志管理", nReturnResult == 1 ? "日志锁定成功!" : "日志锁定失败!");
             }
             else
             {
-                BusEventLogRule.WriteEvent("日志管理", "日志解锁成功!");
+                BusEventLogRule.WriteEvent("日志管理", nReturnResult == 1 ? "日志解锁成功!" : "日志解锁失败!");
             }
 
             Response.Write(nReturnResult.ToString());
@@ -253,18 +253,18 @@ namespace Renrorel.UI.Manager.AdminUser
                         nResult = 0;
                     }
 
+                    //任何一条删除失败都返回失败
+                    if (nResult != 1)
+                    {
+                        nReturnResult = 0;
+                    }
                 }
 
 
 
             }
 
-            if (nResult != 1)
-            {
-                nReturnResult = 0;
-            }
-
-            BusEventLogRule.WriteEvent("删除日志", "批量删除成功!");
+            BusEventLogRule.WriteEvent("删除日志", nReturnResult == 1 ? "批量删除成功!" : "批量删除失败!");
 
             Response.Write(nReturnResult.ToString());
             Response.End();

@@ -149,8 +149,13 @@ namespace Renrorel.UI.Manager.AdminUser
                         Response.End();
                     }
                 }
+                catch (System.Threading.ThreadAbortException)
+                {
+                    //Response.End 结束输出
+                }
                 catch
                 {
+                    Response.Write("0"); //保存出错
                 }
             }
             else

@@ -20,7 +20,7 @@
         var messages = { '1': '密码修改成功', '4': '原密码错误', '0': '密码修改失败', '9': '请输入原密码和新密码', noRight: '没有权限' };
         function modifyPassword() {
             if ($('#newPassword').val() != $('#confirmPassword').val()) { $('#message').text('两次输入的新密码不一致'); return false; }
-            $.get('passwordModify.aspx', { ColumnCode: new URLSearchParams(location.search).get('ColumnCode') || '', type: 'modify', oldPassword: $('#oldPassword').val(), newPassword: $('#newPassword').val() }, function (code) {
+            $.post('passwordModify.aspx?' + $.param({ ColumnCode: new URLSearchParams(location.search).get('ColumnCode') || '', type: 'modify' }), { oldPassword: $('#oldPassword').val(), newPassword: $('#newPassword').val() }, function (code) {
                 $('#message').text(messages[code] || code);
                 if (code == '1') $('#passwordForm')[0].reset();
             });

@@ -59,8 +59,8 @@ namespace Renrorel.UI.Manager.AdminUser
         #region 操作管理员密码
         private void passwordModifyFunction()
         {
-            string nOldPassword = ComStringHelper.StringParse(Request.QueryString["oldPassword"]);
-            string nNewPassword = ComStringHelper.StringParse(Request.QueryString["newPassword"]);
+            string nOldPassword = ComStringHelper.StringParse(Request.Form["oldPassword"]); //密码以 POST 提交，不放在网址中
+            string nNewPassword = ComStringHelper.StringParse(Request.Form["newPassword"]);
             string nUserName =ComStringHelper.StringParse( System.Web.HttpContext.Current.Session["UserNameSession"]);
 
             if (!string.IsNullOrEmpty(nOldPassword) && !string.IsNullOrEmpty(nNewPassword) && !ComStringHelper.CompareString(nUserName,"") )

@@ -165,7 +165,7 @@ namespace Renrorel.UI.Manager.AdminUser
             nDmAdminUser.Remark = ComStringHelper.StringParse(Request["txtRemark"]);
             nDmAdminUser.Sort = ComStringHelper.IntParse(Request["txtSort"]);
 
-            nCurrentUrl = "roleList.aspx?type=query&ColumnCode=" + nColumnCode + "&txtUserName=" + nDmAdminUser.UserName + "&txtTrueName=" + nDmAdminUser.TrueName + "&txtOrganName=" + nDmAdminUser.OrganName;
+            nCurrentUrl = "roleList.aspx?type=query&ColumnCode=" + nColumnCode + "&txtUserName=" + HttpUtility.UrlEncode(nDmAdminUser.UserName) + "&txtTrueName=" + HttpUtility.UrlEncode(nDmAdminUser.TrueName) + "&txtOrganName=" + HttpUtility.UrlEncode(nDmAdminUser.OrganName);
 
             strWhere += " and GroupOrUser=0";
             strWhere += " and UserName like '%" + SqlQuote(nDmAdminUser.UserName) + "%'";

@@ -159,7 +159,7 @@ namespace Renrorel.UI.Manager.AdminUser
            dmAdminUser.Sort = ComStringHelper.IntParse(Request["txtSort"]);
            
 
-           nCurrentUrl = "userList.aspx?type=query&ColumnCode="+nColumnCode+"&txtUserName="+dmAdminUser.UserName+"&txtTrueName="+dmAdminUser.TrueName+"&txtOrganName="+dmAdminUser.OrganName;
+           nCurrentUrl = "userList.aspx?type=query&ColumnCode="+nColumnCode+"&txtUserName="+HttpUtility.UrlEncode(dmAdminUser.UserName)+"&txtTrueName="+HttpUtility.UrlEncode(dmAdminUser.TrueName)+"&txtOrganName="+HttpUtility.UrlEncode(dmAdminUser.OrganName);
 
            sWhere +=" and GroupOrUser=1";
            sWhere = sWhere + " and UserName like '%" + EscapeSqlLiteral(dmAdminUser.UserName) + "%'";

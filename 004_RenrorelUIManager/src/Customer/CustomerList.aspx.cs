@@ -175,7 +175,7 @@ namespace Renrorel.UI.Manager.Customer
             string nKeywords = ComStringHelper.StringParse(Request["txtKeywords"]);
 
             nCurrentUrl = "CustomerList.aspx?type=query&CustomerType=" + nCustomerType
-                + "&ColumnCode=" + nColumnCode + "&txtInputBy=" + nInputBy + "&txtKeywords=" + nKeywords;
+                + "&ColumnCode=" + nColumnCode + "&txtInputBy=" + HttpUtility.UrlEncode(nInputBy) + "&txtKeywords=" + HttpUtility.UrlEncode(nKeywords);
 
             if (nCustomerType != "All" )
 			{

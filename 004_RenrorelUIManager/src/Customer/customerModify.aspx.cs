@@ -139,7 +139,8 @@ namespace Renrorel.UI.Manager.Customer
             txtCustomerName.Value = doCustomer.CustomerName.ToString();
             txtCustomerPhoto.Value = doCustomer.CustomerPhoto.ToString();
             txtState.Value = doCustomer.State.ToString();
-            txtCustomerType.Items.FindByValue(doCustomer.CustomerType.ToString()).Selected = true;
+            ListItem nTypeItem = txtCustomerType.Items.FindByValue(doCustomer.CustomerType.ToString());
+            if (nTypeItem != null) nTypeItem.Selected = true; //类别已不在字典中时不选
             txtOrganClass.Value = doCustomer.Organ.ToString();
             txtScienceClass.Value = doCustomer.ScienceClass;
            

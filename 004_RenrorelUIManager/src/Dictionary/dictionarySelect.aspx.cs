@@ -43,7 +43,7 @@ namespace Renrorel.UI.Manager.Dictionary
                 nDicID = BusDicRule.GetDicIDByDicCode(nDicCode);
             }
             nDicName = BusDicRule.GetDicFieldByOtherField("DicName", "DicCode", nDicCode);
-            lblDicType.Text = nDicName;
+            lblDicType.Text = HttpUtility.HtmlEncode(nDicName);
             string strType;
             if (Request.QueryString["type"] == null)
             {
@@ -84,7 +84,7 @@ namespace Renrorel.UI.Manager.Dictionary
                     for (int i = 0; i < itemCount; i++)
                     {
                         viewItem = ds.Tables[0].Rows[i];
-                        sb.Append("<dd>○<a href=\"#\" title=\"" + viewItem["DicName"] + "\" onclick=\"addSel(this,'" + viewItem["DicCode"] + "');\">" + viewItem["DicName"] + "</a></dd>\r\n");
+                        sb.Append("<dd>○<a href=\"#\" title=\"" + HttpUtility.HtmlAttributeEncode(viewItem["DicName"].ToString()) + "\" onclick=\"addSel(this,'" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(viewItem["DicCode"].ToString())) + "');\">" + HttpUtility.HtmlEncode(viewItem["DicName"].ToString()) + "</a></dd>\r\n");
                     }
                     sb.Append("</dl>\r\n</div>\r\n<div class='clear screenListUnderline'></div>\r\n");
                 }
@@ -94,7 +94,7 @@ namespace Renrorel.UI.Manager.Dictionary
                     for (int i = 0; i < itemCount; i++)
                     {
                         viewItem = ds.Tables[0].Rows[i];
-                        sb.Append("<dd>◇<a href=\"#\" title=\"" + viewItem["DicName"] + "\" onclick=\"subSel(this,'" + viewItem["DicCode"] + "','" + viewItem["DicName"] + "');\">" + viewItem["DicName"] + "</a></dd>\r\n");
+                        sb.Append("<dd>◇<a href=\"#\" title=\"" + HttpUtility.HtmlAttributeEncode(viewItem["DicName"].ToString()) + "\" onclick=\"subSel(this,'" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(viewItem["DicCode"].ToString())) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(viewItem["DicName"].ToString())) + "');\">" + HttpUtility.HtmlEncode(viewItem["DicName"].ToString()) + "</a></dd>\r\n");
                     }
                     sb.Append("</dl></div>\r\n<div class='clear screenListUnderline'></div><div class='screenList' style='clear:left;float:left'>\r\n");
                     sb.Append("<dl class='screenItem' id='item1'></dl>\r\n");//第二层的容器
@@ -125,11 +125,11 @@ namespace Renrorel.UI.Manager.Dictionary
                 for (int i = 0; i < itemCount; i++)
                 {
                     viewItem = ds.Tables[0].Rows[i];
-                    sb.Append("<dd>○<a href=\"#\" title=\"" + viewItem["DicName"] + "\" onclick=\"addSel(this,'" + viewItem["DicCode"] + "');\">" + viewItem["DicName"] + "</a></dd>\r\n");
+                    sb.Append("<dd>○<a href=\"#\" title=\"" + HttpUtility.HtmlAttributeEncode(viewItem["DicName"].ToString()) + "\" onclick=\"addSel(this,'" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(viewItem["DicCode"].ToString())) + "');\">" + HttpUtility.HtmlEncode(viewItem["DicName"].ToString()) + "</a></dd>\r\n");
                 }
                 ds.Dispose();
             }
-            sb.Append("<dd class='screenSubSelect'>◇<a href=\"#\" title=\"" + HttpUtility.HtmlAttributeEncode(nDicCode) + "\" onclick=\"addSel(this,'" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(nDicCode)) + "');\">" + nDicName + "</a></dd>\r\n");
+            sb.Append("<dd class='screenSubSelect'>◇<a href=\"#\" title=\"" + HttpUtility.HtmlAttributeEncode(nDicCode) + "\" onclick=\"addSel(this,'" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(nDicCode)) + "');\">" + HttpUtility.HtmlEncode(nDicName) + "</a></dd>\r\n");
             sb.Append("<div class='clear'></div>\r\n");
             strReturn = sb.ToString();
             Response.Write(strReturn);

@@ -70,7 +70,8 @@ namespace Renrorel.UI.Manager.Download
 
             if (nType == "add")
             {
-                CommonClass.OperatorRight.IsCodeRight(nColumnID, "w");
+                //按保存下载的栏目（txtColumnCode）检查写权限
+                CommonClass.OperatorRight.IsCodeRight(BusColumnRule.GetColumnIDByColumnCode(Request["txtColumnCode"]), "w");
                 DownAdd();
             }
 

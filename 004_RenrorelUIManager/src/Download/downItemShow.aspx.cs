@@ -51,6 +51,8 @@ namespace Renrorel.UI.Manager.Download
                 DmDownload dmItem = new DmDownload();
                 dmItem.InfoID = nInfoID;
                 dmItem = BusDownRule.GetDownItem(dmItem);
+                //读取权限按下载信息所在的栏目检查
+                Renrorel.UI.Manager.CommonClass.OperatorRight.IsCodeRight(BusColumnRule.GetColumnIDByColumnCode(dmItem.ColumnCode), "r");
                 if (dmItem.PictureSavePath.ToString().Length > 4)
                 {
                     lblTitle.Text = dmItem.Title.ToString() + "&nbsp;&nbsp;<span class='iconDown icon-image' style='width:16px;height:16px' inner=\"" + dmItem.PictureSavePath + "\">&nbsp;</span>";

@@ -133,7 +133,7 @@ namespace Renrorel.UI.Manager.Download
             int totalPageNum = 0;
             string strInputBy = ComStringHelper.StringParse(Request["txtInputBy"]);
             string strKeywords = ComStringHelper.StringParse(Request["txtKeywords"]);
-            nCurrentUrl = "downList.aspx?type=query&ColumnCode=" + (nColumnCode) + "&txtInputBy=" + strInputBy + "&txtKeywords=" + strKeywords;
+            nCurrentUrl = "downList.aspx?type=query&ColumnCode=" + (nColumnCode) + "&txtInputBy=" + HttpUtility.UrlEncode(strInputBy) + "&txtKeywords=" + HttpUtility.UrlEncode(strKeywords);
             strWhere = strWhere + " and ColumnCode='" + SqlSafe(nColumnCode) + "'";
             strWhere = strWhere + " and InputBy like '%" + SqlSafe(strInputBy) + "%'";
             strWhere = strWhere + " and (Title like '%" + SqlSafe(strKeywords) + "%'";

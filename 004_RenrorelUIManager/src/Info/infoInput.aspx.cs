@@ -71,8 +71,8 @@ namespace Renrorel.UI.Manager.Info
             }
             if (strType == "add")
             {
-                //判断操作权限
-                CommonClass.OperatorRight.IsCodeRight(nColumnID, "w");
+                //判断操作权限，按保存信息的栏目（txtColumnCode）检查
+                CommonClass.OperatorRight.IsCodeRight(BusColumnRule.GetColumnIDByColumnCode(Request["txtColumnCode"]), "w");
                 InfoAdd();
             }
             #endregion

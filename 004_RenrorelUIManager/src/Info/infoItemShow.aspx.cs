@@ -55,6 +55,8 @@ namespace Renrorel.UI.Manager.Info
             dmItem.InfoID = nInfoID;
 
             dmItem = BusInfoRule.GetInfoItem(dmItem);
+            //读取权限按信息所在的栏目检查
+            OperatorRight.IsCodeRight(BusColumnRule.GetColumnIDByColumnCode(dmItem.ColumnCode), "r");
 
             if(dmItem.PictureSavePath.ToString().Length>4)
             {

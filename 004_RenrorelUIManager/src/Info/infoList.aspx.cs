@@ -144,8 +144,8 @@ namespace Renrorel.UI.Manager.Info
 
             nCurrentUrl = "infoList.aspx?type=query"
                     + "&ColumnCode=" + nColumnCode
-                    + "&txtInputBy=" + txtInputBy
-                    + "&txtKeywords=" + txtKeywords;
+                    + "&txtInputBy=" + HttpUtility.UrlEncode(txtInputBy)
+                    + "&txtKeywords=" + HttpUtility.UrlEncode(txtKeywords);
 
             where = where + " and ColumnCode='" + EscapeSql(nColumnCode) + "'";
             where = where + " and InputBy like '%" + EscapeSql(txtInputBy) + "%'";

@@ -32,18 +32,12 @@ namespace Renrorel.UI.Manager.Utility
         {
             Session.RemoveAll(); //退出就清空session缓存
             string nUserName = ComStringHelper.GetSafeString(Request.QueryString["userName"]);
-            string nPassword = ComStringHelper.GetSafeString(Request.QueryString["password"]);
+            string nPassword = ComStringHelper.GetSafeString(Request.Form["password"]); //密码以 POST 提交，不放在网址中
             if (!string.IsNullOrEmpty(nUserName) && !string.IsNullOrEmpty(nPassword))
             {
-                int nLoginTimes = 0;
-                if (Request.Cookies["LoginTimesCookie"] != null) //Cookie不为null
-                {
-                    nLoginTimes = ComStringHelper.IntParse(Request.Cookies["LoginTimesCookie"].Value.ToString());
-                }
-                else //Cookie为空
-                {
-                    nLoginTimes = 0;
-                }
+                //登录错误次数按用户名记在服务器端（Application），与 Default 登录共用
+                string nLoginTimesKey = "LoginTimes" + nUserName;
+                int nLoginTimes = ComStringHelper.IntParse(Application[nLoginTimesKey]);
                 if (nLoginTimes >= 3)//登录超过3次错误
                 {
                     Response.Write("loginOverTimes");
@@ -55,21 +49,10 @@ namespace Renrorel.UI.Manager.Utility
                 BusLoginRule nBusLoginRule = new BusLoginRule();
                 string nLoginInfo = nBusLoginRule.LoginValidate(nDmAdminUser);//登录验证信息
 
-                //登录成功时或失败时 写入cookie
-                if (Request.Cookies["LoginTimesCookie"] == null)
-                {
-                    //写入Cookie
-                    Response.Cookies["LoginTimesCookie"].Value = "1";
-                    Response.Cookies["LoginTimesCookie"].Expires = DateTime.Now.AddDays(1);
-                }
-                else
-                {
-                    nLoginTimes = ComStringHelper.IntParse(Request.Cookies["LoginTimesCookie"].Value.ToString());
-                    nLoginTimes = nLoginTimes + 1;
-                    //写入Cookie
-                    Response.Cookies["LoginTimesCookie"].Value = nLoginTimes.ToString();
-                    Response.Cookies["LoginTimesCookie"].Expires = DateTime.Now.AddDays(1);
-                }
+                //登录成功时或失败时 记录登录次数
+                Application.Lock();
+                Application[nLoginTimesKey] = ComStringHelper.IntParse(Application[nLoginTimesKey]) + 1;
+                Application.UnLock();
                 if (nLoginInfo != "loginSuccess")
                 {
                     Response.Write("loginError");
@@ -82,7 +65,7 @@ namespace Renrorel.UI.Manager.Utility
                     Response.Cookies["TrueNameSession"].Value = System.Web.HttpUtility.UrlEncode(Session["TrueNameSession"].ToString());
 
                     Response.Cookies["IsLoginCookie"].Value = "yes";
-                    Response.Cookies["LoginTimesCookie"].Value = "0"; //登录成功 登录次数统计设置为0
+                    Application[nLoginTimesKey] = 0; //登录成功 登录次数统计设置为0
                     Response.Write("ok");
                     Response.End();
                 }
