@@ -15,18 +15,11 @@ namespace Branovo.DataModel
         #region Model
         private int _logid = 0;
         private string _logusername = "";
-        /// <summary>
-        /// HttpContext.Current is null outside a request, such as on a background thread, and
-        /// construction then throws a NullReferenceException.
-        /// </summary>
         private string _loguserhostaddress = System.Web.HttpContext.Current.Request.UserHostAddress;
         private string _logpage = "";
         private string _logreferrerpage = "";
         private string _logtitle = "";
         private string _loginfo = "";
-        /// <summary>
-        /// Records construction time unless the caller overwrites it.
-        /// </summary>
         private DateTime _logaddtime = DateTime.Now;
         private int _state = 0;
         public int LogID

@@ -16,21 +16,10 @@ namespace Branovo.DataModel
         private int _userid = 0;
         private string _username = "";
         private string _password = "";
-        /// <summary>
-        /// Default 0 matches neither 1 for group nor 2 for user, so a new instance is neither until
-        /// set.
-        /// </summary>
         private int _grouporuser = 0;
-        /// <summary>
-        /// A string with default "0", while OrganID beside it is an int.
-        /// </summary>
         private string _groupid = "0";
         private string _truename = "";
         private int _organid = 0;
-        /// <summary>
-        /// Organisation name is stored beside its id, so the two can drift apart if only one is
-        /// updated.
-        /// </summary>
         private string _organname = "";
         private string _adduser = "";
         private DateTime _logindatetime = DateTime.Now;

@@ -13,10 +13,6 @@ namespace Branovo.DataModel
         public DmAuthorization()
         { }
         #region Model
-        /// <summary>
-        /// Holds either a group or a user id, matching the admin user class where both share one
-        /// table.
-        /// </summary>
         private int _userid = 0;
         private int _columnid = 0;
         private bool _canread = false;
@@ -25,9 +21,6 @@ namespace Branovo.DataModel
         private bool _candelete = false;
         private bool _cancheck = false;
         private bool _canprint = false;
-        /// <summary>
-        /// All rights default to false, so a new record grants nothing until set.
-        /// </summary>
         private bool _canadmin = false;
         /// <summary>
         /// 组或用户ID

@@ -7,9 +7,6 @@ namespace Branovo.DataModel
     [Serializable]
     public class DmBlog
     {
-        /// <summary>
-        /// Same field set as the download record; construction likewise reads the current request.
-        /// </summary>
         public DmBlog()
         { }
         #region Model
@@ -27,9 +24,6 @@ namespace Branovo.DataModel
         private string _picturesavepath = "";
         private int _ispicturenews = 0;
         private int _iscomment = 0;
-        /// <summary>
-        /// CharacterCode defaults to "0" and Language to "CN" unless set.
-        /// </summary>
         private string _charactercode = "0";
         private int _commend = 0;
         private string _language = "CN";
@@ -41,15 +35,8 @@ namespace Branovo.DataModel
         private DateTime _addtime = DateTime.Now;
         private string _modifyby = "";
         private string _checkby = "";
-        /// <summary>
-        /// Both timestamps take construction time, so an unset publish time equals the add time.
-        /// </summary>
         private DateTime _publishtime = DateTime.Now;
         private string _htmlurl = "";
-        /// <summary>
-        /// Throws a NullReferenceException during construction when no request is current, as
-        /// HttpContext.Current is then null.
-        /// </summary>
         private string _ip = System.Web.HttpContext.Current.Request.UserHostAddress;
         private int _state = 0;
         private int _syssign = 0;

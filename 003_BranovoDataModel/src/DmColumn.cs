@@ -15,22 +15,11 @@ namespace Branovo.DataModel
         #region Model
         private int _columnid = 0;
         private string _columnname = "";
-        /// <summary>
-        /// Zero is the default and, with no other value reserved here, is what a top-level node
-        /// carries.
-        /// </summary>
         private int _columnparentid = 0;
         private string _columncode = "";
         private string _columntype = "";
-        /// <summary>
-        /// Depth is stored, not computed, so it must be kept in step with the parent link by
-        /// whoever saves it.
-        /// </summary>
         private int _columnlayer = 0;
         private string _columngroup = "";
-        /// <summary>
-        /// Order among siblings; equal values leave the order to the reader.
-        /// </summary>
         private int _columnsort = 0;
         private string _process = "";
         private string _adminurl = "";

@@ -7,9 +7,6 @@ namespace Branovo.DataModel
     [Serializable]
     public class DmCommunityType
     {
-        /// <summary>
-        /// Same field set as the dictionary class, with different defaults.
-        /// </summary>
         public DmCommunityType()
         { }
         #region Model
@@ -17,15 +14,8 @@ namespace Branovo.DataModel
         private string _dicname = "";
         private int _dicparentid = 0;
         private string _diccode = "";
-        /// <summary>
-        /// DicType defaults to "1" rather than empty, so new entries carry that type unless
-        /// changed.
-        /// </summary>
         private string _dictype = "1";
         private int _diclayer = 0;
-        /// <summary>
-        /// Starts empty, unlike the dictionary class where the group starts as "0".
-        /// </summary>
         private string _dicgroup = "";
         private int _dicsort = 0;
         private string _dicparameter = "";

@@ -7,10 +7,6 @@ namespace Branovo.DataModel
     [Serializable]
     public class DmCustomer
 	{
-		/// <summary>
-		/// Every string field starts as an empty string rather than null, so callers can read any
-		/// property without a null check until a caller assigns null.
-		/// </summary>
 		public DmCustomer()
 		{
 
@@ -28,35 +24,17 @@ namespace Branovo.DataModel
 		private string _scienceclass= "" ;
 		private string _tradeclass= "" ;
 		private string _usergroup= "" ;
-		/// <summary>
-		/// Flag is an int rather than a bool, so values beyond 0 and 1 are not ruled out by this
-		/// class.
-		/// </summary>
 		private int _ifonline= 0 ;
 		private string _accesssign = "";
-		/// <summary>
-		/// Defaults to the moment the object is built, not to a stored login time; a fresh instance
-		/// therefore reads as just logged in.
-		/// </summary>
 		private DateTime _logindatetime= DateTime.Now ;
 		private int _logintimes= 0 ;
 		private int _sort= 0 ;
-		/// <summary>
-		/// Per the summary below, 0 is normal, 1 unverified and 2 cancelled; the default of 0 makes
-		/// a new customer active unless a caller sets otherwise.
-		/// </summary>
 		private int _state= 0 ;
 		private int _syssign= 0 ;
 		private string _adduser= "" ;
-		/// <summary>
-		/// Like the login time, this holds construction time until a stored value is assigned.
-		/// </summary>
 		private DateTime _addtime= DateTime.Now ;
 		private string _remark= "" ;
 		private string _persex= "" ;
-		/// <summary>
-		/// Held as a string, so no date format or range is enforced here.
-		/// </summary>
 		private string _perbirthday= "" ;
 		private string _peridentifynumber= "" ;
 		private string _pernation= "" ;
@@ -79,14 +57,8 @@ namespace Branovo.DataModel
 		private string _comentityduty= "" ;
 		private string _comentitytel= "" ;
 		private string _comentityemail= "" ;
-		/// <summary>
-		/// Registration date and capital are strings, so parsing and validation fall to callers.
-		/// </summary>
 		private string _comregisterdate= "" ;
 		private string _comregistercapital= "" ;
-		/// <summary>
-		/// Head count is kept as text, so it can hold non-numeric input.
-		/// </summary>
 		private string _compersons= "" ;
 		private string _comcontact= "" ;
 		private string _comcontactduty= "" ;
@@ -101,9 +73,6 @@ namespace Branovo.DataModel
 		private string _address = "";
 		private string _post = "";
 		private string _brief = ""; 
-		/// <summary>
-		/// Zero is the default and is indistinguishable from an unset identifier.
-		/// </summary>
 		public int CustomerID
 		{
 			set{ _customerid=value;}
@@ -237,10 +206,6 @@ namespace Branovo.DataModel
 			set{ _state=value;}
 			get{return _state;}
 		}
-		/// <summary>
-		/// Has no summary here; the admin user class documents 1 as system and 0 as business for a
-		/// field of the same name.
-		/// </summary>
 		public int SysSign
 		{
 			set{ _syssign=value;}
@@ -539,9 +504,6 @@ namespace Branovo.DataModel
 			get{return _combussinessscope;}
 		}
 
-        /// <summary>
-        /// These four fields sit outside the Per and Com groups and apply to either customer type.
-        /// </summary>
         public string District
         {
             set { _district = value; }

@@ -18,14 +18,7 @@ namespace Branovo.DataModel
         private int _dicparentid = 0;
         private string _diccode = "";
         private string _dictype = "";
-        /// <summary>
-        /// Depth is stored separately from the parent link and must be kept consistent by callers.
-        /// </summary>
         private int _diclayer = 0;
-        /// <summary>
-        /// Group and default value start as "0" here, while the community type class starts them
-        /// empty.
-        /// </summary>
         private string _dicgroup = "0";
         private int _dicsort = 0;
         private string _dicparameter = "";

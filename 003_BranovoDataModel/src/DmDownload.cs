@@ -28,41 +28,22 @@ namespace Branovo.DataModel
         private string _picturesavepath = "";
         private int _ispicturenews = 0;
         private int _iscomment = 0;
-        /// <summary>
-        /// Defaults to the string "0", not to empty, unlike most text fields here.
-        /// </summary>
         private string _charactercode = "0";
         private int _commend = 0;
-        /// <summary>
-        /// New records default to the code "CN" unless a caller sets another.
-        /// </summary>
         private string _language = "CN";
         private int _infosort = 0;
-        /// <summary>
-        /// Counter starts at zero; increments are not made by this class.
-        /// </summary>
         private int _clicks = 0;
         private string _relationid = "";
         private string _relationstr = "";
         private string _inputby = "";
-        /// <summary>
-        /// Both timestamps take construction time, so an unset publish time equals the add time.
-        /// </summary>
         private DateTime _addtime = DateTime.Now;
         private string _modifyby = "";
         private string _checkby = "";
         private DateTime _publishtime = DateTime.Now;
         private string _htmlurl = "";
-        /// <summary>
-        /// HttpContext.Current is null outside a request, and this initializer then throws a
-        /// NullReferenceException during construction.
-        /// </summary>
         private string _ip = System.Web.HttpContext.Current.Request.UserHostAddress;
         private int _state = 0;
         private int _syssign = 0;
-        /// <summary>
-        /// Carries the body text on the same object, unlike the separate InfoContent record.
-        /// </summary>
         private string _infocontent = "";
         public int InfoID
         {

@@ -9,11 +9,6 @@ namespace Branovo.DataModel
 	[Serializable]
 	public class DmInfo
 	{
-		/// <summary>
-		/// The defaults below are applied by field initializers when this constructor runs. Binary
-		/// deserialization of this [Serializable] type skips them, so a deserialized copy keeps its
-		/// stored values and needs no current request.
-		/// </summary>
 		public DmInfo()
 		{}
 		#region Model
@@ -29,40 +24,21 @@ namespace Branovo.DataModel
 		private string _author="";
 		private string _picturename="";
 		private string _picturesavepath="";
-		/// <summary>
-		/// These int fields start at 0, so a new item starts with every flag and counter at zero.
-		/// </summary>
 		private int _ispicturenews=0;
 		private int _iscomment=0;
-		/// <summary>
-		/// This is the string "0", not a number, unlike the int flags.
-		/// </summary>
 		private string _charactercode="0";
 		private int _commend=0;
-		/// <summary>
-		/// A new item defaults to language "CN" unless the caller sets Language.
-		/// </summary>
 		private string _language="CN";
 		private int _infosort=0;
 		private int _clicks=0;
 		private string _relationid="";
 		private string _relationstr="";
 		private string _inputby="";
-		/// <summary>
-		/// Both times take the local clock when the object is built, so a new item starts with
-		/// AddTime and PublishTime only ticks apart until one is set.
-		/// </summary>
 		private DateTime _addtime=DateTime.Now;
 		private string _modifyby="";
 		private string _checkby="";
 		private DateTime _publishtime=DateTime.Now;
 		private string _htmlurl="";
-		/// <summary>
-		/// Initializers run on every construction, so an instance can only be created inside an
-		/// ASP.NET request; with no current HttpContext, HttpContext.Current is null and the
-		/// constructor throws a NullReferenceException. The value is the caller's address as the
-		/// request reports it, and setting IP afterwards replaces it.
-		/// </summary>
 		private string _ip=HttpContext.Current.Request.UserHostAddress;
 		private int _state=0;
 		private int _syssign=0;

@@ -15,9 +15,6 @@ namespace Branovo.DataModel
         #region Model
         private int _infoid = 0;
         private string _infocontent = "";
-        /// <summary>
-        /// Zero means no article has been linked yet.
-        /// </summary>
         public int InfoID
         {
             set { _infoid = value; }

@@ -15,24 +15,13 @@ namespace Branovo.DataModel
         #region Model
         private int _organid = 0;
         private string _organname = "";
-        /// <summary>
-        /// Zero is the default parent id; nothing here checks that the parent exists or that no
-        /// cycle forms.
-        /// </summary>
         private int _organparentid = 0;
         private string _organcode = "";
         private string _organtype = "";
-        /// <summary>
-        /// Stored depth, not derived from the parent chain, so it must be kept in step by whoever
-        /// saves the node.
-        /// </summary>
         private int _organlayer = 0;
         private string _organgroup = "";
         private int _organsort = 0;
         private string _organparameter = "";
-        /// <summary>
-        /// Starts empty, unlike the dictionary class where it starts as "0".
-        /// </summary>
         private string _defaultvalue = "";
         private string _adduser = "";
         private int _syssign = 0;
