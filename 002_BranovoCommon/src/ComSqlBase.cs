@@ -398,7 +398,6 @@ namespace Branovo.Common
 		protected static Int32 ExecuteTransSqls2Int(string[] strSQLs)
 		{
 			SqlConnection myConnection = new SqlConnection(strConn);
-			int lengthArray = strSQLs.Length;
 
 			try
 			{

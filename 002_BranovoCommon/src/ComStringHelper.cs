@@ -68,9 +68,9 @@ namespace Branovo.Common
 		{
 			if (Input == null)
 				return "";
-			if (HttpContext.Current.Request[Input.ToString()] == null)
+			if (HttpContext.Current.Request[Input] == null)
 				return "";
-			return HttpContext.Current.Request[Input.ToString()].ToString();
+			return HttpContext.Current.Request[Input];
 		}
 
 		/// <summary>
@@ -376,16 +376,16 @@ namespace Branovo.Common
 		/// <returns></returns>
 		public static int GetStringCount(string strOriginal, string strSymbol)
 		{
-			int index = 0;
+			int nCount = 0;
 			for (int i = 0; i < strOriginal.Length - strSymbol.Length + 1; i++)
 			{
 				if (strOriginal.Substring(i, strSymbol.Length) == strSymbol)
 				{
-					index++;
+					nCount++;
 				}
 			}
 
-			return index;
+			return nCount;
 		}
 
 		/// <summary>
@@ -435,12 +435,11 @@ namespace Branovo.Common
 		public static string CutLastString(string source, string cutString)
 		{
 			string strReturn = "";
-			int post = 0;
-			post = source.LastIndexOf(cutString);
+			int intPos = source.LastIndexOf(cutString);
 
-			if (post >= 0 && cutString.Length == source.Length - post)
+			if (intPos >= 0 && cutString.Length == source.Length - intPos)
 			{
-				strReturn = source.Substring(0, post);
+				strReturn = source.Substring(0, intPos);
 			}
 			else
 			{
@@ -463,9 +462,9 @@ namespace Branovo.Common
 			string[] dArray = strSymbol.Split('|');
 
 
-			foreach (string iEach in dArray)
+			foreach (string strEach in dArray)
 			{
-				strReturn = ComStringHelper.CutLastString(strReturn, iEach.ToString());
+				strReturn = ComStringHelper.CutLastString(strReturn, strEach);
 			}
 
 			return strReturn;
@@ -549,7 +548,7 @@ namespace Branovo.Common
 			int i, IntLeng;
 			string TmpHan = "";
 			string TmpDixie = "";
-			int flag = 0;
+			int nZeroCount = 0;
 			num = System.Math.Round(System.Math.Abs(num), 2);
 			GetChar = ((long)(num * 100)).ToString();
 			IntLeng = GetChar.Length;
@@ -559,39 +558,39 @@ namespace Branovo.Common
 			for (i = 0; i < IntLeng; i++)
 			{
 				PostChar = GetChar.Substring(i, 1);
-				int N1 = System.Convert.ToInt32(PostChar);
+				int nDigit = System.Convert.ToInt32(PostChar);
 				if (i == IntLeng - 3 || i == IntLeng - 7 || i == IntLeng - 11 
 					|| i == IntLeng - 15)
 				{
-					if (PostChar != "0" && flag != 0)
+					if (PostChar != "0" && nZeroCount != 0)
 					{
-						TmpHan = "零" + HanZi.Substring(N1, 1);
+						TmpHan = "零" + HanZi.Substring(nDigit, 1);
 						TmpDixie = Dixie.Substring(i, 1);
-						flag = 0;
+						nZeroCount = 0;
 					}
-					else if (PostChar != "0" && flag == 0)
+					else if (PostChar != "0" && nZeroCount == 0)
 					{
-						TmpHan = HanZi.Substring(N1, 1);
+						TmpHan = HanZi.Substring(nDigit, 1);
 						TmpDixie = Dixie.Substring(i, 1);
-						flag = 0;
+						nZeroCount = 0;
 					}
-					else if (PostChar == "0" && flag >= 3)
+					else if (PostChar == "0" && nZeroCount >= 3)
 					{
 						TmpHan = "";
 						TmpDixie = "";
-						flag += 1;
+						nZeroCount += 1;
 					}
 					else if (IntLeng >= 11)
 					{
 						TmpHan = "";
 						TmpDixie = Dixie.Substring(i, 1);
-						flag += 1;
+						nZeroCount += 1;
 					}
 					else
 					{
 						TmpHan = "";
 						TmpDixie = Dixie.Substring(i, 1);
-						flag += 1;
+						nZeroCount += 1;
 					}
 				}
 				else
@@ -601,21 +600,21 @@ namespace Branovo.Common
 					{
 						TmpHan = "";
 						TmpDixie = "";
-						flag += 1;
+						nZeroCount += 1;
 					}
 					//如果数据不为0,且前面有零，则该处显示“零”、汉字及单位
-					else if (PostChar != "0" && flag != 0)
+					else if (PostChar != "0" && nZeroCount != 0)
 					{
-						TmpHan = "零" + HanZi.Substring(N1, 1);
+						TmpHan = "零" + HanZi.Substring(nDigit, 1);
 						TmpDixie = Dixie.Substring(i, 1);
-						flag = 0;
+						nZeroCount = 0;
 					}
 					//如果数据不为0,且前面无零，则该处显示汉字及单位
 					else
 					{
-						TmpHan = HanZi.Substring(N1, 1);
+						TmpHan = HanZi.Substring(nDigit, 1);
 						TmpDixie = Dixie.Substring(i, 1);
-						flag = 0;
+						nZeroCount = 0;
 					}
 				}
 				if (i == IntLeng - 11 || i == IntLeng - 3)
@@ -644,7 +643,7 @@ namespace Branovo.Common
 		public static System.DateTime DateParse(string Input)
 		{
 			DateTime getDate;
-			bool result = DateTime.TryParseExact(Input, "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out getDate);
+			DateTime.TryParseExact(Input, "yyyy-MM-dd", null, System.Globalization.DateTimeStyles.None, out getDate);
 			
 			return getDate;
 		}
@@ -656,10 +655,10 @@ namespace Branovo.Common
 		{
 			if (Input == null)
 				return DateTime.MinValue;
-			if (HttpContext.Current.Request[Input.ToString()] == null)
+			if (HttpContext.Current.Request[Input] == null)
 				return DateTime.MinValue;
 
-			string query = HttpContext.Current.Request[Input.ToString()];
+			string query = HttpContext.Current.Request[Input];
 
 			if (query == "")
 				return DateTime.MinValue;
@@ -845,16 +844,11 @@ namespace Branovo.Common
 			int intPos = 0;
 			System.Collections.Generic.List<byte> bytResult = new System.Collections.Generic.List<byte>();
 
-			string strKeyPos = source.Substring(0, 2);
-			int nSection1 = Convert.ToInt32(strKeyPos, 16);
-			string strSection1 = Convert.ToString(nSection1, 10);
-			int intPrev = Convert.ToInt32(strSection1);
+			int intPrev = Convert.ToInt32(source.Substring(0, 2), 16);
 
 			for (intPos = 2; intPos < source.Length; intPos = intPos + 2)
 			{
-				int nSection = Convert.ToInt32(source.Substring(intPos, 2), 16);
-				string strSection = Convert.ToString(nSection, 10);
-				intSrc = Convert.ToInt32(strSection);
+				intSrc = Convert.ToInt32(source.Substring(intPos, 2), 16);
 				if (intKeyIndex < intKeyLen)
 				{
 					intKeyIndex++;
@@ -863,7 +857,6 @@ namespace Branovo.Common
 				{
 					intKeyIndex = 1;
 				}
-				char chKey = strKey[intKeyIndex - 1];
 				intTemp = intSrc ^ strKey[intKeyIndex - 1];
 
 				if (intTemp <= intPrev)
@@ -994,7 +987,7 @@ namespace Branovo.Common
 			{
 				for (int i = 0; i < str.Length; i++)
 				{
-					if (ComStringHelper.CompareString(str[i].ToString(), nIncludeValue))
+					if (ComStringHelper.CompareString(str[i], nIncludeValue))
 					{
 						ifIncluded = true;
 					}
