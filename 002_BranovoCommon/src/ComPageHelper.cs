@@ -22,7 +22,6 @@ namespace Branovo.Common
         /// <returns></returns>
         public static string PaginationPureText(string nProgramName, int nCurrentPage, int nTotalPages, int nRowNumPerPage, int nTotalRowNum, int nClientOrServer)
         {
-            // The three flags are fixed at 1, so every section below is always rendered.
             int isShowPageNumPerPage = 1;
             int isShowDataCounts = 1;
             int isJump = 1;
@@ -33,24 +32,17 @@ namespace Branovo.Common
             StringBuilder sbPageHelper = new StringBuilder();
             sbPageHelper.Append("<table border=0 cellpadding=0 cellspacing=0><tr><td>");
 
-            // The page count is baked into the script when the page is rendered. Values above it
-            // are clamped to nTotalPages, and 0 becomes 1. Ids and global function names are
-            // fixed, so a second bar on the same page would reuse them.
-            string sTmp = "<script language=\"Javascript\">function check_num(str){var str;var n=str.value;if (n>" + nTotalPages + "){document.all[\"goPageBottom\"].value=" + nTotalPages + ";};if (n==0){document.all[\"goPageBottom\"].value=1;};if (isNaN(n)==false){return false;}else{alert(\"请输入数字!\");str.focus();str.select();return false;}}</script>";
+            string sCheckNumTemp = "<script language=\"Javascript\">function check_num(str){var str;var n=str.value;if (n>" + nTotalPages + "){document.all[\"goPageBottom\"].value=" + nTotalPages + ";};if (n==0){document.all[\"goPageBottom\"].value=1;};if (isNaN(n)==false){return false;}else{alert(\"请输入数字!\");str.focus();str.select();return false;}}</script>";
             string sJumpPageIdTemp = "<script language=\"Javascript\">function doCheck(){check_num(document.all[\"goPageBottom\"]);window.location.href=\"" + sProgramNameJs + "&CurrentPage=\"+document.all[\"goPageBottom\"].value;}</script>";
-            // The page is reset to 1 before navigating, since the old page number may not exist
-            // under the new page size.
             string sRowNumIdTemp = "<script language=\"Javascript\">function doNum(strNum){check_num(document.all[\"RowNumPerPage\"]);document.all[\"goPageBottom\"].value=1;window.location.href=\"" + sProgramNameJs + "&CurrentPage=\"+document.all[\"goPageBottom\"].value+\"&RowNumPerPage=\"+document.all[\"RowNumPerPage\"].value;}</script>";
 
             //验证每行行数与验证跳转页
-            sbPageHelper.Append("\n\r" + sTmp + "\n\r");
+            sbPageHelper.Append("\n\r" + sCheckNumTemp + "\n\r");
             sbPageHelper.Append("\n\r" + sJumpPageIdTemp + "\n\r");
             sbPageHelper.Append("\n\r" + sRowNumIdTemp + "\n\r");
             sbPageHelper.Append("</td><td valign=middle>");
 
             string sPage;
-            // Values of 0 or below also count as the first page, so first and previous links
-            // appear only from page 2 on.
             if (nCurrentPage <= 1)
             {
                 sPage = "[首页] [前页] ";
@@ -60,8 +52,6 @@ namespace Branovo.Common
                 sPage = "[<a href=\"" + sProgramNameAttr + "&CurrentPage=1\"><font class=sColorDate>首页</font></a>] [<a href=\"" + sProgramNameAttr + "&CurrentPage=" + (nCurrentPage - 1) + "\"><font class=sColorDate>前页</font></a>] ";
             }
 
-            // With nTotalPages at 0 and page 1, this is true as well, so next and last stay
-            // disabled.
             if (nCurrentPage >= nTotalPages)
             {
                 sPage = sPage + "[后页] [末页] ";
@@ -74,8 +64,6 @@ namespace Branovo.Common
 
             if (isShowPageNumPerPage == 1)
             {
-                // Only 0 means client paging, which shows the page size as text. Any other value
-                // renders the editable box that calls doNum on blur or Enter.
                 if (nClientOrServer == 0)
                     sbPageHelper.Append("  页次:<font class=sColorRed>" + nCurrentPage + "</font>/<font class=sColorDate>" + nTotalPages + "</font> [<font class=sColorDate></td><td>" + nRowNumPerPage + "</font>条/页] ");
                 else
@@ -107,19 +95,16 @@ namespace Branovo.Common
             StringBuilder sbPageHelper = new StringBuilder();
             sbPageHelper.Append("<table border=0 cellpadding=0 cellspacing=0 class=\"pagination\"><tr><td width='1px'>");
 
-            string sTmp = "<script language=\"Javascript\">function check_num(str){var str;var n=str.value;if (n>" + nTotalPages + "){$('#goPageBottom').val('" + nTotalPages + "');};if (n==0){$('#goPageBottom').val('1');};if (isNaN($('#goPageBottom').val())==false){return false;}else{alert(\"请输入数字!\");$('#goPageBottom').val('1').focus();return false;}}</script>";
+            string sCheckNumTemp = "<script language=\"Javascript\">function check_num(str){var str;var n=str.value;if (n>" + nTotalPages + "){$('#goPageBottom').val('" + nTotalPages + "');};if (n==0){$('#goPageBottom').val('1');};if (isNaN($('#goPageBottom').val())==false){return false;}else{alert(\"请输入数字!\");$('#goPageBottom').val('1').focus();return false;}}</script>";
             string sJumpPageIdTemp = "<script language=\"Javascript\">function doCheck(){check_num($('#goPageBottom').val());window.location.href=\"" + sProgramNameJs + "&CurrentPage=\"+$('#goPageBottom').val()+\"&RowNumPerPage=\"+$('#RowNumPerPage').val();}</script>";
-            // Changing the page size always goes back to page 1.
             string sRowNumIdTemp = "<script language=\"Javascript\">function doSelect(){window.location.href=\"" + sProgramNameJs + "&CurrentPage=1&RowNumPerPage=\"+$('#RowNumPerPage').val();}</script>";
 
             //验证每行行数与验证跳转页
-            sbPageHelper.Append("\n\r" + sTmp + "\n\r");
+            sbPageHelper.Append("\n\r" + sCheckNumTemp + "\n\r");
             sbPageHelper.Append("\n\r" + sJumpPageIdTemp + "\n\r");
             sbPageHelper.Append("\n\r" + sRowNumIdTemp + "\n\r");
             sbPageHelper.Append("</td>");
 
-            // The select offers only 10, 15, 20, 30 and 50. Any other nRowNumPerPage marks no
-            // option, and the browser then shows the first option.
             sbPageHelper.Append("<td class=\"pagination-td-navi\" >\n\r");
             //每页行数
             sbPageHelper.Append("<div class=\"pagination-page-list\"><select id=\"RowNumPerPage\"  class=\"pagination-sel-numperpage\"   onchange=\"javascript:doSelect();\"><option value='10' " + Selected(10,nRowNumPerPage) + ">10</option><option value='15' " + Selected(15,nRowNumPerPage) + ">15</option><option value='20' " + Selected(20,nRowNumPerPage) + ">20</option><option value='30' " + Selected(30,nRowNumPerPage) + ">30</option><option value='50' " + Selected(50,nRowNumPerPage) + ">50</option></select></div>\n\r");
@@ -131,7 +116,6 @@ namespace Branovo.Common
             string sPage;
             if (nCurrentPage <= 1)
             {
-                // Disabled buttons point to '#' and use the D-suffixed classes.
                 sPage = "<div class=\"pagination-button\"><a href='#' class=\"pagination-firstD\"></a></div><div class=\"pagination-button\"><a href='#' class=\"pagination-prevD\"></a></div>";
             }
             else
@@ -174,8 +158,6 @@ namespace Branovo.Common
             //右侧导航
             sbPageHelper.Append("<div  class=\"pagination-td-right\" >\n\r");
 
-            // Row range for the summary. For example, page 2 at 20 per page with 55 rows gives
-            // 21~40. Page 3 gives 60 > 55, so the else branch shows 41~55.
             int nStart = 0;
             if (nCurrentPage * nRowNumPerPage <= nTotalRowNum && nTotalRowNum > 0)
             {
@@ -190,12 +172,10 @@ namespace Branovo.Common
                 }
                 else
                 {
-                    // With no rows, a fixed zero range is shown regardless of page.
                     sbPageHelper.Append("当前 0～0 条/共 0 条");
                 }
 
 
-            // Closes the right-hand div opened before the summary, then the cell and table.
             sbPageHelper.Append("</div></td><tr></table>");
             return sbPageHelper.ToString().Trim();
         }

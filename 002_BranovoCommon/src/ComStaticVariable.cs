@@ -3,10 +3,6 @@ using System.Web;
 
 namespace Branovo.Common
 {
-    /// <summary>
-    /// These are public, non-readonly static fields, so an assignment anywhere changes them for
-    /// every caller.
-    /// </summary>
     public class ComStaticVariable
     {
         public ComStaticVariable()
@@ -19,10 +15,6 @@ namespace Branovo.Common
 
         public static string PrevPageCookieName = "prevPageCookie";//用来记录上一页的Cookie Name
 
-        /// <summary>
-        /// 50, 30 and 10 all appear in PaginationImage's page-size list, so they get preselected
-        /// there.
-        /// </summary>
         public static int DefaultRowNumPerPageLarge = 50;//每页大数目
         public static int DefaultRowNumPerPageMiddle = 30;//每页中数目
         public static int DefaultRowNumPerPageSmall = 10;//每页小数目
