@@ -49,7 +49,6 @@ namespace Branovo.Business.AdminUser
             SqlParameter[] parameters = { new SqlParameter("@UserName",nAdminUser.UserName),
 							   new SqlParameter("@UserID",nAdminUser.UserID)
                                    };
-			// The result is the scalar converted to int by ExecuteScalarSql2Int.
 			int iResult=ExecuteScalarSql2Int(sql,parameters);
 			return iResult;
 		}
@@ -122,8 +121,6 @@ namespace Branovo.Business.AdminUser
 		/// <returns></returns>
 		public static int AuthorizationUpdate(int UserID,int ColumnID,int r,int w,int m,int d,int c)
 		{
-            // Despite the name, this always inserts; an existing row for the same user and section
-            // is not replaced.
             string sql = "insert tbAuthorization(UserID,ColumnID,CanRead,CanWrite,CanModify,CanDelete,CanCheck) values(@UserID,@ColumnID,@r,@w,@m,@d,@c)";
             SqlParameter[] parameters = { 
 							new SqlParameter("@UserID",UserID),

@@ -12,9 +12,6 @@ namespace Branovo.Business.CommonRule
     {
         #region  构造函数
 
-        /// <summary>
-        /// Static-only helper; the private constructor keeps callers from creating instances.
-        /// </summary>
         private BusEventLogRule()
         {
         }
@@ -47,13 +44,11 @@ namespace Branovo.Business.CommonRule
             /// </summary>
             public string UserHostAddress
             {
-                // Each property reads HttpContext.Current when accessed, so these only work on a
-                // request thread.
                 get { return HttpContext.Current.Request.UserHostAddress; }
             }
 
             /// <summary>
-            /// 来源页
+            /// 目标页
             /// </summary>
             public string LogPage
             {
@@ -67,7 +62,7 @@ namespace Branovo.Business.CommonRule
             }
 
             /// <summary>
-            /// 目标页
+            /// 来源页
             /// </summary>
             public string ReferrerPage
             {
@@ -102,8 +97,6 @@ namespace Branovo.Business.CommonRule
             nDmLogInfo.LogPage              = oEventBody.LogPage;
             nDmLogInfo.LogReferrerPage      = oEventBody.ReferrerPage;
             nDmLogInfo.LogTitle             = strTitle;
-            // Info is HTML-stripped and capped at 100 characters, e.g. 250 characters of text
-            // becomes the first 100.
             strInfo = ComStringHelper.RegStripHtml(strInfo.ToString());
             if (strInfo.Length > 100)
                 strInfo = strInfo.Substring(0, 100);
@@ -138,8 +131,6 @@ namespace Branovo.Business.CommonRule
         /// <param name="str">具体信息</param>
         public static void WriteEvent(string str)
         {
-            // A default EventBody carries no data; its properties read the request when WriteEvent
-            // uses them.
             WriteEvent(new EventBody(), "", str);
         }
 

@@ -43,8 +43,6 @@ namespace Branovo.Business.Login
 					// State 0 marks a disabled account; any other value may log in.
 					if(state != 0)
 					{
-						// The login counter and time are updated before permissions load, so a
-						// later failure still leaves the login counted.
 						string sqlLoginTimes="update tbAdminUser set LoginTimes=LoginTimes+1,LoginDateTime=@LoginDateTime where UserName=@UserName";
 						SqlParameter[] loginParameters = { new SqlParameter("@LoginDateTime",System.DateTime.Now),
 						                                   new SqlParameter("@UserName",admin.UserName)
@@ -64,14 +62,9 @@ namespace Branovo.Business.Login
 							{
 								for(int i=0;i<GroupIDArray.Length;i++)
 								{
-									// Only groups whose tbAdminUser State is exactly 1 contribute
-									// permissions, e.g. "3,7" with group 7 disabled loads only
-									// group 3.
 									object obj=ExecuteScalarSql("select State from tbAdminUser where UserID="+ComStringHelper.IntParse(GroupIDArray[i]));
 									if((!object.Equals(obj,null)) && ComStringHelper.IntParse(obj.ToString())==1)
 									{
-										// Groups are loaded in list order, so a later group
-										// overwrites an earlier one's flags for the same section.
 										AuthorizationArray(ComStringHelper.IntParse(GroupIDArray[i]));
 									}
 								}
@@ -82,8 +75,6 @@ namespace Branovo.Business.Login
 						HttpContext.Current.Session["GroupOrUserSession"] = ds.Tables[0].Rows[0]["GroupOrUser"].ToString();
 						//userName即登陆名
 						HttpContext.Current.Session["UserNameSession"] = ds.Tables[0].Rows[0]["userName"].ToString();
-						// Session values are set only after permissions load; pages that check
-						// IsLoginSession see a complete session.
 						HttpContext.Current.Session["IsLoginSession"] = "yes";
 						HttpContext.Current.Session["TrueNameSession"] = ds.Tables[0].Rows[0]["trueName"].ToString();
 						BusEventLogRule.WriteEvent("用户登录","("+admin.UserName+")用户登录成功！");
@@ -123,8 +114,6 @@ namespace Branovo.Business.Login
                 for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
                 {
                     Drow = ds.Tables[0].Rows[i];
-                    // Each section gets five keys, section ID plus r/w/m/d/c, e.g. section 12
-                    // gives "12r" through "12c".
                     HttpContext.Current.Session[Drow["ColumnID"] + "r"] = Drow["CanRead"].ToString();
                     HttpContext.Current.Session[Drow["ColumnID"] + "w"] = Drow["CanWrite"].ToString();
                     HttpContext.Current.Session[Drow["ColumnID"] + "m"] = Drow["CanModify"].ToString();
@@ -135,7 +124,6 @@ namespace Branovo.Business.Login
             }
             catch(SqlException ex)
             {
-                // Only the message is rethrown; the SqlException type and stack are lost.
                 throw new Exception(ex.Message);
             }
             finally

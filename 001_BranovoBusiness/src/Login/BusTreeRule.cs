@@ -17,7 +17,7 @@ namespace Branovo.Business.Login
     public class BusTreeRule :ComSqlBase
     {
         /// <summary>
-        ///1.为脚本添加菜单显示
+        ///为脚本添加菜单显示
         /// </summary>
         /// <returns></returns>
         public  string DisplayData()
@@ -117,7 +117,7 @@ namespace Branovo.Business.Login
         }
 
         /// <summary>
-        /// 2.1递归查询子菜单
+        /// 递归查询子菜单
         /// </summary>
         /// <param name="parentId">父级菜单标识</param>
         /// <returns>子菜单脚本</returns>
