@@ -61,8 +61,8 @@ namespace Branovo.Business.AdminUser
             int nResult = ExecuteReaderSql2Int(nSqlSelect, nSqlParameterSelect);
             if (nResult == 0)
             {
-                int nEvent = ExecuteNonQuerySql2Int(nSql, nSqlParameter);
-                if (nEvent == 1)
+                int nInsertResult = ExecuteNonQuerySql2Int(nSql, nSqlParameter);
+                if (nInsertResult == 1)
                 {
                     BusEventLogRule.WriteEvent("角色管理", "新增角色(" + nDmAdminUser.TrueName + ")成功");
                     return 1;

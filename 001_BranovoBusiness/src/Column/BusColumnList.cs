@@ -161,10 +161,10 @@ namespace Branovo.Business.Column
             };
             #endregion
 
-            //栏目修改之前的Layer
-            int currentLayer = ComSqlBase.ExecuteReaderSql2Int(strSQLSelectLayer, ParameterSelectLayer);
+            //栏目是否存在
+            int nColumnExists = ComSqlBase.ExecuteReaderSql2Int(strSQLSelectLayer, ParameterSelectLayer);
 
-            if (currentLayer != 0)
+            if (nColumnExists != 0)
             {
                 //跟上一次的栏目父ID不同才进入
                 if (nCurrentColumnParentID != nDmColumn.ColumnParentID)

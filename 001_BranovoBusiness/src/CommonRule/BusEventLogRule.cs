@@ -28,7 +28,7 @@ namespace Branovo.Business.CommonRule
             /// <summary>
             /// 得到当前操作此页的管理员
             /// </summary>
-            public string CurrentSessionInfo
+            public string CurrentUserName
             {
                 get
                 {
@@ -92,7 +92,7 @@ namespace Branovo.Business.CommonRule
         private static void WriteEvent(EventBody oEventBody, string strTitle, string strInfo)
         {
             DmAdminLog nDmLogInfo = new DmAdminLog();
-            nDmLogInfo.LogUserName   = oEventBody.CurrentSessionInfo;
+            nDmLogInfo.LogUserName   = oEventBody.CurrentUserName;
             nDmLogInfo.LogUserHostAddress   = oEventBody.UserHostAddress;
             nDmLogInfo.LogPage              = oEventBody.LogPage;
             nDmLogInfo.LogReferrerPage      = oEventBody.ReferrerPage;
@@ -128,10 +128,10 @@ namespace Branovo.Business.CommonRule
         /// <summary>
         /// 记录事件
         /// </summary>
-        /// <param name="str">具体信息</param>
-        public static void WriteEvent(string str)
+        /// <param name="strInfo">具体信息</param>
+        public static void WriteEvent(string strInfo)
         {
-            WriteEvent(new EventBody(), "", str);
+            WriteEvent(new EventBody(), "", strInfo);
         }
 
         /// <summary>

@@ -126,8 +126,8 @@ namespace Branovo.Business.Community
             int nCount = ExecuteReaderSql2Int(strSql1, BusCommunityTypeRule.ParametersList(model));
             if (nCount == 0)
             {
-                int nInt = ExecuteNonQuerySql2Int(strSQL, BusCommunityTypeRule.ParametersList(model));
-                if (nInt == 1)
+                int nResult = ExecuteNonQuerySql2Int(strSQL, BusCommunityTypeRule.ParametersList(model));
+                if (nResult == 1)
                 {
                     BusEventLogRule.WriteEvent("增加互助类型", "增加互助类型(" + model.DicName + ")成功");
                     return 1;
@@ -165,11 +165,11 @@ namespace Branovo.Business.Community
                     string strSqlLayer = "select DicLayer from tbCommunityType where DicID=@DicIDLayer";
                     SqlParameter[] param1 ={
                                       new SqlParameter("@DicIDLayer",model.DicParentID)};
-                    object nCountLayer = ExecuteScalarSql(strSqlLayer, param1);
+                    object objParentLayer = ExecuteScalarSql(strSqlLayer, param1);
                     int iModifyLayer = 0;
-                    if (!object.Equals(nCountLayer, null))
+                    if (!object.Equals(objParentLayer, null))
                     {
-                        iModifyLayer = int.Parse(nCountLayer.ToString()) + 1;
+                        iModifyLayer = int.Parse(objParentLayer.ToString()) + 1;
                         ExecuteNonQuerySql("update tbCommunityType set DicLayer=" + iModifyLayer + " where DicID=" + model.DicID);
                         UpdateDicLayerSub(model.DicID, iModifyLayer);
                     }
@@ -185,8 +185,8 @@ namespace Branovo.Business.Community
                 }
 
                 //更新字典
-                int nInt = ExecuteNonQuerySql2Int(strSQL, BusCommunityTypeRule.ParametersList(model));
-                if (nInt == 1)
+                int nResult = ExecuteNonQuerySql2Int(strSQL, BusCommunityTypeRule.ParametersList(model));
+                if (nResult == 1)
                 {
                     BusEventLogRule.WriteEvent("更新互助类型", "更新互助类型(" + strDicName + " > " + model.DicName + ")成功");
                     return 1;
@@ -522,11 +522,11 @@ namespace Branovo.Business.Community
             string[] strDic = strDicString.Split(',');
             int i = strDic.Length; //以,分割后的个数
             int j;
-            int strLength;
+            int nCodeLength;
             string strTmpDicName = "";
             for (j = 0; j < i; j++)
             {
-                strLength = strDic[j].Length;
+                nCodeLength = strDic[j].Length;
                 strTmpDicName = "";
 
                 if (ComStringHelper.CompareString(nSelectType, "multi"))
@@ -544,14 +544,14 @@ namespace Branovo.Business.Community
                     continue;
                 }
 
-                if (strLength == 4)   //截取字符串长度为4则显示本身字典
+                if (nCodeLength == 4)   //截取字符串长度为4则显示本身字典
                 {
                     strTmpDicName = BusCommunityTypeRule.GetDicFieldByOtherField("DicName", "DicCode", strDic[j].TrimEnd(','));
                     strDicName = strDicName + strTmpDicName + ",";
                     continue;
                 }
 
-                if (strLength >= 4)
+                if (nCodeLength >= 4)
                 {
                     strTmpDicName = BusCommunityTypeRule.GetDicFieldByOtherField("DicName", "DicCode", strDic[j].TrimEnd(',').Substring(0, 4))
                                     + nSplitSign + BusCommunityTypeRule.GetDicFieldByOtherField("DicName", "DicCode", strDic[j].TrimEnd(','));

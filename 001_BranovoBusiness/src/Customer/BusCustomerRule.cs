@@ -185,10 +185,10 @@ namespace Branovo.Business.Customer
                         new SqlParameter("@nCustomerNumber",model.CustomerNumber),
                         new SqlParameter("@nCustomerAccount",model.CustomerAccount)};
 
-            int result = ExecuteReaderSql2Int(strSql2, parameters2);
-            if (result == 0)
+            int nNumberExists = ExecuteReaderSql2Int(strSql2, parameters2);
+            if (nNumberExists == 0)
             {
-                int resulti = 0;
+                int nResult = 0;
                 int tempCustomerID = 0;
                 object o = ExecuteScalarSql(strSql, parameters);
                 if (!System.Object.ReferenceEquals(o, null))
@@ -242,9 +242,9 @@ namespace Branovo.Business.Customer
                         new SqlParameter("@Brief",model.Brief) };
 
                     ExecuteNonQuerySql(strSql3, parameters3);
-                    resulti = 1;
+                    nResult = 1;
                 }
-                if (resulti == 1)
+                if (nResult == 1)
                 {
                     BusEventLogRule.WriteEvent("会员管理", "新增会员(" + model.CustomerNumber + ")成功");
                     return 1;
@@ -271,29 +271,29 @@ namespace Branovo.Business.Customer
         {
             string strSql = "";
             string strSql2 = "";
-            int resulti = 0;
+            int nResult = 0;
             //判断用户名是否重复和原始的用户名是否存在
             strSql2 = "select CustomerNumber from tbCustomer where CustomerID<>@nCustomerID and CustomerNumber=@nCustomerNumber";
             SqlParameter[] parameters2 ={
                         new SqlParameter("@nCustomerID",model.CustomerID),
                         new SqlParameter("@nCustomerNumber",model.CustomerNumber),};
-            int result = ExecuteReaderSql2Int(strSql2, parameters2);
+            int nNumberExists = ExecuteReaderSql2Int(strSql2, parameters2);
 
             strSql2 = "select CustomerNumber,Password from tbCustomer where CustomerID=@nCustomerID";
             SqlParameter[] parameters3 ={
                         new SqlParameter("@nCustomerID",model.CustomerID)};
-            int resulti2 = 0;
+            int nCustomerExists = 0;
             string strPassword = "";
             SqlDataReader rdr = ExecuteReaderSql(strSql2, parameters3);
             if (rdr.Read())
             {
-                resulti2 = 1;
+                nCustomerExists = 1;
                 strPassword = rdr["Password"].ToString();
             }
             rdr.Close();
 
             //修改过程
-            if (result == 0 && resulti2 == 1)
+            if (nNumberExists == 0 && nCustomerExists == 1)
             {
                 try
                 {
@@ -326,8 +326,8 @@ namespace Branovo.Business.Customer
                     model.Password = strPassword;
 
                     //副表
-                    string strSql2_2 = "update tbCustomerContent set [PerSex]=@PerSex,[PerBirthday]=@PerBirthday,[PerIdentifyNumber]=@PerIdentifyNumber,[PerNation]=@PerNation,[PerPoliticalStatus]=@PerPoliticalStatus,[PerRegister]=@PerRegister,[PerRegisterNow]=@PerRegisterNow,[PerMaritalStatus]=@PerMaritalStatus,[PerUniversity]=@PerUniversity,[PerSpecialty]=@PerSpecialty,[PerEducation]=@PerEducation,[PerDuty]=@PerDuty,[PerProfessional]=@PerProfessional,[PerMobile]=@PerMobile,[PerTel]=@PerTel,[PerEmail]=@PerEmail,[PerIm]=@PerIm,[PerCompany]=@PerCompany,[PerDistrict]=@PerDistrict,[ComEntity]=@ComEntity,[ComEntityDuty]=@ComEntityDuty,[ComEntityTel]=@ComEntityTel,[ComEntityEmail]=@ComEntityEmail,[ComRegisterDate]=@ComRegisterDate,[ComRegisterCapital]=@ComRegisterCapital,[ComPersons]=@ComPersons,[ComContact]=@ComContact,[ComContactDuty]=@ComContactDuty,[ComContactTel]=@ComContactTel,[ComContactEmail]=@ComContactEmail,[ComTel]=@ComTel,[ComFax]=@ComFax,[ComWeb]=@ComWeb,[ComType]=@ComType,[ComBussinessScope]=@ComBussinessScope,[District]=@District,[Address]=@Address,[Post]=@Post,[Brief]=@Brief where CustomerID=@CustomerID";
-                    SqlParameter[] parameters2_2 ={
+                    string strSqlContent = "update tbCustomerContent set [PerSex]=@PerSex,[PerBirthday]=@PerBirthday,[PerIdentifyNumber]=@PerIdentifyNumber,[PerNation]=@PerNation,[PerPoliticalStatus]=@PerPoliticalStatus,[PerRegister]=@PerRegister,[PerRegisterNow]=@PerRegisterNow,[PerMaritalStatus]=@PerMaritalStatus,[PerUniversity]=@PerUniversity,[PerSpecialty]=@PerSpecialty,[PerEducation]=@PerEducation,[PerDuty]=@PerDuty,[PerProfessional]=@PerProfessional,[PerMobile]=@PerMobile,[PerTel]=@PerTel,[PerEmail]=@PerEmail,[PerIm]=@PerIm,[PerCompany]=@PerCompany,[PerDistrict]=@PerDistrict,[ComEntity]=@ComEntity,[ComEntityDuty]=@ComEntityDuty,[ComEntityTel]=@ComEntityTel,[ComEntityEmail]=@ComEntityEmail,[ComRegisterDate]=@ComRegisterDate,[ComRegisterCapital]=@ComRegisterCapital,[ComPersons]=@ComPersons,[ComContact]=@ComContact,[ComContactDuty]=@ComContactDuty,[ComContactTel]=@ComContactTel,[ComContactEmail]=@ComContactEmail,[ComTel]=@ComTel,[ComFax]=@ComFax,[ComWeb]=@ComWeb,[ComType]=@ComType,[ComBussinessScope]=@ComBussinessScope,[District]=@District,[Address]=@Address,[Post]=@Post,[Brief]=@Brief where CustomerID=@CustomerID";
+                    SqlParameter[] parametersContent ={
                         new SqlParameter("@CustomerID",model.CustomerID),
                         new SqlParameter("@PerSex",model.PerSex),
                         new SqlParameter("@PerBirthday",model.PerBirthday),
@@ -368,12 +368,12 @@ namespace Branovo.Business.Customer
                         new SqlParameter("@Address",model.Address),
                         new SqlParameter("@Post",model.Post),
                         new SqlParameter("@Brief",model.Brief)};
-                    ExecuteNonQuerySql(strSql2_2, parameters2_2);//执行副表修改
-                    resulti = 1;
+                    ExecuteNonQuerySql(strSqlContent, parametersContent);//执行副表修改
+                    nResult = 1;
                 }
                 catch
                 {
-                    resulti = 0;
+                    nResult = 0;
                 }
 
             }
@@ -381,7 +381,7 @@ namespace Branovo.Business.Customer
             {
                 return 2;
             }
-            if (resulti == 1)
+            if (nResult == 1)
             {
                 BusEventLogRule.WriteEvent("会员管理", "修改会员(" + model.CustomerNumber + ")成功");
                 return 1;

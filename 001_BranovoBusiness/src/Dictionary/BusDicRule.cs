@@ -108,7 +108,7 @@ namespace Branovo.Business.Dictionary
         /// <returns></returns>
         public static int DicModifyBatch(DmDictionary nDic, int nCurrentDicParentID)
         {
-            string tempOrgName = BusCommonRule.GetValueByScalar("DicName", "tbDictionary", "where DicID=" + nDic.DicID);
+            string strOldDicName = BusCommonRule.GetValueByScalar("DicName", "tbDictionary", "where DicID=" + nDic.DicID);
             string sql = "update tbDictionary set DicName=@DicName,DicCode=@DicCode,DicType=@DicType,DicParentID=@DicParentID,DicParameter=@DicParameter,DefaultValue=@DefaultValue,DicGroup=@DicGroup,DicSort=@DicSort where DicID=@DicID";
             SqlParameter[] para = {
                                       new SqlParameter("@DicName",nDic.DicName),
@@ -160,7 +160,7 @@ namespace Branovo.Business.Dictionary
                 int result = ExecuteNonQuerySql2Int(sql, para);
                 if (result == 1)
                 {
-                    BusEventLogRule.WriteEvent("更新字典", "更新字典(" + tempOrgName + " > " + nDic.DicName + ")成功");
+                    BusEventLogRule.WriteEvent("更新字典", "更新字典(" + strOldDicName + " > " + nDic.DicName + ")成功");
                     return 1;
                 }
                 else
@@ -287,7 +287,7 @@ namespace Branovo.Business.Dictionary
             {
                 inID = InputDicID;
             }
-            string[] lisTemp = new string[ParentDicLayers + 1];
+            string[] DicName = new string[ParentDicLayers + 1];
             string sqlStr = string.Empty;
             string resultStr = "";
             int i = 0;
@@ -308,12 +308,12 @@ namespace Branovo.Business.Dictionary
                     SqlDataReader read = ExecuteReaderSql(sqlStr);
                     if (read.Read())
                     {
-                        lisTemp[i] = read["DicName"].ToString();
+                        DicName[i] = read["DicName"].ToString();
                         inID = ComStringHelper.IntParse(read["DicParentID"].ToString());
                     }
                     else
                     {
-                        lisTemp[i] = "";
+                        DicName[i] = "";
                         inID = 0;
                     }
                     read.Dispose();
@@ -326,9 +326,9 @@ namespace Branovo.Business.Dictionary
             i = ParentDicLayers;
             while (i >= 0)
             {
-                if (lisTemp[i] != null)
+                if (DicName[i] != null)
                 {
-                    resultStr += lisTemp[i].ToString();
+                    resultStr += DicName[i].ToString();
                     if (i != 0)
                     {
                         resultStr += " > ";
@@ -380,8 +380,8 @@ namespace Branovo.Business.Dictionary
                         string maxCode = ds.Tables[0].Rows[0]["DicCode"].ToString();
                         int maxDicLayer = ComStringHelper.IntParse(ds.Tables[0].Rows[0]["DicLayer"].ToString());
                         string parentCode = ds.Tables[0].Rows[0]["DicParentCode"].ToString();
-                        int postionTemp = parentCode.Length + 2;
-                        if (postionTemp == maxCode.Length)
+                        int nCodeLength = parentCode.Length + 2;
+                        if (nCodeLength == maxCode.Length)
                         {
                             string prefixTemp = maxCode.ToString().Substring(0, maxCode.ToString().Length - 2);
                             string postfixTemp = maxCode.ToString().Substring(maxCode.ToString().Length - 2);
@@ -483,9 +483,9 @@ namespace Branovo.Business.Dictionary
             DataSet ds = GetDicSubList(queryString);
             if (!Equals(ds, null) && ds.Tables[0].Rows.Count != 0)
             {
-                foreach (DataRow orgRow in ds.Tables[0].Rows)
+                foreach (DataRow dr in ds.Tables[0].Rows)
                 {
-                    ListItem lstTempRoot = new ListItem(orgRow["DicName"].ToString(), orgRow["DicCode"].ToString());
+                    ListItem lstTempRoot = new ListItem(dr["DicName"].ToString(), dr["DicCode"].ToString());
                     nSelectID.Items.Add(lstTempRoot);
                 }
                 ds.Dispose();
@@ -504,43 +504,43 @@ namespace Branovo.Business.Dictionary
         {
             string strDicNameList = "";
             #region [获取栏目的名字例如：甘肃 > 嘉峪关]
-            string DicIDSet = nDicCode;
-            string[] DicIDGroup = DicIDSet.Split(',');
-            int DicIDGroupCount = DicIDGroup.Length;
-            int cDicIDGroup = 0;
-            while (cDicIDGroup < DicIDGroupCount)
+            string strDicCodes = nDicCode;
+            string[] strDicCodeArray = strDicCodes.Split(',');
+            int nCodeCount = strDicCodeArray.Length;
+            int nCodeIndex = 0;
+            while (nCodeIndex < nCodeCount)
             {
-                //省份的栏目数
-                int oDicIDLen = DicIDGroup[cDicIDGroup].Length;
+                //代码长度
+                int nCodeLength = strDicCodeArray[nCodeIndex].Length;
                 string strGetDicName = "";
                 if (ComStringHelper.CompareString(nSelectType, "multi"))//多选
                 {
-                    strGetDicName = GetDicFieldByOtherField("DicName", "DicCode", DicIDGroup[cDicIDGroup].TrimEnd(','));
+                    strGetDicName = GetDicFieldByOtherField("DicName", "DicCode", strDicCodeArray[nCodeIndex].TrimEnd(','));
                     strDicNameList = strDicNameList + strGetDicName + ",";
                 }
                 else if (nShowLayer == "1")//打印显示的字典只有一级
                 {
 
-                    strGetDicName = GetDicFieldByOtherField("DicName", "DicCode", DicIDGroup[cDicIDGroup].TrimEnd(','));
+                    strGetDicName = GetDicFieldByOtherField("DicName", "DicCode", strDicCodeArray[nCodeIndex].TrimEnd(','));
                     strDicNameList = strDicNameList + strGetDicName + ",";
                 }
                 else//打印显示的字典有多级
                 {
-                    if (oDicIDLen == 4)
+                    if (nCodeLength == 4)
                     {
-                        strGetDicName = GetDicFieldByOtherField("DicName", "DicCode", DicIDGroup[cDicIDGroup].TrimEnd(','));
+                        strGetDicName = GetDicFieldByOtherField("DicName", "DicCode", strDicCodeArray[nCodeIndex].TrimEnd(','));
                         strDicNameList = strDicNameList + strGetDicName + ",";
                     }
                     else
                     {
-                        if (oDicIDLen >= 4)
+                        if (nCodeLength >= 4)
                         {
-                            strGetDicName = GetDicFieldByOtherField("DicName", "DicCode", DicIDGroup[cDicIDGroup].TrimEnd(',').Substring(0, 4)) + nSplitSign + GetDicFieldByOtherField("DicName", "DicCode", DicIDGroup[cDicIDGroup].TrimEnd(','));
+                            strGetDicName = GetDicFieldByOtherField("DicName", "DicCode", strDicCodeArray[nCodeIndex].TrimEnd(',').Substring(0, 4)) + nSplitSign + GetDicFieldByOtherField("DicName", "DicCode", strDicCodeArray[nCodeIndex].TrimEnd(','));
                         }
                         strDicNameList = strDicNameList + strGetDicName + ",";
                     }
                 }
-                cDicIDGroup++;
+                nCodeIndex++;
             }
             strDicNameList = strDicNameList.TrimEnd(',');
             #endregion

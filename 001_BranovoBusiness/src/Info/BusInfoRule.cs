@@ -190,8 +190,8 @@ namespace Branovo.Business.Info
 			    new SqlParameter("@nInfoRndCode",model.InfoRndCode),
                 new SqlParameter("@nTitle",model.Title)
             };
-            int opRe = ComSqlBase.ExecuteReaderSql2Int(commandText2, parameters2);
-            if (opRe == 0)
+            int nExists = ComSqlBase.ExecuteReaderSql2Int(commandText2, parameters2);
+            if (nExists == 0)
             {
                 using (TransactionScope myTrans = new TransactionScope())
                 {
@@ -200,12 +200,12 @@ namespace Branovo.Business.Info
                         int iResult = 0;
                         int iNewID = 0;                       
                         //返回的结果示
-                        object objcet = ComSqlBase.ExecuteScalarSql(commandText, ParametersList(model));
+                        object objNewID = ComSqlBase.ExecuteScalarSql(commandText, ParametersList(model));
                         //写入内容表
-                        if (!object.Equals(objcet, null))
+                        if (!object.Equals(objNewID, null))
                         {
                             //将新的索引值返回
-                            iNewID = ComStringHelper.IntParse(objcet.ToString());
+                            iNewID = ComStringHelper.IntParse(objNewID.ToString());
                             string commandText3 = "insert into tbInfoContent(InfoID,InfoContent) values(@cInfoID,@cInfoContent)";
                             //执行命令语句
                             SqlParameter[] parameters3 = new SqlParameter[]{

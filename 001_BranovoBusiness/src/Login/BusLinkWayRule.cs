@@ -9,9 +9,9 @@ namespace Branovo.Business.Login
         public DataSet UrlDataset(int intID)
         {
             DataSet ds = new DataSet();
-            string sql = "select ColumnID,ColumnCode,ColumnName,userUrl,adminUrl from tbColumn where columnID=@columID";
+            string sql = "select ColumnID,ColumnCode,ColumnName,userUrl,adminUrl from tbColumn where columnID=@ColumnID";
             SqlParameter[] paras = new SqlParameter[]{
-				new SqlParameter("@columID", intID)
+				new SqlParameter("@ColumnID", intID)
 				};
             ds = ExecuteDataSetSql(sql, paras);
             if (ds != null && ds.Tables[0].Rows.Count > 0)

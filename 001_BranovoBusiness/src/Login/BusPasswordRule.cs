@@ -31,8 +31,8 @@ namespace Branovo.Business.Login
                 SqlParameter[] adminParam = { 
                                             new SqlParameter("@userName",admin.UserName),
                                             new SqlParameter("@password",newPassword)}; //update
-                int intSql = ComSqlBase.ExecuteNonQuerySql2Int(usql, adminParam);
-                if (intSql == 1)
+                int intResult = ComSqlBase.ExecuteNonQuerySql2Int(usql, adminParam);
+                if (intResult == 1)
                 {
                     BusEventLogRule.WriteEvent("密码更改", "密码更改成功");
                     return 1;

@@ -23,7 +23,7 @@ namespace Branovo.Business.Login
         public  string DisplayData()
         {
             StringBuilder strResult = new StringBuilder();
-            string str1 = string.Empty;
+            string strSubMenu = string.Empty;
             strResult.Append("<script language=\"javascript\">\n ");
             strResult.Append("var tree = new WebFXTree('信息管理','','None');\n tree.setBehavior('classic');\n");
             DataSet dsTreeMenu = new DataSet();
@@ -99,8 +99,8 @@ namespace Branovo.Business.Login
                         }
                          strResult.Append("tree.add(a").Append(drTreeMenu["columnId"]).Append(");\n");
                         int intParentId = Convert.ToInt32(drTreeMenu["columnId"]);
-                        str1 = ListSubMenu(intParentId);
-                        strResult.Append(str1);
+                        strSubMenu = ListSubMenu(intParentId);
+                        strResult.Append(strSubMenu);
                     }
                 }
                 strResult.Append("document.write(tree);\n</script>");
@@ -124,7 +124,7 @@ namespace Branovo.Business.Login
         public  string ListSubMenu(int parentId)
         {
             StringBuilder strResult = new StringBuilder();
-            string str1 = string.Empty;
+            string strSubMenu = string.Empty;
             DataSet dsTreeMenu = new DataSet();
             DataTable dtTreeMenu;
             string strSql = "Select ColumnId,ColumnName,Columnlayer,ColumnCode,ColumnType,AdminUrl,UserUrl from tbcolumn where ColumnParentID=@ColumnParentID order by ColumnSort Asc,columnCode Asc,columnId asc";
@@ -202,8 +202,8 @@ namespace Branovo.Business.Login
                         strResult.Append("a").Append(parentId.ToString()).Append(".add(a")
                                                    .Append(drTreeMenu["columnId"]).Append(");\n");
                         int intParentId = Convert.ToInt32(drTreeMenu["columnId"]);
-                        str1 = ListSubMenu(intParentId);
-                        strResult.Append(str1);
+                        strSubMenu = ListSubMenu(intParentId);
+                        strResult.Append(strSubMenu);
                     }
                 }
                 return strResult.ToString();

@@ -107,8 +107,8 @@ namespace Branovo.Business.Organization
 
             #region 机构添加
             
-            int intOrganID = ExecuteReaderSql2Int(strSQL2, ParametersList(model));
-            if (intOrganID == 0)
+            int intCodeExists = ExecuteReaderSql2Int(strSQL2, ParametersList(model));
+            if (intCodeExists == 0)
             {
                 int result = ExecuteNonQuerySql2Int(strSQL, ParametersList(model));
                 if (result == 1)
@@ -134,8 +134,8 @@ namespace Branovo.Business.Organization
             string strOrganName = BusCommonRule.GetValueByScalar("OrganName", "tbOrganization", "where OrganID=" + model.OrganID);
             string strSQL = "update tbOrganization set OrganName=@OrganName,OrganCode=@OrganCode,OrganType=@OrganType,OrganParentID=@OrganParentID,OrganParameter=@OrganParameter,DefaultValue=@DefaultValue,OrganGroup=@OrganGroup,OrganSort=@OrganSort where OrganID=@OrganID";
             string strSQL2 = "select OrganLayer from tbOrganization where OrganID=@OrganID";
-            int IntOldOrganLayer = ExecuteReaderSql2Int(strSQL2, ParametersList(model));
-            if (IntOldOrganLayer != 0)
+            int intOrganExists = ExecuteReaderSql2Int(strSQL2, ParametersList(model));
+            if (intOrganExists != 0)
             {
                 string strSQLLayer;
                 SqlParameter[] LayerParameters = { new SqlParameter("@OrganIDLayer", model.OrganParentID) };
@@ -265,27 +265,27 @@ namespace Branovo.Business.Organization
         /// <returns></returns>
         public static string GetParentOrganNameListByID(int InputOrganID, int IDType, int ParentOrganLayers, string QueryCondition)
         {
-            int i = 0;
+            int nOrganID = 0;
             if (IDType == 0)
             {
                 if (QueryCondition != null && QueryCondition.Length != 0)
                 {
-                    string strQuerySql =  BusCommonRule.GetValueByScalar("OrganParentID", "tbOrganization", QueryCondition + "and  OrganID=" + InputOrganID).ToString();
-                    if (strQuerySql == "") strQuerySql = "0";
-                    i = Branovo.Common.ComStringHelper.IntParse(strQuerySql);
+                    string strParentID =  BusCommonRule.GetValueByScalar("OrganParentID", "tbOrganization", QueryCondition + "and  OrganID=" + InputOrganID).ToString();
+                    if (strParentID == "") strParentID = "0";
+                    nOrganID = Branovo.Common.ComStringHelper.IntParse(strParentID);
                 }
                 else
                 {
-                    string strQuerySql =  BusCommonRule.GetValueByScalar("OrganParentID", "tbOrganization", "where OrganID=" + InputOrganID).ToString();
-                    if (strQuerySql == "") strQuerySql = "0";
-                    i = Branovo.Common.ComStringHelper.IntParse(strQuerySql);
+                    string strParentID =  BusCommonRule.GetValueByScalar("OrganParentID", "tbOrganization", "where OrganID=" + InputOrganID).ToString();
+                    if (strParentID == "") strParentID = "0";
+                    nOrganID = Branovo.Common.ComStringHelper.IntParse(strParentID);
                 }
             }
             else
             {
-                i = InputOrganID;
+                nOrganID = InputOrganID;
             }
-            string[] parentOrganIDinlist = new string[ParentOrganLayers + 1];
+            string[] OrganName = new string[ParentOrganLayers + 1];
             string stringquery = string.Empty;
             string showorganname = "";
             int n = 0;
@@ -294,24 +294,24 @@ namespace Branovo.Business.Organization
                 if (QueryCondition != null && QueryCondition.Length != 0)
                 {
 
-                    stringquery = "Select Top 1 OrganName,OrganParentID from tbOrganization where OrganID= " + i;
+                    stringquery = "Select Top 1 OrganName,OrganParentID from tbOrganization where OrganID= " + nOrganID;
                 }
                 else
                 {
-                    stringquery = "Select Top 1 OrganName,OrganParentID from tbOrganization where OrganID= " + i;
+                    stringquery = "Select Top 1 OrganName,OrganParentID from tbOrganization where OrganID= " + nOrganID;
                 }
                 try
                 {
                     System.Data.SqlClient.SqlDataReader orgreader = ExecuteReaderSql(stringquery);
                     if (orgreader.Read())
                     {
-                        parentOrganIDinlist[n] = orgreader["OrganName"].ToString();
-                        i = Branovo.Common.ComStringHelper.IntParse(orgreader["OrganParentID"].ToString());
+                        OrganName[n] = orgreader["OrganName"].ToString();
+                        nOrganID = Branovo.Common.ComStringHelper.IntParse(orgreader["OrganParentID"].ToString());
                     }
                     else
                     {
-                        parentOrganIDinlist[n] = "";
-                        i = 0;
+                        OrganName[n] = "";
+                        nOrganID = 0;
                     }
                     orgreader.Dispose();
                 }
@@ -319,9 +319,9 @@ namespace Branovo.Business.Organization
             }
             for (; ParentOrganLayers >= 0; ParentOrganLayers--)
             {
-                if (parentOrganIDinlist[ParentOrganLayers] != null)
+                if (OrganName[ParentOrganLayers] != null)
                 {
-                    showorganname += parentOrganIDinlist[ParentOrganLayers].ToString();
+                    showorganname += OrganName[ParentOrganLayers].ToString();
                     if (ParentOrganLayers != 0)
                     {
                         showorganname += " > ";
