@@ -90,7 +90,7 @@ namespace Branovo.Business.AdminUser
         {
             string nSql = "";
             int nResult = 0;
-            if (nDmAdminUser.Password.ToString().Trim() == "")
+            if (nDmAdminUser.Password.Trim() == "")
             {
                 nSql = "update tbAdminUser set UserName=@UserName,TrueName=@TrueName,GroupID=@GroupID,OrganName=@OrganName,OrganID=@OrganID,Remark=@Remark,Sort=@Sort where UserID=@UserID";
                 SqlParameter[] nSqlParameter = new SqlParameter[8]{

@@ -133,7 +133,7 @@ namespace Branovo.Business.AdminUser
             int iReturn = 0;
             if (re == 0 && Convert.ToString(HttpContext.Current.Session["UserNameSession"]) == ConfigurationManager.AppSettings["AdminUser"])
             {
-                if (nDmAdminUser.Password.ToString().Trim() == "")
+                if (nDmAdminUser.Password.Trim() == "")
                 {
                     strUpdateSql = "update tbAdminUser set UserName=@UserName,TrueName=@TrueName,GroupID=@GroupID,OrganName=@OrganName,OrganID=@OrganID,Remark=@Remark,Sort=@Sort" +
                                   " where UserID=@UserID";
@@ -245,7 +245,7 @@ namespace Branovo.Business.AdminUser
         /// <returns></returns>
         public static string GetRoleName(DmAdminUser nDmAdminUser)
         {
-            string nAdminUserName = BusCommonRule.GetValueByScalar("TrueName", "tbAdminUser", "where UserID=" + nDmAdminUser.UserID).ToString();
+            string nAdminUserName = BusCommonRule.GetValueByScalar("TrueName", "tbAdminUser", "where UserID=" + nDmAdminUser.UserID);
             return nAdminUserName;
         }
 

@@ -248,13 +248,11 @@ namespace Branovo.Business.Column
             DataSet ColumnIDAndLayer = new DataSet();
 
             #region SQL语句
-            string strSQLselect = "select ColumnID,ColumnLayer from tbColumn where ColumnParentID=" + nColumnParentID.ToString() + " and ColumnID<>ColumnParentID order by ColumnID"; ;
+            string strSQLselect = "select ColumnID,ColumnLayer from tbColumn where ColumnParentID=" + nColumnParentID.ToString() + " and ColumnID<>ColumnParentID order by ColumnID";
             #endregion
 
             //记录集赋值
             ColumnIDAndLayer = ComSqlBase.ExecuteDataSetSql(strSQLselect);
-            //定义DataTable
-            DataTable dt = ColumnIDAndLayer.Tables[0];
             //明细表记录笔数 
             int count = ColumnIDAndLayer.Tables[0].Rows.Count;
 

@@ -89,14 +89,14 @@ namespace Branovo.Business.Column
                 //获取父ID 用于查询自身ColumnID
                 if (QueryCondition != null && QueryCondition.Length != 0)
                 {
-                    strTempID = BusCommonRule.GetValueByScalar("ColumnParentID", "tbColumn", QueryCondition + "and  ColumnID=" + nColumnID).ToString();
+                    strTempID = BusCommonRule.GetValueByScalar("ColumnParentID", "tbColumn", QueryCondition + "and  ColumnID=" + nColumnID);
                     if (strTempID == "")
                         strTempID = "0";
                     iColumnID = ComStringHelper.IntParse(strTempID);
                 }
                 else
                 {
-                    strTempID = BusCommonRule.GetValueByScalar("ColumnParentID", "tbColumn", "where ColumnID=" + nColumnID).ToString();
+                    strTempID = BusCommonRule.GetValueByScalar("ColumnParentID", "tbColumn", "where ColumnID=" + nColumnID);
                     if (strTempID == "")
                         strTempID = "0";
                     iColumnID = ComStringHelper.IntParse(strTempID);
@@ -147,7 +147,7 @@ namespace Branovo.Business.Column
             {
                 if (ColumnName[i] != null)
                 {
-                    strShowColumnName += ColumnName[i].ToString();
+                    strShowColumnName += ColumnName[i];
                     if (i != 0)
                     {
                         strShowColumnName += SplitSign;
@@ -210,7 +210,6 @@ namespace Branovo.Business.Column
                     if (ds.Tables[0].Rows.Count != 0)
                     {
                         string strColumnCode = ds.Tables[0].Rows[0]["ColumnCode"].ToString();
-                        int iLayer = ComStringHelper.IntParse(ds.Tables[0].Rows[0]["ColumnLayer"].ToString());
                         string strParentColumnCode = ds.Tables[0].Rows[0]["columnParentCode"].ToString();
                         int istrLength = strParentColumnCode.Length + 2;
                         //有时候 从系统数据累计添加的编码无法对应添加 就用上面一行的语句截取

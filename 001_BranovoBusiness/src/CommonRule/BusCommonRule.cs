@@ -34,7 +34,7 @@ namespace Branovo.Business.CommonRule
             {
                 return ExecuteScalarSql(strSql);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }

@@ -117,7 +117,7 @@ namespace Branovo.Business.CommonRule
 					new SqlParameter("@LogInfo",nDmLogInfo.LogInfo),
                     new SqlParameter("@LogAddTime",nDmLogInfo.LogAddTime),
                     new SqlParameter("@State",nDmLogInfo.State)};
-                int iResult=ExecuteNonQuerySql2Int(sql, parameters);
+                ExecuteNonQuerySql2Int(sql, parameters);
             }   
             catch (Exception)
             {

@@ -211,7 +211,6 @@ namespace Branovo.Business.Community
             DataSet ds = new DataSet();
             string strSql = "select DicID,DicLayer from tbCommunityType where DicParentID=" + nDicParentID + " and DicID<>DicParentID order by DicID";
             ds = ExecuteDataSetSql(strSql);
-            DataTable dt = ds.Tables[0];
             int iCount = ds.Tables[0].Rows.Count;
             for (int i = 0; i < iCount; i++)
             {
@@ -291,14 +290,14 @@ namespace Branovo.Business.Community
             {
                 if (QueryCondition != null && QueryCondition.Length != 0)
                 {
-                    strTempID = BusCommonRule.GetValueByScalar("DicParentID", "tbCommunityType", QueryCondition + "and  DicID=" + InputDicID).ToString();
+                    strTempID = BusCommonRule.GetValueByScalar("DicParentID", "tbCommunityType", QueryCondition + "and  DicID=" + InputDicID);
                     if (strTempID == "")
                         strTempID = "0";
                     iInputDicID = ComStringHelper.IntParse(strTempID);
                 }
                 else
                 {
-                    strTempID = BusCommonRule.GetValueByScalar("DicParentID", "tbCommunityType", "where DicID=" + InputDicID).ToString();
+                    strTempID = BusCommonRule.GetValueByScalar("DicParentID", "tbCommunityType", "where DicID=" + InputDicID);
                     if (strTempID == "")
                         strTempID = "0";
                     iInputDicID = ComStringHelper.IntParse(strTempID);
@@ -349,7 +348,7 @@ namespace Branovo.Business.Community
             {
                 if (!string.IsNullOrEmpty(DicName[i]))
                 {
-                    strShowDicName += DicName[i].ToString();
+                    strShowDicName += DicName[i];
                     if (i != 0)
                     {
                         strShowDicName += " > ";
@@ -403,14 +402,13 @@ namespace Branovo.Business.Community
                     if (ds.Tables[0].Rows.Count != 0)
                     {
                         string strDicCode = ds.Tables[0].Rows[0]["DicCode"].ToString();
-                        int iLayer = ComStringHelper.IntParse(ds.Tables[0].Rows[0]["DicLayer"].ToString());
                         string strParentDicCode = ds.Tables[0].Rows[0]["DicParentCode"].ToString();
                         int istrLength = strParentDicCode.Length + 2;
                         //有时候 从系统数据累计添加的编码无法对应添加 就用上面一行的语句截取
                         if (istrLength == strDicCode.Length)
                         {
-                            string tempCode = strDicCode.ToString().Substring(0, strDicCode.ToString().Length - 2);
-                            string tempCode2 = strDicCode.ToString().Substring(strDicCode.ToString().Length - 2);
+                            string tempCode = strDicCode.Substring(0, strDicCode.Length - 2);
+                            string tempCode2 = strDicCode.Substring(strDicCode.Length - 2);
                             if (tempCode2 == "")
                             {
                                 tempCode2 = "0";

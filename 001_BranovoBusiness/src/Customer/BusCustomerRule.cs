@@ -38,7 +38,7 @@ namespace Branovo.Business.Customer
                     return null;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
                 return null;
@@ -200,7 +200,7 @@ namespace Branovo.Business.Customer
                         + " values(@CustomerID,@PerSex,@PerBirthday,@PerIdentifyNumber,@PerNation,@PerPoliticalStatus,@PerRegister,@PerRegisterNow,@PerMaritalStatus,@PerUniversity,@PerSpecialty,@PerEducation,@PerDuty,@PerProfessional,@PerMobile,@PerTel,@PerEmail,@PerIm,@PerCompany,@PerDistrict,@ComEntity,@ComEntityDuty,@ComEntityTel,@ComEntityEmail,@ComRegisterDate,@ComRegisterCapital,@ComPersons,@ComContact,@ComContactDuty,@ComContactTel,@ComContactEmail,@ComTel,@ComFax,@ComWeb,@ComType,@ComBussinessScope,@District,@Address,@Post,@Brief)";
 
                     SqlParameter[] parameters3 = {
-                        new SqlParameter("@CustomerID",ComStringHelper.IntParse(o.ToString())),
+                        new SqlParameter("@CustomerID",tempCustomerID),
                         new SqlParameter("@PerSex",model.PerSex),
                         new SqlParameter("@PerBirthday",model.PerBirthday),
                         new SqlParameter("@PerIdentifyNumber",model.PerIdentifyNumber),
@@ -322,7 +322,7 @@ namespace Branovo.Business.Customer
                         new SqlParameter("@Organ",model.Organ)};
 
                     //执行主表修改
-                    int resultr = ExecuteNonQuerySql2Int(strSql, parameters);
+                    ExecuteNonQuerySql2Int(strSql, parameters);
                     model.Password = strPassword;
 
                     //副表

@@ -220,7 +220,7 @@ namespace Branovo.Business.Customer
             else
             {
                 string nCustomerID = nDataSet.Tables[0].Rows[0]["CustomerID"].ToString();
-                string nUpdateSql = "update tbCustomer set AccessSign='' where CustomerID=" + nDataSet.Tables[0].Rows[0]["CustomerID"];
+                string nUpdateSql = "update tbCustomer set AccessSign='' where CustomerID=" + nCustomerID;
                 ExecuteNonQuerySql(nUpdateSql);
                 return "1";
             }
@@ -365,7 +365,7 @@ namespace Branovo.Business.Customer
                 model.AddTime = DateTime.Parse(ComStringHelper.StringParse(nSqlDataReader["AddTime"]));
                 model.Remark = ComStringHelper.StringParse(nSqlDataReader["Remark"]);
                 string nDbPassword = ComStringHelper.StringParse(nSqlDataReader["Password"]);
-                int nState = ComStringHelper.IntParse(model.State);
+                int nState = model.State;
                 nSqlDataReader.Dispose();
                 
                 if (ComStringHelper.CompareString(nDbPassword, ComStringHelper.Encrypt(nPassword)))

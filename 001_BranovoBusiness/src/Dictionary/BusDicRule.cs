@@ -63,7 +63,7 @@ namespace Branovo.Business.Dictionary
         /// <returns></returns>
         public static int DicAdd(DmDictionary nDic)
         {
-            string sql = "insert into tbDictionary(DicParentID,DicLayer,DicName,DicCode,DefaultValue,SysSign,DicGroup,DicSort,AddUser,AddTime) values(@DicParentID,@DicLayer,@DicName,@DicCode,@DefaultValue,@SysSign,@DicGroup,@DicSort,@AddUser,@AddTime)"; ;
+            string sql = "insert into tbDictionary(DicParentID,DicLayer,DicName,DicCode,DefaultValue,SysSign,DicGroup,DicSort,AddUser,AddTime) values(@DicParentID,@DicLayer,@DicName,@DicCode,@DefaultValue,@SysSign,@DicGroup,@DicSort,@AddUser,@AddTime)";
             SqlParameter[] para = {
                                       new SqlParameter("@DicParentID",nDic.DicParentID),
                                       new SqlParameter("@DicLayer",nDic.DicLayer),
@@ -185,7 +185,6 @@ namespace Branovo.Business.Dictionary
             DataSet ds = new DataSet();
             string sql = "select DicID,DicLayer from tbDictionary where DicParentID=" + nDicParentID + " and DicID<>DicParentID order by DicID";//上一级的ID
             ds = ComSqlBase.ExecuteDataSetSql(sql);
-            DataTable dt = ds.Tables[0];
             int SearchDicCountNum = ds.Tables[0].Rows.Count;
             for (int i = 0; i < SearchDicCountNum; i++)
             {
@@ -272,13 +271,13 @@ namespace Branovo.Business.Dictionary
             {
                 if (QueryCondition != null && QueryCondition.Length != 0)
                 {
-                    string dicParentID = BusCommonRule.GetValueByScalar("DicParentID", "tbDictionary", QueryCondition + "and  DicID=" + InputDicID).ToString();
+                    string dicParentID = BusCommonRule.GetValueByScalar("DicParentID", "tbDictionary", QueryCondition + "and  DicID=" + InputDicID);
                     if (dicParentID == "") { dicParentID = "0"; }
                     inID = ComStringHelper.IntParse(dicParentID);
                 }
                 else
                 {
-                    string dicParentID = BusCommonRule.GetValueByScalar("DicParentID", "tbDictionary", "where DicID=" + InputDicID).ToString();
+                    string dicParentID = BusCommonRule.GetValueByScalar("DicParentID", "tbDictionary", "where DicID=" + InputDicID);
                     if (dicParentID == "") { dicParentID = "0"; }                   
                     inID = ComStringHelper.IntParse(dicParentID);
                 }
@@ -328,7 +327,7 @@ namespace Branovo.Business.Dictionary
             {
                 if (DicName[i] != null)
                 {
-                    resultStr += DicName[i].ToString();
+                    resultStr += DicName[i];
                     if (i != 0)
                     {
                         resultStr += " > ";
@@ -378,13 +377,12 @@ namespace Branovo.Business.Dictionary
                     if (ds.Tables[0].Rows.Count != 0)
                     {
                         string maxCode = ds.Tables[0].Rows[0]["DicCode"].ToString();
-                        int maxDicLayer = ComStringHelper.IntParse(ds.Tables[0].Rows[0]["DicLayer"].ToString());
                         string parentCode = ds.Tables[0].Rows[0]["DicParentCode"].ToString();
                         int nCodeLength = parentCode.Length + 2;
                         if (nCodeLength == maxCode.Length)
                         {
-                            string prefixTemp = maxCode.ToString().Substring(0, maxCode.ToString().Length - 2);
-                            string postfixTemp = maxCode.ToString().Substring(maxCode.ToString().Length - 2);
+                            string prefixTemp = maxCode.Substring(0, maxCode.Length - 2);
+                            string postfixTemp = maxCode.Substring(maxCode.Length - 2);
                             if (postfixTemp == "")
                             {
                                 postfixTemp = "0";
@@ -475,7 +473,6 @@ namespace Branovo.Business.Dictionary
         public static void GetDicSelectByCode(HtmlSelect nSelectID, string nDicCode, string nInitValue)
         {
             string queryString = "where 1=1 ";
-            StringBuilder strResult = new StringBuilder();
             ListItem lstTempRootDic = new ListItem("--选择会员类型--", "");
             nSelectID.Items.Add(lstTempRootDic);
             //分离出查询条件

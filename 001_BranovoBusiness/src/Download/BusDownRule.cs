@@ -160,7 +160,7 @@ namespace Branovo.Business.Download
             if (queryResult == 0)
             {
                 Result = 0;
-                object result = ComSqlBase.ExecuteScalarSql(sqlStr, parameters);
+                ComSqlBase.ExecuteScalarSql(sqlStr, parameters);
                 Result = 1;
                 if (Result == 1)
                 {

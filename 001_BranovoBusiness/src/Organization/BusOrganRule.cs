@@ -192,7 +192,6 @@ namespace Branovo.Business.Organization
             string strsql = "select OrganID,OrganLayer from tbOrganization where OrganParentID=" + modelParentID + " and OrganID<>OrganParentID order by OrganID";
 
             ds = ExecuteDataSetSql(strsql);
-            DataTable da = ds.Tables[0];
             for (int i = 0, total = ds.Tables[0].Rows.Count; i < total; i++)
             {
                 int intOrganSubID = int.Parse(ds.Tables[0].Rows[i]["OrganID"].ToString());
@@ -270,13 +269,13 @@ namespace Branovo.Business.Organization
             {
                 if (QueryCondition != null && QueryCondition.Length != 0)
                 {
-                    string strParentID =  BusCommonRule.GetValueByScalar("OrganParentID", "tbOrganization", QueryCondition + "and  OrganID=" + InputOrganID).ToString();
+                    string strParentID =  BusCommonRule.GetValueByScalar("OrganParentID", "tbOrganization", QueryCondition + "and  OrganID=" + InputOrganID);
                     if (strParentID == "") strParentID = "0";
                     nOrganID = Branovo.Common.ComStringHelper.IntParse(strParentID);
                 }
                 else
                 {
-                    string strParentID =  BusCommonRule.GetValueByScalar("OrganParentID", "tbOrganization", "where OrganID=" + InputOrganID).ToString();
+                    string strParentID =  BusCommonRule.GetValueByScalar("OrganParentID", "tbOrganization", "where OrganID=" + InputOrganID);
                     if (strParentID == "") strParentID = "0";
                     nOrganID = Branovo.Common.ComStringHelper.IntParse(strParentID);
                 }
@@ -321,7 +320,7 @@ namespace Branovo.Business.Organization
             {
                 if (OrganName[ParentOrganLayers] != null)
                 {
-                    showorganname += OrganName[ParentOrganLayers].ToString();
+                    showorganname += OrganName[ParentOrganLayers];
                     if (ParentOrganLayers != 0)
                     {
                         showorganname += " > ";
@@ -375,13 +374,12 @@ namespace Branovo.Business.Organization
                     if (ds.Tables[0].Rows.Count != 0)
                     {
                         string strOldOrganCode = ds.Tables[0].Rows[0]["OrganCode"].ToString();//旧的机构代码
-                        int intOldOrganLayer = Branovo.Common.ComStringHelper.IntParse(ds.Tables[0].Rows[0]["OrganLayer"].ToString());//旧的机构层级
                         string strOrganParentCode = ds.Tables[0].Rows[0]["OrganParentCode"].ToString();//上级机构代码
                         int lenNew = strOrganParentCode.Length + 2;//新的机构代码长度
                         if (lenNew == strOldOrganCode.Length)
                         {
-                            strOrganCode1 = strOldOrganCode.ToString().Substring(0, strOldOrganCode.ToString().Length - 2);//代码前部分
-                            strOrganCode2Tag = strOldOrganCode.ToString().Substring(strOldOrganCode.ToString().Length - 2);
+                            strOrganCode1 = strOldOrganCode.Substring(0, strOldOrganCode.Length - 2);//代码前部分
+                            strOrganCode2Tag = strOldOrganCode.Substring(strOldOrganCode.Length - 2);
                             if (strOrganCode2Tag =="")
                             {
                                 strOrganCode2Tag = "0";
@@ -472,7 +470,6 @@ namespace Branovo.Business.Organization
         public static void GetOrganSelectByCode(HtmlSelect nSelectID, string modelCode, string nInitValue)
         {
             string queryString = "where 1=1 ";
-            StringBuilder SBUrl = new StringBuilder();
            
             queryString += " and left(OrganCode,len('"+ SqlEscape(modelCode) + "'))='" + SqlEscape(modelCode) + "' and OrganCode<>'" + SqlEscape(modelCode) +"'";
             
