@@ -29,11 +29,10 @@ namespace Renrorel.UI.Manager.AdminUser
 
             OperatorRight.IsCodeRight(nColumnID, "m");
 
-            string strMyOrgID = "";
             bool blnIsRight = true;
             if (blnIsRight)
             {
-                string strViewer = "";
+                string strRights = "";
                 DmAdminUser dmRole = new DmAdminUser();
 
                 dmRole.UserID = ComStringHelper.IntParse(Request.Form["UserID"]);
@@ -46,8 +45,8 @@ namespace Renrorel.UI.Manager.AdminUser
                 dmRole.Remark = ComStringHelper.StringParse(Request.Form["Remark"]);
                 dmRole.Sort = ComStringHelper.IntParse(Request.Form["Sort"]);
 
-                strViewer = ComStringHelper.StringParse(Request.Form["chkAll"]);
-                strViewer = strViewer.TrimStart('*').TrimEnd(',');
+                strRights = ComStringHelper.StringParse(Request.Form["chkAll"]);
+                strRights = strRights.TrimStart('*').TrimEnd(',');
 
 
                 #region  判断角色代码重复
@@ -75,8 +74,8 @@ namespace Renrorel.UI.Manager.AdminUser
 
                 try
                 {
-                    int intContext = BusRoleRule.RoleModify(dmRole);//根据前面录入用户，来组合稍后的权限录入
-                    if (intContext != 1)
+                    int intResult = BusRoleRule.RoleModify(dmRole);//根据前面录入用户，来组合稍后的权限录入
+                    if (intResult != 1)
                     {
                         Response.Write(2);
                         Response.End();
@@ -92,11 +91,11 @@ namespace Renrorel.UI.Manager.AdminUser
                             Response.End();
                         }
                         //保存授权
-                        string[] strcode, strName;
+                        string[] strColumnRights, strRightItems;
                         int intCodeCount;
                         int[] nColumnid, nR, nA, nM, nD, nC;
-                        strcode = strViewer.TrimStart('*').TrimEnd(',').Split('*');
-                        intCodeCount = strcode.Length;//用户具有的权限数
+                        strColumnRights = strRights.TrimStart('*').TrimEnd(',').Split('*');
+                        intCodeCount = strColumnRights.Length;//用户具有的权限数
 
                         nColumnid = new int[intCodeCount];
                         nR = new int[intCodeCount];
@@ -105,23 +104,23 @@ namespace Renrorel.UI.Manager.AdminUser
                         nD = new int[intCodeCount];
                         nC = new int[intCodeCount];
 
-                        if (dmRole.GroupID == "0" && strViewer != "")
+                        if (dmRole.GroupID == "0" && strRights != "")
                         {
                             for (int i = 0; i < intCodeCount; i++)//前面有权限集合的话
                             {
-                                strName = strcode[i].TrimEnd(',').Split(", ".ToCharArray());
-                                nColumnid[i] = int.Parse(strName[0]);//获得栏目ID
+                                strRightItems = strColumnRights[i].TrimEnd(',').Split(", ".ToCharArray());
+                                nColumnid[i] = int.Parse(strRightItems[0]);//获得栏目ID
                                 nR[i] = 0;
                                 nA[i] = 0;
                                 nM[i] = 0;
                                 nD[i] = 0;
                                 nC[i] = 0;
 
-                                if (strName.Length > 1)
+                                if (strRightItems.Length > 1)
                                 {
-                                    for (int j = 1; j < strName.Length; j++)//对该栏目循环，
+                                    for (int j = 1; j < strRightItems.Length; j++)//对该栏目循环，
                                     {
-                                        switch (strName[j].Substring(0, 1).ToLower())
+                                        switch (strRightItems[j].Substring(0, 1).ToLower())
                                         {
                                             case "r":
                                                 nR[i] = 1;
@@ -140,7 +139,7 @@ namespace Renrorel.UI.Manager.AdminUser
                                                 break;
                                         }
                                     }
-                                    intContext = BusAuthorization.AuthorizationUpdate(dmRole.UserID, nColumnid[i], nR[i], nA[i], nM[i], nD[i], nC[i]);
+                                    intResult = BusAuthorization.AuthorizationUpdate(dmRole.UserID, nColumnid[i], nR[i], nA[i], nM[i], nD[i], nC[i]);
                                 }
                             }
                         }

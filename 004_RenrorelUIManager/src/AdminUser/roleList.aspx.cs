@@ -35,7 +35,7 @@ namespace Renrorel.UI.Manager.AdminUser
         /// <summary>
         /// 默认每页显示行数
         /// </summary>
-        protected int nInitRowNumPerPage = 10;
+        protected int nInitRowNumPerPage = CommonClass.StaticVariable.DefaultRowNumPerPageSmall;
         protected int nIndex = 0;
         /// <summary>
         /// 初始化请求
@@ -271,11 +271,11 @@ namespace Renrorel.UI.Manager.AdminUser
         private void RoleDelete()
         {
             int nRet = 0;
-            DmAdminUser nDmInfo = new DmAdminUser();
-            nDmInfo.UserID = ComStringHelper.IntParse(Request["txtUserID"]);
-            nDmInfo.UserName = ComStringHelper.StringParse(Request["txtUserName"]);
+            DmAdminUser nDmAdminUser = new DmAdminUser();
+            nDmAdminUser.UserID = ComStringHelper.IntParse(Request["txtUserID"]);
+            nDmAdminUser.UserName = ComStringHelper.StringParse(Request["txtUserName"]);
 
-            nRet =BusRoleRule.RoleDelete(nDmInfo);
+            nRet =BusRoleRule.RoleDelete(nDmAdminUser);
             Response.Write(nRet.ToString());
             Response.End();
         }

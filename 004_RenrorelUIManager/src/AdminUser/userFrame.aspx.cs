@@ -21,7 +21,7 @@ namespace Renrorel.UI.Manager.AdminUser
         protected int nColumnID = 0;
         protected string nColumnCode = "";
         protected int nCurrentPage = 1;
-        protected int nRowNumPerPage = 10;
+        protected int nRowNumPerPage = StaticVariable.DefaultRowNumPerPageSmall;
         protected void Page_Load(object sender, System.EventArgs e)
         {
             

@@ -26,7 +26,7 @@ namespace Renrorel.UI.Manager.AdminUser
 
         protected int nCurrentPage = 1;
         protected int nRowNumPerPage = 0;
-        protected int nInitRowNumPerPage = 10;
+        protected int nInitRowNumPerPage = StaticVariable.DefaultRowNumPerPageSmall;
 
         protected int nIndex = 0;
         protected string nCurrentUrl = "";

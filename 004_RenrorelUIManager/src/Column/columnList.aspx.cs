@@ -106,7 +106,7 @@ namespace Renrorel.UI.Manager.Column
         private void ColumnBind(string where)
         {
             int totalNum = 0;
-            int pageNum = 0;
+            int nPageCount = 0;
             nAddCode = BusColumnRule.GetCurrentAddCode(nColumnParentID);
 
             DataSet ds = BusColumnList.GetColumnList(where, nCurrentPage, nRowNumPerPage);
@@ -117,7 +117,7 @@ namespace Renrorel.UI.Manager.Column
 
                 nColumnGrandParentID = ComStringHelper.IntParse(ds.Tables[0].Rows[0]["ColumnGrandParentID"]);
                 totalNum = ComStringHelper.IntParse(ds.Tables[0].Rows[0]["TotalNum"].ToString());
-                pageNum = ComStringHelper.IntParse(Math.Ceiling(double.Parse(totalNum.ToString()) / nRowNumPerPage).ToString());
+                nPageCount = ComStringHelper.IntParse(Math.Ceiling(double.Parse(totalNum.ToString()) / nRowNumPerPage).ToString());
                 ds.Dispose();
             }
             else
@@ -126,7 +126,7 @@ namespace Renrorel.UI.Manager.Column
                 nColumnGrandParentID = ComStringHelper.IntParse(BusCommonRule.GetValueByScalar("ColumnParentID", "tbColumn", "where ColumnID=" + nColumnParentID));
                 tbodyDiv.Text = "<tr><td colspan=11>暂无信息</td></tr>";
             }
-            LblPageNavigator.Text = ComPageHelper.PaginationImage(nCurrentUrl, nCurrentPage, pageNum, nRowNumPerPage, totalNum, 1);
+            LblPageNavigator.Text = ComPageHelper.PaginationImage(nCurrentUrl, nCurrentPage, nPageCount, nRowNumPerPage, totalNum, 1);
         }
 
         /// <summary>

@@ -83,7 +83,7 @@ namespace Renrorel.UI.Manager.Customer
             }
             else
             {
-                dmItem.Password = "0000";
+                dmItem.Password = StaticVariable.DefaultCustomerPassword;
             }
             dmItem.CustomerName = ComStringHelper.StringParse(Request["txtCustomerName"]);
             dmItem.CustomerPhoto = ComStringHelper.StringParse(Request["txtCustomerPhoto"]);

@@ -206,7 +206,7 @@ namespace Renrorel.UI.Manager.Customer
         /// </summary>
         private void CustomerModify()
         {
-            int nRe = 0;
+            int nResult = 0;
             DmCustomer doCustomer = new DmCustomer();
             doCustomer.CustomerID = ComStringHelper.IntParse(Request["txtCustomerID"]);
             doCustomer.CustomerNumber = ComStringHelper.StringParse(Request["txtCustomerNumber"]);
@@ -238,7 +238,7 @@ namespace Renrorel.UI.Manager.Customer
             doCustomer.PerUniversity = ComStringHelper.StringParse(Request["txtPerUniversity"]);
             doCustomer.PerSpecialty = ComStringHelper.StringParse(Request["txtPerSpecialty"]);
             doCustomer.PerEducation = ComStringHelper.StringParse(Request["txtPerEducation"]);
-            doCustomer.PerDuty = ComStringHelper.StringParse(Request["txtPerDuty"]); ;
+            doCustomer.PerDuty = ComStringHelper.StringParse(Request["txtPerDuty"]);
             doCustomer.PerProfessional = ComStringHelper.StringParse(Request["txtPerProfessional"]);
             doCustomer.PerMobile = ComStringHelper.StringParse(Request["txtPerMobile"]);
             doCustomer.PerTel = ComStringHelper.StringParse(Request["txtPerTel"]);
@@ -268,13 +268,13 @@ namespace Renrorel.UI.Manager.Customer
 
             try
             {
-                nRe = BusCustomerRule.CustomerModify(doCustomer);
+                nResult = BusCustomerRule.CustomerModify(doCustomer);
             }
             catch
             {
-                nRe = 0;
+                nResult = 0;
             }
-            Response.Write(nRe.ToString());
+            Response.Write(nResult.ToString());
             Response.End();
         }
     }

@@ -112,7 +112,7 @@ namespace Renrorel.UI.Manager.Dictionary
         private void DicBind(string where)
         {
             int totalNum = 0;
-            int pageNum = 0;
+            int nPageCount = 0;
             nAddCode = BusDicRule.GetCurrentAddCode(nDicParentID);
 
             DataSet ds = BusDicRule.GetDicList(where, nCurrentPage, nRowNumPerPage);
@@ -123,7 +123,7 @@ namespace Renrorel.UI.Manager.Dictionary
 
                 nDicGrandParentID = ComStringHelper.IntParse(ds.Tables[0].Rows[0]["DicGrandParentID"]);
                 totalNum = ComStringHelper.IntParse(ds.Tables[0].Rows[0]["TotalNum"].ToString());
-                pageNum = ComStringHelper.IntParse(Math.Ceiling(double.Parse(totalNum.ToString()) / nRowNumPerPage).ToString());
+                nPageCount = ComStringHelper.IntParse(Math.Ceiling(double.Parse(totalNum.ToString()) / nRowNumPerPage).ToString());
                 ds.Dispose();
             }
             else
@@ -132,7 +132,7 @@ namespace Renrorel.UI.Manager.Dictionary
                 nDicGrandParentID = ComStringHelper.IntParse(BusCommonRule.GetValueByScalar("DicParentID", "tbDictionary", "where DicID=" + nDicParentID));
                 tbodyDiv.Text = "<tr><td colspan=11>暂无信息</td></tr>";
             }
-            LblPageNavigator.Text = ComPageHelper.PaginationImage(nCurrentUrl, nCurrentPage, pageNum, nRowNumPerPage, totalNum, 1);
+            LblPageNavigator.Text = ComPageHelper.PaginationImage(nCurrentUrl, nCurrentPage, nPageCount, nRowNumPerPage, totalNum, 1);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Renrorel.UI.Manager.Dictionary
         protected int nDicGrandParentID = 0;
         protected int nCurrentPage = 1;
         protected int nRowNumPerPage = 0;
-        protected int nInitRowNumPerPage = 10;
+        protected int nInitRowNumPerPage = CommonClass.StaticVariable.DefaultRowNumPerPageSmall;
         protected string nCurrentUrl = "";
         protected int nIndex = 0;
         protected string nCurrentRequestUrl = "#";

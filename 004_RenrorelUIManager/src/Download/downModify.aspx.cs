@@ -69,7 +69,7 @@ namespace Renrorel.UI.Manager.Download
             if (type == "modify")
             {
                 OperatorRight.IsCodeRight(nColumnID, "w");
-                //新增
+                //修改
                 DownModify();
             }
 
@@ -110,41 +110,41 @@ namespace Renrorel.UI.Manager.Download
         {
             int nTemp = 0;
 
-            DmDownload dmInfo = new DmDownload();
+            DmDownload dmDown = new DmDownload();
 
-            dmInfo.InfoID = ComStringHelper.IntParse(Request["txtInfoID"]);
-            dmInfo.InfoRndCode = ComStringHelper.StringParse(Request["txtInfoRndCode"]);
-            dmInfo.ColumnCode = ComStringHelper.StringParse(Request["txtColumnCode"]);
-            dmInfo.Title = ComStringHelper.StringParse(Request["txtTitle"]);
-            dmInfo.SubTitle = ComStringHelper.StringParse(Request["txtSubTitle"]);
-            dmInfo.TitleColor = ComStringHelper.StringParse(Request["txtTitleColor"]);
-            dmInfo.Keywords = ComStringHelper.StringParse(Request["txtKeywords"]);
-            dmInfo.Summary = ComStringHelper.StringParse(Request["txtSummary"]);
-            dmInfo.Source = ComStringHelper.StringParse(Request["txtSource"]);
-            dmInfo.Author = ComStringHelper.StringParse(Request["txtAuthor"]);
-            dmInfo.PictureName = ComStringHelper.StringParse(Request["txtPictureName"]);
-            dmInfo.PictureSavePath = ComStringHelper.StringParse(Request["txtPictureSavePath"]);
-            dmInfo.IsPictureNews = ComStringHelper.IntParse(Request["txtIsPictureNews"]);
-            dmInfo.IsComment = ComStringHelper.IntParse(Request["txtIsComment"]);
-            dmInfo.CharacterCode = ComStringHelper.StringParse(Request["txtCharacterCode"]);
-            dmInfo.Commend = ComStringHelper.IntParse(Request["txtCommend"]);
-            dmInfo.Language = ComStringHelper.StringParse(Request["txtLanguage"]);
-            dmInfo.InfoSort = ComStringHelper.IntParse(Request["txtInfoSort"]);
-            dmInfo.Clicks = ComStringHelper.IntParse(Request["txtClicks"]);
-            dmInfo.RelationID = ComStringHelper.StringParse(Request["txtRelationID"]);
-            dmInfo.RelationStr = ComStringHelper.StringParse(Request["txtRelationStr"]);
-            dmInfo.InputBy = ComStringHelper.StringParse(Session["UserNameSession"]);
-            dmInfo.ModifyBy = ComStringHelper.StringParse(Session["UserNameSession"]);
-            dmInfo.CheckBy = ComStringHelper.StringParse(Request["txtCheckBy"]);
-            dmInfo.PublishTime = DateTime.Parse(ComStringHelper.StringParse(Request["txtPublishTime"]));
-            dmInfo.HtmlUrl = ComStringHelper.StringParse(Request["txtHtmlUrl"]);
-            dmInfo.IP = ComStringHelper.StringParse(Request["txtIP"]);
-            dmInfo.State = ComStringHelper.IntParse(Request["txtState"]);
-            dmInfo.SysSign = ComStringHelper.IntParse(Request["txtSysSign"]);
+            dmDown.InfoID = ComStringHelper.IntParse(Request["txtInfoID"]);
+            dmDown.InfoRndCode = ComStringHelper.StringParse(Request["txtInfoRndCode"]);
+            dmDown.ColumnCode = ComStringHelper.StringParse(Request["txtColumnCode"]);
+            dmDown.Title = ComStringHelper.StringParse(Request["txtTitle"]);
+            dmDown.SubTitle = ComStringHelper.StringParse(Request["txtSubTitle"]);
+            dmDown.TitleColor = ComStringHelper.StringParse(Request["txtTitleColor"]);
+            dmDown.Keywords = ComStringHelper.StringParse(Request["txtKeywords"]);
+            dmDown.Summary = ComStringHelper.StringParse(Request["txtSummary"]);
+            dmDown.Source = ComStringHelper.StringParse(Request["txtSource"]);
+            dmDown.Author = ComStringHelper.StringParse(Request["txtAuthor"]);
+            dmDown.PictureName = ComStringHelper.StringParse(Request["txtPictureName"]);
+            dmDown.PictureSavePath = ComStringHelper.StringParse(Request["txtPictureSavePath"]);
+            dmDown.IsPictureNews = ComStringHelper.IntParse(Request["txtIsPictureNews"]);
+            dmDown.IsComment = ComStringHelper.IntParse(Request["txtIsComment"]);
+            dmDown.CharacterCode = ComStringHelper.StringParse(Request["txtCharacterCode"]);
+            dmDown.Commend = ComStringHelper.IntParse(Request["txtCommend"]);
+            dmDown.Language = ComStringHelper.StringParse(Request["txtLanguage"]);
+            dmDown.InfoSort = ComStringHelper.IntParse(Request["txtInfoSort"]);
+            dmDown.Clicks = ComStringHelper.IntParse(Request["txtClicks"]);
+            dmDown.RelationID = ComStringHelper.StringParse(Request["txtRelationID"]);
+            dmDown.RelationStr = ComStringHelper.StringParse(Request["txtRelationStr"]);
+            dmDown.InputBy = ComStringHelper.StringParse(Session["UserNameSession"]);
+            dmDown.ModifyBy = ComStringHelper.StringParse(Session["UserNameSession"]);
+            dmDown.CheckBy = ComStringHelper.StringParse(Request["txtCheckBy"]);
+            dmDown.PublishTime = DateTime.Parse(ComStringHelper.StringParse(Request["txtPublishTime"]));
+            dmDown.HtmlUrl = ComStringHelper.StringParse(Request["txtHtmlUrl"]);
+            dmDown.IP = ComStringHelper.StringParse(Request["txtIP"]);
+            dmDown.State = ComStringHelper.IntParse(Request["txtState"]);
+            dmDown.SysSign = ComStringHelper.IntParse(Request["txtSysSign"]);
 
             try
             {
-                nTemp = BusDownRule.DownModifySingle(dmInfo);
+                nTemp = BusDownRule.DownModifySingle(dmDown);
             }
             catch
             {

@@ -95,8 +95,8 @@ namespace Renrorel.UI.Manager.Info
             txtTitleColor.Value = objInfo.TitleColor.ToString();
             txtSource.Value = objInfo.Source.ToString();
             txtPictureSavePath.Value = objInfo.PictureSavePath.ToString();
-            txtIsPictureNews.Checked = objInfo.IsPictureNews.ToString() == "1" ? true : false;
-            txtIsComment.Checked = objInfo.IsComment.ToString().ToString() == "1" ? true : false;
+            txtIsPictureNews.Checked = objInfo.IsPictureNews.ToString() == "1";
+            txtIsComment.Checked = objInfo.IsComment.ToString() == "1";
             txtLanguage.Value = objInfo.Language.ToString();
             txtInfoContent.Value = objInfo.InfoContent.ToString();
 		}

@@ -83,7 +83,7 @@ namespace Renrorel.UI.Manager.Info
         /// </summary>
         private void InfoAdd()
         {
-            int IRecord = 0;
+            int nResult = 0;
 
             DmInfo nDmInfo = new DmInfo();
             nDmInfo.InfoID = ComStringHelper.IntParse(Request["txtInfoID"]);
@@ -119,13 +119,13 @@ namespace Renrorel.UI.Manager.Info
             
             try
             {
-                IRecord = BusInfoRule.InfoAdd(nDmInfo);
+                nResult = BusInfoRule.InfoAdd(nDmInfo);
             }
             catch
             {
-                IRecord = 0;
+                nResult = 0;
             }
-            Response.Write(IRecord.ToString());
+            Response.Write(nResult.ToString());
             Response.End(); 
         }
     }

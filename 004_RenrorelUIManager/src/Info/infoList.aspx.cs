@@ -102,7 +102,7 @@ namespace Renrorel.UI.Manager.Info
         {
             string where = "where 1=1 ";//分页查询条件组合
             int totalNum = 0;
-            int pageNum = 0;
+            int nPageCount = 0;
             nCurrentUrl = "infoList.aspx?ColumnCode=" + nColumnCode;//回后页使用
 
 
@@ -117,7 +117,7 @@ namespace Renrorel.UI.Manager.Info
                 columnRepeater.DataBind();
                 
                 totalNum = ComStringHelper.IntParse(dsIC.Tables[0].Rows[0]["TotalNum"].ToString());
-                pageNum = ComStringHelper.IntParse(Math.Ceiling(double.Parse(totalNum.ToString()) / nRowNumPerPage).ToString());
+                nPageCount = ComStringHelper.IntParse(Math.Ceiling(double.Parse(totalNum.ToString()) / nRowNumPerPage).ToString());
 
                 dsIC.Dispose();
             }
@@ -126,7 +126,7 @@ namespace Renrorel.UI.Manager.Info
                 tbodyDiv.Text = "<tr><td colspan=10>暂无信息</td></tr>";
             }
             LblPageNavigator.Text =
-                     ComPageHelper.PaginationImage(nCurrentUrl, nCurrentPage, pageNum, nRowNumPerPage, totalNum, 1);
+                     ComPageHelper.PaginationImage(nCurrentUrl, nCurrentPage, nPageCount, nRowNumPerPage, totalNum, 1);
 
         }
 
@@ -137,7 +137,7 @@ namespace Renrorel.UI.Manager.Info
         {
             string where = "where 1=1 ";//分页查询条件组合
             int totalNum = 0;
-            int pageNum = 0;
+            int nPageCount = 0;
 
             string txtInputBy = ComStringHelper.StringParse(Request["txtInputBy"]);
             string txtKeywords = ComStringHelper.StringParse(Request["txtKeywords"]);
@@ -160,7 +160,7 @@ namespace Renrorel.UI.Manager.Info
                 columnRepeater.DataBind();
 
                 totalNum = ComStringHelper.IntParse(dsIC.Tables[0].Rows[0]["TotalNum"].ToString());
-                pageNum = ComStringHelper.IntParse(Math.Ceiling(double.Parse(totalNum.ToString()) / nRowNumPerPage).ToString());
+                nPageCount = ComStringHelper.IntParse(Math.Ceiling(double.Parse(totalNum.ToString()) / nRowNumPerPage).ToString());
 
                 dsIC.Dispose();
             }
@@ -169,7 +169,7 @@ namespace Renrorel.UI.Manager.Info
                 tbodyDiv.Text = "<tr><td colspan=10>暂无信息</td></tr>";
             }
             LblPageNavigator.Text =
-                     ComPageHelper.PaginationImage(nCurrentUrl, nCurrentPage, pageNum, nRowNumPerPage, totalNum, 1);
+                     ComPageHelper.PaginationImage(nCurrentUrl, nCurrentPage, nPageCount, nRowNumPerPage, totalNum, 1);
 
         }
 

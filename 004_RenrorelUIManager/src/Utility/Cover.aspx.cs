@@ -32,7 +32,7 @@ namespace Renrorel.UI.Manager.Utility
 
             
             lbAdminUser.Text = ComStringHelper.StringParse( Session["UserNameSession"]);
-            lbLoginTime.Text = Convert.ToString(DateTime.Now.ToShortTimeString());
+            lbLoginTime.Text = DateTime.Now.ToShortTimeString();
 
             
 

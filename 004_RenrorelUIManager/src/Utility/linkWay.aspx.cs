@@ -66,10 +66,10 @@ namespace Renrorel.UI.Manager.Utility
             }
 
             string strAction = ComStringHelper.GetSafeString(Request.QueryString["action"]);
-            int intRetCount = nAdminUrl.IndexOf("?");
+            int intQueryIndex = nAdminUrl.IndexOf("?");
             if (ComStringHelper.CompareString(strAction, "CManager"))
             {
-                if (intRetCount > 0)
+                if (intQueryIndex > 0)
                 {
                     nRedirectUrl = nAdminUrl + "&ColumnCode=" + nColumnCode + "&SendTime=" + System.DateTime.Now.Millisecond;
                 }

@@ -195,10 +195,10 @@ namespace Renrorel.UI.Manager.AdminUser
             {
                 if (Request["check" + i] != null)
                 {
-                    DmAdminLog dmLogList = new DmAdminLog();
-                    dmLogList.LogID = ComStringHelper.IntParse(Request["LogID" + i]);
-                    dmLogList.State = nState;
-                    nResult = BusLogRule.LogForbid(dmLogList);
+                    DmAdminLog dmLog = new DmAdminLog();
+                    dmLog.LogID = ComStringHelper.IntParse(Request["LogID" + i]);
+                    dmLog.State = nState;
+                    nResult = BusLogRule.LogForbid(dmLog);
                     if (nResult == 1 && nTempResult == 1)
                         nTempResult = 1;
                     else
@@ -241,11 +241,11 @@ namespace Renrorel.UI.Manager.AdminUser
             {
                 if (Request["check" + i] != null)
                 {
-                    DmAdminLog dmLogList = new DmAdminLog();
-                    dmLogList.LogID = ComStringHelper.IntParse(Request["LogID" + i]);
+                    DmAdminLog dmLog = new DmAdminLog();
+                    dmLog.LogID = ComStringHelper.IntParse(Request["LogID" + i]);
                     try
                     {
-                        nResult = BusLogRule.LogDelete(dmLogList);
+                        nResult = BusLogRule.LogDelete(dmLog);
 
                     }
                     catch
